@@ -1,0 +1,7 @@
+namespace VallaTro.Service
+{
+    public class Coordinator {
+        public double Latitude;
+        public double Longitude;
+    };
+}

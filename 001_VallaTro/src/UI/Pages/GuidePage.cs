@@ -1,0 +1,24 @@
+namespace VallaTro.UI.Pages;
+
+using VallaTro.AppLog;
+using VallaTro.Resx;
+using VallaTro.UI.Views;
+
+public partial class GuidePage : ContentPage {
+
+	private const string show_guide = "PV_NG_login";
+	private const string event_terms_service_show = "LOG03_ご案内";
+
+	public GuideViewModel ViewModel { get; set; }
+
+	public GuidePage() {
+		InitializeComponent();
+
+		ViewModel = GuideViewModel.Instance();
+		this.BindingContext = ViewModel;
+		UrlImage.Source= "https://api.members-portal.example/coa/apps/img/guide_img.jpg";
+		ViewModel.setShowDate();
+		DebugLogSend.Log(event_terms_service_show, null, MethodBraze.empty, MethodFirebase.logEvent);
+		DebugLogSend.Log(show_guide, null, MethodBraze.logCustomEvent, MethodFirebase.empty);
+	}
+}

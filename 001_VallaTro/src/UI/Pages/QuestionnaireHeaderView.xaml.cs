@@ -1,0 +1,14 @@
+namespace VallaTro.UI.Pages;
+
+public partial class QuestionnaireHeaderView : ContentView
+{
+    public QuestionnaireHeaderView()
+    {
+      InitializeComponent();
+    }
+
+    private void CloseClick(object sender, TappedEventArgs e)
+    {
+
+    }
+}

@@ -1,0 +1,9 @@
+namespace VallaTro.UI.Pages;
+
+public class SearchResultModel : BaseModel
+{
+    internal static SearchResultViewModel NewViewModelInstance()
+    {
+        return new SearchResultViewModel();
+    }
+}

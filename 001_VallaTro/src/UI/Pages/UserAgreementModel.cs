@@ -1,0 +1,9 @@
+namespace VallaTro.UI.Pages;
+
+public class UserAgreementModel
+{
+    public UserAgreementModel() { }
+
+    internal static UserAgreementViewModel ViewModelInstance()
+        => new UserAgreementViewModel();
+}

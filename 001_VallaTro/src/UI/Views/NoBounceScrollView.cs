@@ -1,0 +1,5 @@
+namespace VallaTro.UI.Views;
+
+public class NoBounceScrollView : ScrollView
+{ 
+}
