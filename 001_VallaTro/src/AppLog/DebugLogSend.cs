@@ -9,7 +9,6 @@ using VallaTro.AppNet;
 using Microsoft.Maui.Animations;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Devices;
-using VallaTro.Helper;
 using System.Linq;
 
 namespace VallaTro.AppLog
@@ -286,7 +285,7 @@ namespace VallaTro.AppLog
 		    }
         }
 
-        public static void Log(string eventString, Dictionary<string, string> keyValuePairs, MethodBraze methodBraze, MethodFirebase methodFirebase)
+        public static void Log(string eventString = null, Dictionary<string, string> keyValuePairs = null, MethodBraze methodBraze = MethodBraze.logCustomEvent, MethodFirebase methodFirebase = MethodFirebase.logEvent)
         {
             // Value null check		
 		    keyValuePairs = ValueCheck(keyValuePairs);

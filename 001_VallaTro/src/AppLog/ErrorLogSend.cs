@@ -9,7 +9,6 @@ using Microsoft.Maui.Devices;
 using System.Threading.Tasks;
 using VallaTro.DB;
 using VallaTro.Service;
-using CommunityToolkit.Maui.Converters;
 
 namespace VallaTro.AppLog
 {

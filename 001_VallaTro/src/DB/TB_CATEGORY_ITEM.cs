@@ -1,6 +1,5 @@
 using Microsoft.Maui.Controls;
 using System.ComponentModel;
-using MauiPopup;
 using Microsoft.Maui;
 namespace VallaTro.DB
 {

@@ -1,5 +1,4 @@
 using Microsoft.Maui.Controls;
-using MauiPopup;
 using Microsoft.Maui;
 namespace VallaTro.DB
 {

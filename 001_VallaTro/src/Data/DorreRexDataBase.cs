@@ -1,4 +1,3 @@
-using CommunityToolkit.Maui;
 
 using SQLite;
 

@@ -1,5 +1,3 @@
-using CommunityToolkit.Maui.Alerts;
-using CommunityToolkit.Maui.Core;
 using Microsoft.Maui.Controls.PlatformConfiguration;
 using VallaTro.AppLog;
 using VallaTro.AppNet;
@@ -94,7 +92,7 @@ namespace VallaTro.AppNet.Api
                             if (DeviceInfo.Platform == DevicePlatform.iOS)
                             {
                                 //ネットワーク接続に失敗しました
-                                await DependencyService.Get<DisplayAlertIOS>().DisplayAlertIOS(string.Empty, Resx.Translator.Instance["RCAPI_016"], null, Resx.Translator.Instance["retry"]);
+                                await DependencyService.Get<IDisplayAlertIOS>().DisplayAlertIOS(string.Empty, Resx.Translator.Instance["RCAPI_016"], null, Resx.Translator.Instance["retry"]);
                             }
                             else
                             {
@@ -172,7 +170,7 @@ namespace VallaTro.AppNet.Api
                             if (DeviceInfo.Platform == DevicePlatform.iOS)
                             {
                                 //アップデートして下さい
-                                await DependencyService.Get<DisplayAlertIOS>().DisplayAlertIOS(string.Empty, Resx.Translator.Instance["RCAPI_017"], null, Resx.Translator.Instance["popup_update"]);
+                                await DependencyService.Get<IDisplayAlertIOS>().DisplayAlertIOS(string.Empty, Resx.Translator.Instance["RCAPI_017"], null, Resx.Translator.Instance["popup_update"]);
                             }
                             else
                             {
@@ -200,7 +198,7 @@ namespace VallaTro.AppNet.Api
                         {
                             if (DeviceInfo.Platform == DevicePlatform.iOS)
                             {
-                                await DependencyService.Get<DisplayAlertIOS>().DisplayAlertIOS(
+                                await DependencyService.Get<IDisplayAlertIOS>().DisplayAlertIOS(
                                                 string.Empty, //アプリのバージョン情報が取得できませんでした。
                                                 Resx.Translator.Instance["RCAPI_016"], //ネットワーク接続に失敗しました
                                                 null, Resx.Translator.Instance["retry"]);
@@ -227,7 +225,7 @@ namespace VallaTro.AppNet.Api
                     {
                         if (DeviceInfo.Platform == DevicePlatform.iOS)
                         {
-                            await DependencyService.Get<DisplayAlertIOS>().DisplayAlertIOS(
+                            await DependencyService.Get<IDisplayAlertIOS>().DisplayAlertIOS(
                                             string.Empty, //アプリのバージョン情報が取得できませんでした。
                                             Resx.Translator.Instance["RCAPI_016"], //ネットワーク接続に失敗しました
                                             null, Resx.Translator.Instance["retry"]);

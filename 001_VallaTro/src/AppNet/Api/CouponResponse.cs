@@ -1,4 +1,3 @@
-using VallaTro.AppLocation;
 using VallaTro.AppNet.Api;
 using VallaTro.Models;
 using System.Collections.Generic;
@@ -6,7 +5,6 @@ using System.Numerics;
 using System.Text.Json.Serialization;
 using VallaTro.AppConvert;
 using VallaTro.AppLog;
-using VallaTro.AppResources;
 using Newtonsoft.Json;
 
 namespace VallaTro.AppNet.Api

@@ -3,7 +3,6 @@ using System.Numerics;
 using Newtonsoft.Json;
 using VallaTro.AppNet;
 using VallaTro.AppLog;
-using VallaTro.AppDatabase;
 using VallaTro.AppConvert;
 
 namespace VallaTro.AppNet.Api

@@ -1,5 +1,4 @@
 using VallaTro.Models;
-using VallaTro.AppResources;
 using System.Collections.Generic;
 using Newtonsoft.Json;
 

@@ -1,7 +1,6 @@
 using Newtonsoft.Json;
 using VallaTro.AppConvert;
 using VallaTro.AppLog;
-using VallaTro.AppViewModel;
 using VallaTro.Models;
 using System.Collections.Generic;
 

@@ -1,4 +1,3 @@
-using VallaTro.AppModel;
 using VallaTro.AppNet.Api;
 using VallaTro.Models;
 

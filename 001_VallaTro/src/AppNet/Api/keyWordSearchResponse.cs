@@ -1,7 +1,6 @@
 using Newtonsoft.Json;
 using System.Collections.Generic;
 using VallaTro.Models;
-using VallaTro.AppModel;
 
 namespace VallaTro.AppNet.Api
 {

@@ -1,7 +1,5 @@
 using System;
 using Com.Braze;
-using Com.Braze.Enums;
-using Com.Braze.Models;
 using Com.Braze.Models.Cards;
 using System.Linq;
 using Android.Content;
@@ -10,10 +8,7 @@ using VallaTro.UI.Pages;
 using VallaTro.UI.Views;
 using System.Collections.Generic;
 using Application = Android.App.Application;
-using Com.Braze.Communication;
 using Java.Lang;
-using Android.Graphics.Drawables;
-using Org.Json;
 
 namespace VallaTro.Droid.Renderers
 {

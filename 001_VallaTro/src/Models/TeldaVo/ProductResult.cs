@@ -2,7 +2,6 @@ using System;
 using Newtonsoft.Json;
 using System.Runtime.CompilerServices;
 using System.Collections.Generic;
-using CommunityToolkit.Maui.Alerts;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Graphics;
 using System.Linq;

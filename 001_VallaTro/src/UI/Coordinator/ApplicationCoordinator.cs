@@ -1,12 +1,9 @@
-using CommunityToolkit.Maui.Alerts;
 using Microsoft.Maui;
 using Microsoft.Maui.ApplicationModel;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Devices;
 using Mopups.Services;
 using VallaTro.AppLog;
-using VallaTro.Global;
-using VallaTro.Params;
 using VallaTro.Resx;
 using VallaTro.Service;
 using VallaTro.UI.Pages;

@@ -7,7 +7,6 @@ using Microsoft.Maui.Devices;
 using Microsoft.Maui.Storage;
 using VallaTro.AppLog;
 using VallaTro.AppNet.Api;
-using VallaTro.Common.Util;
 using VallaTro.DB;
 using VallaTro.Models;
 using VallaTro.Resx;

@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using Microsoft.Maui.Graphics;
 
-using VallaTro.UI.Commons;
 using VallaTro.UI.Views;
-using CommunityToolkit.Maui.Core;
 
 namespace VallaTro.UI.Pages;
 

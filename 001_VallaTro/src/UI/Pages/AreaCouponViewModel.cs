@@ -1,5 +1,4 @@
 using System.Collections.ObjectModel;
-using Android.OS;
 using VallaTro.AppLog;
 using VallaTro.AppNet;
 using VallaTro.AppNet.Api;
@@ -9,7 +8,6 @@ using VallaTro.Models.TeldaVo;
 using VallaTro.Resx;
 using VallaTro.Service;
 using VallaTro.UI.Views;
-using VallaTro.Util;
 using System.Net;
 
 namespace VallaTro.UI.Pages;

@@ -1,4 +1,3 @@
-using MultiTypeMvvm;
 using System;
 using VallaTro.Models;
 

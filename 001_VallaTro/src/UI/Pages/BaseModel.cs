@@ -1,6 +1,5 @@
 using VallaTro.AppNet;
 using VallaTro.AppNet.Api;
-using VallaTro.AppNet.Api.Basic;
 using VallaTro.Models;
 using VallaTro.Models.TeldaVo;
 using VallaTro.Resx;

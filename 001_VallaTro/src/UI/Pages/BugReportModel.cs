@@ -2,7 +2,6 @@ using VallaTro.Models.TeldaVo;
 using VallaTro.Resx;
 using VallaTro.Service;
 using System;
-using MultiTypeMvvm.Transitions;
 using Microsoft.Maui.ApplicationModel;
 using Microsoft.Maui.ApplicationModel.DataTransfer;
 using Microsoft.Maui.Controls;

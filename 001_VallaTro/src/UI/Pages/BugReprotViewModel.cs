@@ -1,14 +1,11 @@
-using Android.Widget;
 using Newtonsoft.Json;
 using System.Runtime.Intrinsics.X86;
 using System.Web;
-using Mopups.PreBuilt;
 
 using VallaTro.Resx;
 using Microsoft.Maui;
 using Microsoft.Maui.Devices;
 using Microsoft.Maui.ApplicationModel;
-using VallaTro.AppCameraXApi;
 using Microsoft.Maui.Controls.Compatibility;
 using SQLite;
 using Microsoft.Maui.Controls;

@@ -1,15 +1,5 @@
-using CommunityToolkit.Maui.Behaviors;
-using VallaTro.act;
-using VallaTro.act.AD01_AD;
-using VallaTro.Assets;
-using VallaTro.lib.core;
-using VallaTro.MT1_Custom.Dialog;
 using VallaTro.Models.TeldaVo;
-using VallaTro.Models.Db.ForPrice;
-using VallaTro.Models.Db.ForPrice.Context;
-using VallaTro.Models.Service;
 using VallaTro.Resx;
-using VallaTro.UI.ViewComponents;
 using System.Collections.Generic;
 
 
@@ -30,6 +20,15 @@ public class CAT01_CategoryViewModel : BaseViewModel
         get => _SuggestList;
         set { _SuggestList = value; this.OnPropertyChanged("SuggestList");  }
     }
+
+    private System.Collections.ObjectModel.ObservableCollection<ProductResult> _SuggestObList;
+    public System.Collections.ObjectModel.ObservableCollection<ProductResult> SuggestObList
+    {
+        get => _SuggestObList;
+        set { _SuggestObList = value; this.OnPropertyChanged("SuggestObList"); }
+    }
+
+    public VallaTro.DB.TB_USER_ITEM user_info { get; set; }
 
     private List<CategoryItem> _CategoryList;
     public List<CategoryItem> CategoryList

@@ -130,9 +130,9 @@ namespace VallaTro.UI.Pages
         {
             base.OnAppearing();
 
-            DebugLogSend.Log(EV_Logs: event_category_show, EV_PARM: null,
+            DebugLogSend.Log(eventString: event_category_show, keyValuePairs: null,
                 MethodBraze.empty, MethodFirebase.logEvent);
-            DebugLogSend.Log(EV_Logs: PV_search, EV_PARM: null,
+            DebugLogSend.Log(eventString: PV_search, keyValuePairs: null,
                 MethodBraze.logCustomEvent, MethodFirebase.empty);
             App.Instance.CheckIndex = Constants.tabPageID.CAT01;
             Settings.SetCurrentPage(0);
@@ -156,7 +156,7 @@ namespace VallaTro.UI.Pages
                 {
                     if (Constants.life_category.Contains($"{tappedItem.CategoryID}") == false)
                     {
-                        DebugLogSend.Log(EV_Logs: EV_search, EV_PARM: new Dictionary<string, string>
+                        DebugLogSend.Log(eventString: EV_search, keyValuePairs: new Dictionary<string, string>
                     {
                         { key_category_id, $"{tappedItem.CategoryID}" },
                         { key_category_name, tappedItem.CategoryName }
@@ -164,7 +164,7 @@ namespace VallaTro.UI.Pages
                     }
                     else
                     {
-                        DebugLogSend.Log(EV_Logs: EV_search, EV_PARM: new Dictionary<string, string>
+                        DebugLogSend.Log(eventString: EV_search, keyValuePairs: new Dictionary<string, string>
                     {
                         { key_category_id, $"{tappedItem.CategoryID}" },
                         { key_category_name, tappedItem.CategoryName }
@@ -213,7 +213,7 @@ namespace VallaTro.UI.Pages
                 {
                     if (Constants.life_category.Contains($"{tappedItem.CategoryID}") == false)
                     {
-                        DebugLogSend.Log(EV_Logs: EV_search, EV_PARM: new Dictionary<string, string>
+                        DebugLogSend.Log(eventString: EV_search, keyValuePairs: new Dictionary<string, string>
                     {
                         { key_category_id, $"{tappedItem.CategoryID}" },
                         { key_category_name, tappedItem.CategoryName }
@@ -221,7 +221,7 @@ namespace VallaTro.UI.Pages
                     }
                     else
                     {
-                        DebugLogSend.Log(EV_Logs: EV_search, EV_PARM: new Dictionary<string, string>
+                        DebugLogSend.Log(eventString: EV_search, keyValuePairs: new Dictionary<string, string>
                     {
                         { key_category_id, $"{tappedItem.CategoryID}" },
                         { key_category_name, tappedItem.CategoryName }
@@ -434,7 +434,7 @@ namespace VallaTro.UI.Pages
 
             
                 ProductResult item = (ProductResult)e.Item;
-                DebugLogSend.Log(EV_Logs: EV_text_productchoice, EV_PARM: new Dictionary<string, string>
+                DebugLogSend.Log(eventString: EV_text_productchoice, keyValuePairs: new Dictionary<string, string>
                     {
                         { request_no, item.Request_no ?? ""},
                         { shohin_name, item.Shohin_name },

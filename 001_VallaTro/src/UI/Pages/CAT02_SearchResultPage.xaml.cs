@@ -1,4 +1,3 @@
-using CommunityToolkit.Maui.Alerts;
 using VallaTro.AppLog;
 using VallaTro.AppNet.Api;
 using VallaTro.Extensions;

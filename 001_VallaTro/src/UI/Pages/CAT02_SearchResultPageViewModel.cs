@@ -1,7 +1,6 @@
 using System.Collections.ObjectModel;
 using System.Diagnostics;
 using VallaTro.Models.TeldaVo;
-using MauiPopup;
 using VallaTro.AppLog;
 using VallaTro.AppNet.Api;
 using VallaTro.UI.Views;
@@ -30,6 +29,8 @@ namespace VallaTro.UI.Pages
         private bool _isShowSugest = false;
         private bool _isSearchResultShow = false;
         public ObservableCollection<ProductResult> ResultList { get; set; } = new ObservableCollection<ProductResult>();
+        private ObservableCollection<ProductResult> _SuggestObList;
+        public ObservableCollection<ProductResult> SuggestObList { get => _SuggestObList; set { _SuggestObList = value; OnPropertyChanged(nameof(SuggestObList)); } }
         private string _PlaceholderText = Translator.Instance["placeholder"];
         private string _NoGoods = Translator.Instance["no_goods"];
         private bool _IsButtonShow = true;

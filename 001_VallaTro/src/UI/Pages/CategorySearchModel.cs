@@ -1,10 +1,7 @@
 using VallaTro.Resx;
 using VallaTro.AppNet.Api;
 using VallaTro.Extensions;
-using VallaTro.Backups;
-using VallaTro.Databases;
 using VallaTro.AppLog;
-using VallaTro.Workers;
 using VallaTro.AppNet;
 using VallaTro.Service;
 

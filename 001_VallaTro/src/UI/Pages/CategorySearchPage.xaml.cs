@@ -1,9 +1,6 @@
 using Mopups.Pages;
 using Mopups.Services;
-using Plugin.MauiMtAdmob;
 using VallaTro.AppLog;
-using VallaTro.UI.Pages.Coupon;
-using SyrefenCouponApp.UI.Pages.Coupon;
 using System;
 using System.Linq;
 

@@ -1,11 +1,9 @@
 using System;
 using Mopups.Services;
-using VallaTro.Library;
 using VallaTro.UI.Views;
 using VallaTro.Resx;
 
 namespace VallaTro.UI.Pages;
-using VallaTro.UI.ViewModel.Basic;
 
 public partial class CategorySelectAreaPage : Mopups.Pages.PopupPage
 {

@@ -1,11 +1,9 @@
-using VallaTro.AppConst;
 using VallaTro.AppLog;
 using VallaTro.AppNet.Api;
 using VallaTro.Models;
 using VallaTro.Resx;
 using System.Collections.Generic;
 using Microsoft.Maui.Devices;
-using VallaTro.UI.Controls;
 
 namespace VallaTro.UI.Pages
 {

@@ -1,4 +1,3 @@
-using VallaTro.AppConst;
 using VallaTro.AppLog;
 using VallaTro.AppNet.Api;
 using VallaTro.Models;

@@ -5,7 +5,7 @@ using VallaTro.Models.TeldaVo;
 using VallaTro.Resx;
 using VallaTro.Service;
 using VallaTro.UI.Views;
-using Constants;
+using static VallaTro.Constants;
 using VallaTro.UI;
 using System;
 using System.Collections.Generic;
@@ -15,7 +15,6 @@ using System.Threading.Tasks;
 using VallaTro.DB;
 using VallaTro;
 using VallaTro.Extensions;
-using CommunityToolkit.Maui.Storage;
 
 namespace VallaTro.UI.Pages
 {
@@ -411,7 +410,7 @@ namespace VallaTro.UI.Pages
                         //申し訳ありませんが、もう一度やり直してください。（※1009）
                         VallaTro.Service.AlertDialog.ShowDialogView(Resx.Translator.Instance["RCAPI_025"], "RCAPI_025");
                         Log.Trace("デバッグ送信Line196");
-                        _ = ErrorLogSend.Log(
+                        ErrorLogSend.Log(
                             App.Instance.deviceID,
                             "1",
                             ErrorLogSend.GetCrashlogBody("HOM01", $"{Resx.Translator.Instance["RCAPI_025"]}"));
@@ -484,7 +483,7 @@ namespace VallaTro.UI.Pages
                             //申し訳ありませんが、もう一度やり直してください。（※1010）
                             VallaTro.Service.AlertDialog.ShowDialogView(Resx.Translator.Instance["RCAPI_025"], "RCAPI_025");
                             Log.Trace("デバッグ送信Line263");
-                            _ = ErrorLogSend.Log(
+                            ErrorLogSend.Log(
                                 App.Instance.deviceID,
                                 "1",
                                 ErrorLogSend.GetCrashlogBody("HOM01", $"{Resx.Translator.Instance["RCAPI_025"]}"));

@@ -1,7 +1,5 @@
 using VallaTro.AppLog;
-using VallaTro.Dto;
 using VallaTro.Service;
-using VallaTro.UI.Dialogs;
 using VallaTro.UI.Views;
 
 namespace VallaTro.UI.Pages

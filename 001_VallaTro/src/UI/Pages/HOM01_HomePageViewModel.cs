@@ -1,11 +1,8 @@
 using System.Collections.ObjectModel;
 using VallaTro.AppLog;
-using VallaTro.Dto;
 using VallaTro.Models.TeldaVo;
 using VallaTro.Resx;
-using VallaTro.Util;
 using VallaTro.Service;
-using VallaTro.UI.Dialogs;
 using System.Collections.Generic;
 using VallaTro.AppConvert;
 

@@ -1,5 +1,4 @@
 using VallaTro.AppLog;
-using VallaTro.Dto;
 
 namespace VallaTro.UI.Pages
 {

@@ -65,7 +65,7 @@ namespace VallaTro.UI.Pages
 
                 // Brazeイベント分析用
                 DebugLogSend.Log(PV_markone);
-                DebugLogSend.Log(PV_markone_show, logFirebase: MethodFirebase.logEvent, logBraze:MethodBraze.empty);
+                DebugLogSend.Log(PV_markone_show, methodFirebase: MethodFirebase.logEvent, methodBraze:MethodBraze.empty);
             }
             catch (Exception ex)
             {

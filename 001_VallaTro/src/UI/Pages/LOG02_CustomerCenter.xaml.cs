@@ -9,7 +9,6 @@ using VallaTro.DB;
 using VallaTro.AppNet;
 using VallaTro.Data;
 using VallaTro.Resx;
-using VallaTro.UI.Utils;
 
 
 namespace VallaTro.UI.Pages;

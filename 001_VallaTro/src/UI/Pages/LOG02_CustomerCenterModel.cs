@@ -4,7 +4,6 @@ using VallaTro.AppLog;
 using VallaTro.AppNet;
 using VallaTro.AppNet.Api;
 using VallaTro.UI.Coordinator;
-using VallaTro.UI.Popup;
 using VallaTro.Resx;
 
 namespace VallaTro.UI.Pages

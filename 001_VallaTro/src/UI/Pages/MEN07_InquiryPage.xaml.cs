@@ -1,16 +1,11 @@
 using VallaTro.AppLog;
-using VallaTro.Properties;
 using VallaTro.Service;
-using VallaTro.UI.Dialogs;
-using VallaTro.Util;
 using Microsoft.Maui.Controls.Internals;
 using System.Diagnostics.CodeAnalysis;
 using System.Net;
-using static Android.Util.Base64;
 using VallaTro.Resx;
 using System.IO;
 using System.Net.Http.Headers;
-using VallaTro.Requests;
 
 //MEN07_お問い合わせ
 namespace VallaTro.UI.Pages;

@@ -1,11 +1,8 @@
 using VallaTro.AppLog;
 using VallaTro.Resx;
 using VallaTro.Service;
-using VallaTro.UI.Dialogs;
 using System.Diagnostics.CodeAnalysis;
 using System.Net;
-using static Java.Net.Proxy;
-using static Java.Util.Jar.Attributes;
 using static System.Net.Mime.MediaTypeNames;
 
 //MEN08_ライセンス情報

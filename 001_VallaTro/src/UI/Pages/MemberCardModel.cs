@@ -9,12 +9,9 @@ using Microsoft.Maui.Graphics;
 using Microsoft.Maui.ApplicationModel.DataTransfer;
 using VallaTro.Service;
 using VallaTro.AppNet;
-using VallaTro.AppNet.ApiConst;
 using VallaTro.AppNet.Api;
 using VallaTro.AppLog;
-using VallaTro.UI.Popup;
 using VallaTro.DB;
-using VallaTro.FuncDefine;
 using VallaTro.UI;
 using VallaTro.Resx;
 namespace VallaTro.UI.Pages

@@ -1,17 +1,11 @@
-using Constants = VallaTro.Common.Constants;
-using VallaTro.AppDataWA0320Inf;
 using VallaTro.AppLog;
 using VallaTro.AppNet.Api;
-using VallaTro.Common;
 using VallaTro.Resx;
 using VallaTro.UI.Views;
 using Mopups.Services;
 using Mopups.Pages;
 using Newtonsoft.Json;
-using VallaTro.AppInitSet;
 using VallaTro.Service;
-using MessengerKeys = VallaTro.Common.MessengerKeys;
-using VallaTro.Common;
 
 namespace VallaTro.UI.Pages;
 

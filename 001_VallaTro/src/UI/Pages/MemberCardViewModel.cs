@@ -14,17 +14,10 @@ using VallaTro.AppNet.Api;
 using VallaTro.DB;
 using VallaTro.Extensions;
 using VallaTro.Models;
-using VallaTro.Models.CommonAPI;
 using VallaTro.Models.TeldaVo;
-using VallaTro.Repositories;
-using VallaTro.Repositories.MyCategory;
 using VallaTro.Resx;
 using VallaTro.Service;
-using VallaTro.Service.Phone;
-using VallaTro.Service.Settings.Phone;
-using VallaTro.UI.Pages.Common;
 using VallaTro.UI.Views;
-using VallaTro.Utils;
 
 namespace VallaTro.UI.Pages
 {

@@ -6,7 +6,6 @@ using Mopups.Pages;
 using Mopups.Services;
 using VallaTro.AppLog;
 using VallaTro.Service;
-using VallaTro.Service.Bll;
 using VallaTro.UI.Views;
 using System;
 using System.Collections.Generic;

@@ -3,7 +3,6 @@ using Mopups.Animations;
 using Mopups.Enums;
 using Mopups.Pages;
 using Mopups.Services;
-using VallaTro.UI.ViewModel;
 using Microsoft.Maui.Animations;
 using Easing = Microsoft.Maui.Easing;
 using System;

@@ -3,16 +3,12 @@ using Mopups.Services;
 using Microsoft.Maui.Controls.PlatformConfiguration.AndroidSpecific;
 using Microsoft.Maui.Controls.PlatformConfiguration;
 using Microsoft.Maui.Controls.PlatformConfiguration.iOSSpecific;
-using CommunityToolkit.Maui.Views;
-using CommunityToolkit.Maui;
 using VallaTro.AppLog;
 using VallaTro.AppNet.Api;
 using VallaTro.DB;
 using VallaTro.Models.TeldaVo;
 using VallaTro.Service;
-using VallaTro.UI.CellTemplates;
 using VallaTro.UI.Views;
-using VallaTro.ViewModels;
 using VallaTro.Resx;
 using AppLog = VallaTro.AppLog;
 
@@ -114,7 +110,7 @@ public partial class NativeCouponDetailPage : PopupPage
                 {ifLoginFaq,  new AppLog.ErrorLogSend.GetEventlogBody("", "", await App.DataBase.GetProductFav()).IsLikedRegisted ?? ""},
             };
 
-            AppLog.DebugLogSend.Log(properties: properties, methodBraze: MethodBraze.setCustomUserAttribute, methodFirebase: MethodFirebase.userprofile);
+            AppLog.DebugLogSend.Log(keyValuePairs: properties, methodBraze: MethodBraze.setCustomUserAttribute, methodFirebase: MethodFirebase.userprofile);
         }
         else if (this.LikeCount > 0 && likeItem.Count == 0)
         {
@@ -124,7 +120,7 @@ public partial class NativeCouponDetailPage : PopupPage
                 {ifLoginFaq,  new AppLog.ErrorLogSend.GetEventlogBody("", "", await App.DataBase.GetProductFav()).IsLikedRegisted ?? ""},
             };
 
-            AppLog.DebugLogSend.Log(properties: properties, methodBraze: MethodBraze.setCustomUserAttribute, methodFirebase: MethodFirebase.userprofile);
+            AppLog.DebugLogSend.Log(keyValuePairs: properties, methodBraze: MethodBraze.setCustomUserAttribute, methodFirebase: MethodFirebase.userprofile);
         }
         Microsoft.Maui.Controls.Application.Current.On<Microsoft.Maui.Controls.PlatformConfiguration.Android>().UseWindowSoftInputModeAdjust(WindowSoftInputModeAdjust.Pan);
         MessagingCenter.Unsubscribe<NativeCouponDetailModel>(this, MessengerKeys.COUPON_DETAIL_UPDATE);
@@ -312,7 +308,7 @@ public partial class NativeCouponDetailPage : PopupPage
             methodFirebase: MethodFirebase.logEvent);
             await MopupService.Instance.PushAsync(new UseCouponPopUp(ViewModel.coupounDetail.Coupon_url));
             AppLog.DebugLogSend.Log(event_PV_coupon_show,
-                properties: null,
+                keyValuePairs: null,
                 methodBraze: MethodBraze.empty,
                 methodFirebase: MethodFirebase.logEvent);
 

@@ -12,12 +12,7 @@ using System.Text.Json.Serialization;
 using Microsoft.Maui.Devices;
 using System.Windows.Input;
 using VallaTro.Service;
-using VallaTro.Net;
-using VallaTro.components;
-using VallaTro.UI.Cells;
-using VallaTro.UI.CustomView;
 using System.Text.Json;
-using VallaTro.Models.LANBEVO;
 namespace VallaTro.UI.Pages
 {
     public class NativeCouponDetailViewModel : BaseViewModel

@@ -1,11 +1,6 @@
 using Mopups.Services;
-using VallaTro.ViewModels;
 using VallaTro.UI.Views;
-using VallaTro.Commons.Enums;
-using AAConstant = VallaTro.AppConsts.AppConstant;
-using MS = VallaTro.AppUtils.MessageUtils;
 using VallaTro.AppLog;
-using VallaTro.Helpers;
 using Newtonsoft.Json.Linq;
 
 namespace VallaTro.UI.Pages

@@ -1,10 +1,7 @@
-using CommunityToolkit.Maui.Converters;
 using Microsoft.Maui.ApplicationModel;
 using Microsoft.Maui.ApplicationModel.Communication;
-using Plugin.MauiMtAdmob;
 using VallaTro.AppLog;
 using VallaTro.Models;
-using VallaTro.Provider;
 using VallaTro.Resx;
 using VallaTro.Service;
 using VallaTro.UI.Views.ToolbarModel;

@@ -3,7 +3,6 @@ using VallaTro.AppLog;
 using VallaTro.Resx;
 using VallaTro.Service;
 using VallaTro.UI.Views;
-using VallaTro.Utility;
 
 namespace VallaTro.UI.Pages;
 

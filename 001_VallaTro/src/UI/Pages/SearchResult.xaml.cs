@@ -1,5 +1,4 @@
 using VallaTro.UI.Views;
-using VallaTro.ViewModel;
 using System.Collections.Generic;
 
 namespace VallaTro.UI.Pages;

@@ -1,8 +1,6 @@
 namespace VallaTro.UI.Pages;
 
 using VallaTro.UI.Coordinator;
-using MauiPopup;
-using Plugin.MauiMtAdmob;
 using System.Collections.Generic;
 using VallaTro.AppLog;
 using System.Net.Http;

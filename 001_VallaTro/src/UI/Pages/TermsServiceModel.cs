@@ -1,7 +1,5 @@
 namespace VallaTro.UI.Pages;
 
-using CommunityToolkit.Maui.Converters;
-using MauiPopup;
 using VallaTro.AppLog;
 using Newtonsoft.Json;
 using VallaTro.Service;

@@ -1,8 +1,4 @@
 using VallaTro.AppLog;
-using CommunityToolkit.Maui.Core.Extensions;
-using VallaTro.Define;
-using CommunityToolkit.Maui.Views;
-using VallaTro.UI.Popup;
 using VallaTro.Service;
 using VallaTro.UI.Views;
 

@@ -10,7 +10,6 @@ using static Microsoft.Maui.Controls.VisualElement;
 using VallaTro.UI.Views;
 using VallaTro.AppConvert;
 using VallaTro.AppLog;
-using VallaTro.AppUtil;
 
 namespace VallaTro.UI.Pages
 {

@@ -2,8 +2,6 @@ using System.Net;
 using VallaTro.AppLog;
 using VallaTro.AppNet;
 using VallaTro.AppNet.Api;
-using VallaTro.AppNet.Api.Common;
-using VallaTro.Config;
 using VallaTro.DB;
 using VallaTro.Resx;
 using VallaTro.Service;

@@ -4,13 +4,7 @@ using VallaTro.AppNet.Api;
 using VallaTro.Models.TeldaVo;
 using VallaTro.Resx;
 using VallaTro.Service;
-using VallaTro.UI.Custom;
 using VallaTro.UI.Pages;
-using VallaTro.UI.Pages.Account;
-using VallaTro.UI.Pages.Account.MyPage;
-using VallaTro.UI.Pages.CouponScreen;
-using VallaTro.UI.Popup;
-using VallaTro.UI.Utility;
 using Colors = Microsoft.Maui.Graphics.Colors;
 
 

@@ -78,7 +78,7 @@ public partial class CategorySelectView : ContentView
                         control.stackLayout.Children.Clear();
                         break;
                     default:
-                        Log.Error($"{e.Action} ignore.", tag:"ItemsSourceProperty");
+                        Log.Error($"{e.Action} ignore.", memberName:"ItemsSourceProperty");
                         break;
                 }
             };

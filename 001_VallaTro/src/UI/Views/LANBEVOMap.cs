@@ -1,4 +1,3 @@
-using CommunityToolkit.Maui.Behaviors;
 using VallaTro.AppLog;
 using VallaTro.UI.Pages;
 using System;

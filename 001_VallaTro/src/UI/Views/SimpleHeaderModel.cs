@@ -1,6 +1,5 @@
 using VallaTro.AppLog;
 using VallaTro.Service;
-using VallaTro.Transition;
 using VallaTro.UI.Pages;
 using VallaTro.UI.Views;
 

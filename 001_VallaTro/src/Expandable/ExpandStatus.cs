@@ -1,0 +1,9 @@
+namespace Expandable;
+
+public enum ExpandStatus
+{
+	Collapsing,
+	Collapsed,
+	Expanding,
+	Expanded
+}

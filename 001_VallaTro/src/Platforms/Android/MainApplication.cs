@@ -1,0 +1,7 @@
+namespace VallaTro.Android
+{
+    public class MainApplication : MauiApplication
+    {
+        protected override MauiApp CreateMauiApp() => MauiProgram.CreateMauiApp();
+    }
+}

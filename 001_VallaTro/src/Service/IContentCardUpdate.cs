@@ -1,0 +1,10 @@
+namespace VallaTro.Service
+{
+    /// <summary>
+    /// コンテンツカード更新
+    /// </summary>
+    public interface IContentCardUpdate
+    {
+        void UpdateContent();
+    }
+}

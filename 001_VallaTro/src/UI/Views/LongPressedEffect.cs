@@ -1,0 +1,41 @@
+using System.Windows.Input;
+using Microsoft.Maui.Controls;
+
+namespace VallaTro.UI.Views
+{
+    /// <summary>
+    /// 長押しでコマンドを実行するエフェクト(長押しの検知は各プラットフォーム側)
+    /// </summary>
+    public class LongPressedEffect : RoutingEffect
+    {
+        public LongPressedEffect() : base("DorreRex.LongPressedEffect")
+        {
+        }
+
+        public static readonly BindableProperty CommandProperty =
+            BindableProperty.CreateAttached("Command", typeof(ICommand), typeof(LongPressedEffect), null);
+
+        public static ICommand GetCommand(BindableObject view)
+        {
+            return (ICommand)view.GetValue(CommandProperty);
+        }
+
+        public static void SetCommand(BindableObject view, ICommand value)
+        {
+            view.SetValue(CommandProperty, value);
+        }
+
+        public static readonly BindableProperty CommandParameterProperty =
+            BindableProperty.CreateAttached("CommandParameter", typeof(object), typeof(LongPressedEffect), null);
+
+        public static object GetCommandParameter(BindableObject view)
+        {
+            return view.GetValue(CommandParameterProperty);
+        }
+
+        public static void SetCommandParameter(BindableObject view, object value)
+        {
+            view.SetValue(CommandParameterProperty, value);
+        }
+    }
+}

@@ -1,0 +1,14 @@
+using Microsoft.Maui.Controls;
+
+namespace VallaTro.UI.Views
+{
+    /// <summary>
+    /// ウォークスルーのカルーセル
+    /// </summary>
+    public class WalkThroughCarouselView : CarouselView
+    {
+        public WalkThroughCarouselView()
+        {
+        }
+    }
+}

@@ -1,0 +1,110 @@
+// Stand-in for .NET MAUI (hosting: MauiApp builder and the Android-side MauiApplication / MauiAppCompatActivity): headless, builds the service provider and starts the app.
+using System;
+using System.Collections.Generic;
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Maui.Controls;
+using Microsoft.Maui.Hosting;
+
+namespace Microsoft.Maui.Hosting
+{
+    public interface IFontCollection { IFontCollection AddFont(string filename, string alias = null); }
+    public interface IMauiHandlersCollection
+    {
+        IMauiHandlersCollection AddHandler(Type viewType, Type handlerType);
+        IMauiHandlersCollection AddHandler<TType, THandler>();
+    }
+
+    // 登録は受け付けるだけ（描画しないので使わない）
+    sealed class Registrations : IFontCollection, IMauiHandlersCollection
+    {
+        public IFontCollection AddFont(string filename, string alias = null) => this;
+        public IMauiHandlersCollection AddHandler(Type viewType, Type handlerType) => this;
+        public IMauiHandlersCollection AddHandler<TType, THandler>() => this;
+    }
+
+    public sealed class MauiAppBuilder
+    {
+        internal MauiAppBuilder() { }
+        public IServiceCollection Services { get; } = new ServiceCollection();
+        public MauiAppBuilder ConfigureFonts(Action<IFontCollection> configureDelegate) { configureDelegate?.Invoke(new Registrations()); return this; }
+        public MauiAppBuilder ConfigureMauiHandlers(Action<IMauiHandlersCollection> configureDelegate) { configureDelegate?.Invoke(new Registrations()); return this; }
+        public MauiApp Build() => new MauiApp(Services.BuildServiceProvider());
+    }
+
+    public sealed class MauiApp : IDisposable
+    {
+        internal MauiApp(IServiceProvider services) { Services = services; }
+        public IServiceProvider Services { get; }
+        public static MauiAppBuilder CreateBuilder(bool useDefaults = true) => new MauiAppBuilder();
+        public void Dispose() => (Services as IDisposable)?.Dispose();
+    }
+}
+
+namespace Microsoft.Maui.Controls.Hosting
+{
+    public static class AppHostBuilderExtensions
+    {
+        public static MauiAppBuilder UseMauiApp<TApp>(this MauiAppBuilder builder) where TApp : Application
+        {
+            builder.Services.AddSingleton<TApp>();
+            builder.Services.AddSingleton<Application>(sp => sp.GetRequiredService<TApp>());
+            return builder;
+        }
+    }
+}
+
+namespace Microsoft.Maui
+{
+    public abstract class MauiApplication : Android.App.Application
+    {
+        protected MauiApplication() { }
+        public static MauiApplication Current { get; private set; }
+        public IServiceProvider Services { get; private set; }
+        public Application Application { get; private set; }
+        protected abstract MauiApp CreateMauiApp();
+
+        public override void OnCreate()
+        {
+            Current = this;
+            Services = CreateMauiApp().Services;
+            base.OnCreate();
+        }
+
+        internal Application EnsureApplication()
+        {
+            if (Application != null) return Application;
+            Application = Services.GetRequiredService<Application>();
+            Controls.Application.Current = Application;
+            return Application;
+        }
+    }
+
+    public class MauiAppCompatActivity : AndroidX.AppCompat.App.AppCompatActivity
+    {
+        bool _started, _paused;
+
+        protected override void OnCreate(Android.OS.Bundle savedInstanceState)
+        {
+            base.OnCreate(savedInstanceState);
+            var app = MauiApplication.Current?.EnsureApplication() ?? throw new InvalidOperationException("MauiApplication.OnCreate has not run");
+            _started = true;
+            app.SendStart();
+        }
+
+        protected override void OnResume()
+        {
+            base.OnResume();
+            if (_paused && _started) { _paused = false; Controls.Application.Current?.SendResume(); }
+        }
+
+        protected override void OnPause()
+        {
+            base.OnPause();
+            if (!_started || _paused) return;
+            _paused = true;
+            Controls.Application.Current?.SendSleep();
+        }
+
+        protected override void OnNewIntent(Android.Content.Intent intent) => base.OnNewIntent(intent);
+    }
+}

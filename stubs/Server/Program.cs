@@ -1,0 +1,5 @@
+// Stand-in for the VallaTro app server: start it on 127.0.0.1 (--port N, 0 = any free port).
+var port = Array.IndexOf(args, "--port") is var i && i >= 0 && i + 1 < args.Length ? int.Parse(args[i + 1]) : 5080;
+var (app, url) = await VallaTro.Server.ServerHost.StartAsync(port);
+Console.WriteLine($"VallaTro server stand-in listening on {url}");
+await app.WaitForShutdownAsync();
