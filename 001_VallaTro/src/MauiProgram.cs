@@ -1,4 +1,5 @@
 using VallaTro.Droid.Renderers;
+using VallaTro.Handlers;
 using VallaTro.Platforms.Android.Service;
 using VallaTro.Service;
 using VallaTro.UI.Pages;
@@ -12,6 +13,10 @@ namespace VallaTro
         {
             var builder = MauiApp.CreateBuilder();
             builder.UseMauiApp<App>();
+            builder.ConfigureMauiHandlers(handlers =>
+            {
+                handlers.AddHandler<NoticeContentCardView, NoticeContentCardViewHandler>();
+            });
 
             // DependencyService（Android 実装）
             DependencyService.Register<IAppVersionService, AppVersionService>();

@@ -78,13 +78,11 @@ namespace VallaTro
             Preferences.Remove(KEY_OLD_PASSWORD);
         }
         /// <summary>
-        /// 旧アプリの利用者は規約同意・ウォークスルー済みとする
+        /// 旧アプリの設定（user_id / brand_id）は同じ Preferences にあり、移す物はない。
+        /// 旧アプリのログインは規約同意・ウォークスルーの後のログイン画面で引き継ぐ（NewLoginModel.CheckIsLogin）
         /// </summary>
         public static void MigrateOldSettings()
         {
-            if (string.IsNullOrWhiteSpace(GetOldUserId())) return;
-            SetIsTermAgreed(true);
-            SetIsWalkThrough(1);
         }
 
         // 検索結果のページング

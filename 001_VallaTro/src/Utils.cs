@@ -51,7 +51,13 @@ namespace VallaTro
         /// <summary>
         /// 画面遷移用URL（前後の空白を除き、空白をエンコードする）
         /// </summary>
-        public static string TeldaVoGetScreenTransitionUrlWrapper(string url) => (url ?? "").Trim().Replace(" ", "%20");
+        public static string TeldaVoGetScreenTransitionUrlWrapper(string url)
+        {
+            url = (url ?? "").Trim().Replace(" ", "%20");
+            // 相対パスは会員のブランドサイト（Br_url_w_sp）のページ
+            var host = App.Instance?.userItem?.Br_url_w_sp;
+            return url.StartsWith("http") || string.IsNullOrEmpty(host) ? url : host.TrimEnd('/') + "/" + url.TrimStart('/');
+        }
 
         /// <summary>
         /// 外部ブラウザで開く

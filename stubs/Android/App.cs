@@ -22,6 +22,7 @@ namespace Android.App
     public class Activity : Context
     {
         public Intent Intent { get; set; }
+        public Views.LayoutInflater LayoutInflater => new Views.LayoutInflater(this);
 
         protected virtual void OnCreate(Bundle savedInstanceState) { }
         protected virtual void OnResume() { }

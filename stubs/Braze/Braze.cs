@@ -1,7 +1,9 @@
 // Stand-in for the Braze Android SDK (Com.Braze): the Braze instance, its content cards and its analytics.
 // Content cards come from DataDirectory/braze_cards.json (the marketing side's campaign data), e.g.
-//   [ { "id": "c1", "type": "captioned_image", "image_url": "https://...", "url": "teldavoapp://HOM01",
-//       "clicked": false, "extras": { "postlocation": "HOME" } } ]
+//   [ { "id": "c1", "type": "captioned_image", "title": "...", "description": "...", "image_url": "https://...",
+//       "url": "teldavoapp://HOM01", "clicked": false, "extras": { "postlocation": "HOME" } } ]
+// types: image_only, captioned_image, short_news, text_announcement. A click in the content-cards view marks the card
+// clicked in the file (read).
 // Events (custom events, user changes, attributes) are appended to DataDirectory/braze_events.log.
 using System;
 using System.Collections.Generic;
@@ -35,6 +37,23 @@ namespace Com.Braze
         public void RequestContentCardsRefresh()
         {
             cards = ReadCards();
+        }
+
+        public void RequestContentCardsRefresh(bool fromOfflineStorage)
+        {
+            cards = ReadCards();
+        }
+
+        // カードのクリック: クリック済みにしてファイルにも残す（既読）
+        internal void LogClick(Card card)
+        {
+            card.IsClicked = true;
+            var path = Path.Combine(DataDirectory, "braze_cards.json");
+            var all = System.Text.Json.Nodes.JsonNode.Parse(File.ReadAllText(path)).AsArray();
+            foreach (var c in all.Where(c => (string)c["id"] == card.Id))
+                c["clicked"] = true;
+            File.WriteAllText(path, all.ToJsonString(new JsonSerializerOptions { WriteIndented = true, Encoder = System.Text.Encodings.Web.JavaScriptEncoder.UnsafeRelaxedJsonEscaping }));
+            Record($"logClick {card.Id}");
         }
 
         public void ChangeUser(string userId)
@@ -106,7 +125,10 @@ namespace Com.Braze.Models.Cards
     public class Card : Java.Lang.Object
     {
         public string Id { get; private set; }
-        public bool IsClicked { get; private set; }
+        public bool IsClicked { get; internal set; }
+        public string Title { get; private set; }
+        public string Description { get; private set; }
+        internal string LinkUrl { get; private set; }
         public IDictionary<string, string> Extras { get; private set; } = new Dictionary<string, string>();
 
         internal static Card FromJson(JsonElement e)
@@ -117,9 +139,13 @@ namespace Com.Braze.Models.Cards
                 "image_only" => new ImageOnlyCard { ImageUrl = Str("image_url"), Url = Str("url") },
                 "captioned_image" => new CaptionedImageCard { ImageUrl = Str("image_url"), Url = Str("url") },
                 "short_news" => new ShortNewsCard { ImageUrl = Str("image_url"), Url = Str("url") },
+                "text_announcement" => new TextAnnouncementCard { Url = Str("url") },
                 _ => new Card(),
             };
             card.Id = Str("id");
+            card.Title = Str("title");
+            card.Description = Str("description");
+            card.LinkUrl = Str("url");
             card.IsClicked = e.TryGetProperty("clicked", out var c) && c.ValueKind == JsonValueKind.True;
             if (e.TryGetProperty("extras", out var x) && x.ValueKind == JsonValueKind.Object)
                 foreach (var p in x.EnumerateObject())
@@ -144,5 +170,75 @@ namespace Com.Braze.Models.Cards
     {
         public string ImageUrl { get; internal set; }
         public string Url { get; internal set; }
+    }
+
+    public class TextAnnouncementCard : Card
+    {
+        public string Url { get; internal set; }
+    }
+}
+
+namespace Com.Braze.UI.Actions
+{
+    public interface IAction { }
+
+    /// <summary>The card's default action: open its URL (ACTION_VIEW).</summary>
+    public class UriAction : Java.Lang.Object, IAction
+    {
+        public UriAction(string uri) { Uri = uri; }
+        public string Uri { get; }
+        public void Execute(Context context) => context.StartActivity(new Intent(Intent.ActionView, Android.Net.Uri.Parse(Uri)));
+    }
+}
+
+namespace Com.Braze.UI.Contentcards.Listeners
+{
+    public interface IContentCardsActionListener
+    {
+        bool OnContentCardClicked(Context context, Card card, Com.Braze.UI.Actions.IAction cardAction);
+        void OnContentCardDismissed(Context context, Card card);
+    }
+}
+
+namespace Com.Braze.UI.Contentcards.Managers
+{
+    public class BrazeContentCardsManager
+    {
+        public static BrazeContentCardsManager Instance { get; } = new BrazeContentCardsManager();
+        public Com.Braze.UI.Contentcards.Listeners.IContentCardsActionListener ContentCardsActionListener { get; set; }
+    }
+}
+
+namespace Com.Braze.UI.Contentcards
+{
+    /// <summary>
+    /// The view of Braze's ContentCardsFragment: one row per cached card (● = not clicked yet); a tap logs the click and
+    /// hands the card to the app's action listener, else runs the card's default action.
+    /// </summary>
+    public class ContentCardsView : Android.Views.View, Microsoft.Maui.StandIn.Host.IScreenLines
+    {
+        private readonly Context context;
+
+        public ContentCardsView(Context context) { this.context = context; }
+
+        public IEnumerable<Microsoft.Maui.StandIn.ScreenLine> ScreenLines()
+        {
+            var braze = Braze.GetInstance(context);
+            var cards = braze.CachedContentCards;
+            if (cards.Count == 0)
+                yield return new Microsoft.Maui.StandIn.ScreenLine("[cards] We have no updates. Please check again later.", null);
+            foreach (var card in cards)
+            {
+                var text = string.Join(" ", new[] { card.Title, card.Description }.Where(t => !string.IsNullOrEmpty(t))) is { Length: > 0 } t ? t : (card as Models.Cards.ImageOnlyCard)?.ImageUrl;
+                yield return new Microsoft.Maui.StandIn.ScreenLine($"[card{(card.IsClicked ? "" : " ●")}] {text}", (Action)(() =>
+                {
+                    braze.LogClick(card);
+                    var action = card.LinkUrl == null ? null : new Com.Braze.UI.Actions.UriAction(card.LinkUrl);
+                    var listener = Managers.BrazeContentCardsManager.Instance.ContentCardsActionListener;
+                    if (listener?.OnContentCardClicked(context, card, action) != true)
+                        action?.Execute(context);
+                }));
+            }
+        }
     }
 }

@@ -1,7 +1,7 @@
 // Stand-in for the Android device: creates MainApplication and MainActivity as Android does, runs the UI thread
 // (Microsoft.Maui.StandIn.Host), prints the screen as numbered lines and reads commands from standard input.
 //   options:  --data DIR  --location granted|denied  --lat N --lon N  --no-biometrics  --biometrics-fail
-//   commands: tap N | type N TEXT | enter N | back | answer BUTTON | open URL | sleep | resume | wait MS | show | quit
+//   commands: tap N [TIMES] | type N TEXT | enter N | press N (long press) | back | answer BUTTON | open URL | sleep | resume | wait MS | show | quit
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -44,6 +44,7 @@ static class Program
         Environment.SetEnvironmentVariable("HOME", data);
         Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(data, ".config"));
         Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(data, ".local", "share"));
+        Directory.CreateDirectory(Path.Combine(data, ".local", "share")); // SpecialFolder.LocalApplicationData（無いと "" になる）
         Host.DataDirectory = data;
         Com.Braze.Braze.DataDirectory = data;
         Host.Location = new Location(lat, lon);
@@ -58,6 +59,13 @@ static class Program
         Context.Started = intent => Host.Record($"settings: {intent}");
         Android.Widget.Toast.Shown = text => Host.Record($"toast: {text}");
         Com.Braze.Braze.Logged += line => Host.Record($"analytics: {line}");
+        OfflineNetwork.Install();
+        // アプリのレイアウト（res/layout）: お知らせ一覧は Braze のコンテンツカード表示だけ
+        Android.Views.LayoutInflater.Layouts[VallaTro.Resource.Layout.BrazeContentCard] = ctx => new Com.Braze.UI.Contentcards.ContentCardsView(ctx);
+        // Shell のタブ選択は MyShellRenderer と同じく MyShell.OnBottomItemSelected を通す（false なら選択しない）
+        var tabTap = Host.TapHook;
+        Host.TapHook = t => t is Microsoft.Maui.Controls.ShellSection s && s.Parent is Microsoft.Maui.Controls.ShellItem && Microsoft.Maui.Controls.Shell.Current is VallaTro.UI.Views.MyShell shell
+            ? !shell.OnBottomItemSelected(s.Title) : tabTap?.Invoke(t) == true;
 
         Console.WriteLine($"data: {data}");
         Host.Start();
@@ -68,6 +76,7 @@ static class Program
             new VallaTro.Android.MainApplication().OnCreate();
             activity = new VallaTro.Android.MainActivity { Intent = new Intent(Intent.ActionMain) };
             activity.PerformCreate(null);
+            MapView.Install();
             activity.PerformResume();
         });
         Show();
@@ -82,11 +91,14 @@ static class Program
             bool ok = true;
             switch (parts[0])
             {
-                case "tap": ok = Target(rest, out var t) && Host.Tap(t); break;
+                case "tap": // tap N [回数]: 続けて何回もタップする（ログイン画面のタイトル4回など）
+                    var tp = rest.Split(' ');
+                    ok = Target(tp[0], out var t) && Enumerable.Range(0, tp.Length > 1 && int.TryParse(tp[1], out var n) ? n : 1).All(_ => Host.Tap(t)); break;
                 case "type":
                     var p = rest.Split(' ', 2);
                     ok = Target(p[0], out var e) && Host.Type(e, p.Length > 1 ? p[1] : ""); break;
                 case "enter": ok = Target(rest, out var en) && Host.Enter(en); break;
+                case "press": ok = Target(rest, out var lp) && Host.LongPress(lp); break;
                 case "back": Host.Back(); break;
                 case "answer": ok = Host.Answer(rest); break;
                 case "open":
@@ -134,7 +146,7 @@ static class Program
         screen = Host.Screen();
         Console.WriteLine("----");
         for (int i = 0; i < screen.Count; i++)
-            Console.WriteLine($"{i}: {screen[i].Text}");
+            Console.WriteLine($"{i}: {screen[i].Text?.Replace("\r", "").Replace("\n", " ")}");
         lock (Host.Dialogs)
             foreach (var d in Host.Dialogs)
                 Console.WriteLine($"[dialog] {d.Title} | {d.Message} | answer: {string.Join(" / ", d.Buttons)}");

@@ -568,7 +568,7 @@ namespace Microsoft.Maui.Controls
         // 画面に入る行だけ ItemAppearing（画面の高さ ÷ 行の高さ、ScrollTo でその行まで広がる）
         readonly HashSet<Cell> _appeared = new HashSet<Cell>();
         int _visibleUntil = -1;
-        internal override void OnRowsChanged() => ShowRows(_visibleUntil);
+        internal override void OnRowsChanged() { if (Rows.Count == 0) _visibleUntil = -1; ShowRows(_visibleUntil); } // 空になったリストは先頭から
 
         void ShowRows(int until)
         {
@@ -581,6 +581,7 @@ namespace Microsoft.Maui.Controls
 
         public void NotifyRowTapped(int index)
         {
+            ShowRows(index); // タップできる行は画面に出ている（そこまでスクロールした）
             var row = Rows[index];
             row.Visual.SendTapped();
             if (SelectionMode != ListViewSelectionMode.None) SelectedItem = row.Item;

@@ -14,12 +14,12 @@ namespace Microsoft.Maui.Hosting
         IMauiHandlersCollection AddHandler<TType, THandler>();
     }
 
-    // 登録は受け付けるだけ（描画しないので使わない）
+    // フォントは受け付けるだけ（描画しない）。ハンドラーは登録してビューの初回表示で作る（Handlers.cs）
     sealed class Registrations : IFontCollection, IMauiHandlersCollection
     {
         public IFontCollection AddFont(string filename, string alias = null) => this;
-        public IMauiHandlersCollection AddHandler(Type viewType, Type handlerType) => this;
-        public IMauiHandlersCollection AddHandler<TType, THandler>() => this;
+        public IMauiHandlersCollection AddHandler(Type viewType, Type handlerType) { Handlers.ViewHandler.Registered[viewType] = handlerType; return this; }
+        public IMauiHandlersCollection AddHandler<TType, THandler>() => AddHandler(typeof(TType), typeof(THandler));
     }
 
     public sealed class MauiAppBuilder

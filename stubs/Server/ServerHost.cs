@@ -96,7 +96,7 @@ public class Store
         Post(app, "WA0320", WA0320);
         Post(app, "WA0330", WA0330);
         Post(app, "WA0340", b => FavRows(Pack(b["request_no_pack"]).Zip(Pack(b["vc_tokuten_group_cd_pack"]))));
-        Post(app, "WA0350", b => FavRows(Pack(b["request_no_pack"]).SelectMany(r => Find(r) is JsonObject p ? Groups(p).Select(g => (r, S(g["vc_tokuten_group_cd"]))) : new[] { (r, (string)null) })));
+        Post(app, "WA0350", b => FavRows(Pack(b["request_no_pack"]).Distinct().SelectMany(r => Find(r) is JsonObject p ? Groups(p).Select(g => (r, S(g["vc_tokuten_group_cd"]))) : new[] { (r, (string)null) })));
         Post(app, "WA0360", WA0360);
         Post(app, "WA0370", WA0370);
         Post(app, "WA0380", WA0380);
@@ -113,11 +113,27 @@ public class Store
             .Select(k => KeyValuePair.Create(k, (JsonNode)Logs.Count(l => l.Kind == k))))));
         app.MapGet("/api/FCAPI01", FCAPI01);
         Post(app, "location_search", LocationSearch);
+        // クラブサイトのアプリバナー: 会員にワンタイムパスワードを発行する（10分有効・1回限り）
+        app.MapGet("/share/onetime", (long user_id) =>
+        {
+            if (!Members().Any(m => (long)m["user_id"] == user_id)) return Results.NotFound();
+            lock (usedPasswords)
+            {
+                string pw;
+                do pw = RandomNumberGenerator.GetInt32(1000000).ToString("D6"); while (Arr("onetime_passwords").Any(o => S(o["password"]) == pw));
+                Arr("onetime_passwords").Add(new JsonObject { ["password"] = pw, ["user_id"] = user_id, ["valid_until"] = DateTime.Now.AddMinutes(10).ToString("s") });
+                return Results.Text(pw);
+            }
+        });
         app.MapGet("/coa/apps/json/version.json", () => Results.Json(data["version"]));
         app.MapMethods("/coa/apps/json/url_info.json", new[] { "GET", "POST" }, () =>
-            Results.Json(new JsonObject(data["url_info"].AsObject().Select(kv => KeyValuePair.Create(kv.Key, (JsonNode)Url($"coa/apps/html/{kv.Key}.html"))))));
-        app.MapGet("/coa/apps/html/{name}.html", (string name) => data["url_info"][name] is JsonNode title
+            Results.Json(new JsonObject(data["url_info"].AsObject().Select(kv => KeyValuePair.Create(kv.Key, (JsonNode)Url($"coa/apps/html/{kv.Key}.html?lang=ja"))))));
+        app.MapMethods("/coa/apps/html/{name}.html", new[] { "GET", "HEAD" }, (string name) => data["url_info"][name] is JsonNode title
             ? Results.Content($"<html><body><h1>{title}</h1></body></html>", "text/html; charset=utf-8") : Results.NotFound());
+        // アプリが固定パスで読む画像（ウォークスルー、ログイン、ご案内）: 絵は無いので空白のプレースホルダー（1x1 GIF）
+        foreach (var img in new[] { "/apps/img/{name}", "/coa/apps/img/{name}" })
+            app.MapMethods(img, new[] { "GET", "HEAD" }, (string name) => new[] { ".gif", ".jpg", ".png" }.Contains(Path.GetExtension(name))
+                ? Results.File(Convert.FromBase64String("R0lGODlhAQABAIAAAP///wAAACH5BAEAAAAALAAAAAABAAEAAAICRAEAOw=="), "image/gif") : Results.NotFound());
     }
 
     static async Task<JsonObject> Body(HttpRequest req)
@@ -145,9 +161,10 @@ public class Store
     JsonObject WA0020(JsonObject b)
     {
         string pw = S(b["onetime_password"]);
-        var otp = Arr("onetime_passwords").FirstOrDefault(o => S(o["password"]) == pw);
+        JsonNode otp;
         lock (usedPasswords)
         {
+            otp = Arr("onetime_passwords").FirstOrDefault(o => S(o["password"]) == pw);
             if (otp == null || usedPasswords.Contains(pw) || DateTime.Parse(S(otp["valid_until"])) < DateTime.Now)
                 return Err(2001, "ワンタイムパスワードが正しくないか、有効期限が切れています。");
             usedPasswords.Add(pw);
@@ -236,7 +253,7 @@ public class Store
         int price = (int)t["price"];
         var o = new JsonObject
         {
-            ["vc_tokuten_cd"] = S(t["cd"]), ["vc_tokuten_course_name"] = S(t["course"]), ["vc_tokuten_kbn_vip"] = "01", ["vc_tokuten_kbn_vip_text"] = "会員優待",
+            ["vc_tokuten_cd"] = S(t["cd"]), ["vc_tokuten_course_name"] = S(t["course"]), ["vc_tokuten_kbn_vip"] = "2", ["vc_tokuten_kbn_vip_text"] = "会員優待",
             ["vc_tokuten_kikan"] = S(t["kikan"]) ?? "通年", ["nm_ippan_ryoukin_from"] = price,
         };
         foreach (var kbn in new[] { "vip", "std" })
@@ -245,7 +262,7 @@ public class Store
             o[$"vc_waribikiritsu_flg_{kbn}"] = rate > 0 ? "1" : "0";
             if (rate > 0) o[$"nm_waribikiritsu_from_{kbn}"] = rate;
             o[$"vc_waribikigaku_flg_{kbn}"] = "0";
-            o[$"vc_kaiin_ryoukingaku_flg_{kbn}"] = "1";
+            o[$"vc_kaiin_ryoukingaku_flg_{kbn}"] = "0";
             o[$"nm_kaiin_ryoukingaku_from_{kbn}"] = price * (100 - rate) / 100;
         }
         return o;
@@ -306,7 +323,8 @@ public class Store
         {
             ["shsetsu_cd"] = cd,
             ["kens"] = new JsonArray(shops.Select(s => (int)s["ken_cd"]).Distinct().Select(k => (JsonNode)new JsonObject { ["ken_cd"] = k, ["ken_nm"] = kenNames.GetValueOrDefault(k) }).ToArray()),
-            ["nm_areas"] = new JsonArray(shops.GroupBy(s => (int)s["area_id"]).Select(a => (JsonNode)new JsonObject { ["nm_area_id"] = a.Key, ["vc_area_nm"] = S(a.First()["area_nm"]) }).ToArray()),
+            // 対応エリア: 住所のない（エリア単位で提供する）店舗のエリア。住所のある店舗は一覧で出す
+            ["nm_areas"] = new JsonArray(shops.Where(s => s["address1"] == null).GroupBy(s => (int)s["area_id"]).Select(a => (JsonNode)new JsonObject { ["nm_area_id"] = a.Key, ["vc_area_nm"] = S(a.First()["area_nm"]) }).ToArray()),
         });
         var list = shops.Where(s => I(b["ken_cd"]) == null || (int)s["ken_cd"] == I(b["ken_cd"]))
             .Skip((I(b["seq_no_from"]) ?? 1) - 1).Take(I(b["count"]) ?? 100).Select(s => (JsonNode)new JsonObject
@@ -332,7 +350,8 @@ public class Store
 
     JsonObject WA0360(JsonObject b)
     {
-        if (Member(b) == null) return Err(2004, "会員情報が取得できませんでした。再度ログインしてください。");
+        if (Member(b) is not JsonObject m) return Err(2004, "会員情報が取得できませんでした。再度ログインしてください。");
+        b["fre_kbn"] ??= S(m["fre_kbn"]); // 会員区分が無ければ会員の区分で出す
         int from = I(b["seq_no_from"]) ?? 1;
         var rows = Filter(b).SelectMany(p => Groups(p).Select(g => Row(p, g))).ToList();
         var page = rows.Skip(from - 1).Take(I(b["count"]) ?? 100).Select((r, i) => { r["seq_no"] = from + i; return (JsonNode)r; }).ToArray();
@@ -384,11 +403,16 @@ public class Store
         if (Brand(new JsonObject { ["brand_id"] = Q("brandid") }) == null) return Fail(403, "E0003", "brandid is not allowed");
         var cond = new JsonObject
         {
-            ["fre_kbn"] = Q("chargeType"), ["category"] = Q("MIDDLECD"), ["subcategory_pack"] = Q("SMALLCD"), ["shiborikomi_cd_pack"] = Q("SMALLSHIBCD"),
+            ["fre_kbn"] = Q("chargeType"), ["category"] = Q("MIDDLECD"), ["subcategory_pack"] = Q("SMALLCD"),
             ["local_cd"] = Q("chihocd"), ["ken_cd"] = Q("kencd"), ["district_cd_pack"] = Q("areacd"),
         };
         var words = Q("keyWord").Split(new[] { ' ', '　' }, StringSplitOptions.RemoveEmptyEntries);
-        var hits = Filter(cond).Where(p => words.All(w => S(p["shohin_name"]).Contains(w, StringComparison.OrdinalIgnoreCase)
+        // SMALLSHIBCD（"-" 区切り）: "小カテゴリ|0+絞り込みコード" はその絞り込みを持つ商品、それ以外はカテゴリID・小カテゴリID
+        var shib = Q("SMALLSHIBCD").Split('-', StringSplitOptions.RemoveEmptyEntries);
+        var codes = shib.Where(x => x.Contains('|')).Select(x => x.Split('|')[1].TrimStart('0')).ToList();
+        var ids = shib.Where(x => !x.Contains('|')).ToList();
+        var hits = Filter(cond).Where(p => (codes.Count == 0 || p["shiborikomi"]?.AsArray().Any(n => codes.Contains(S(n).TrimStart('0'))) == true)
+            && (ids.Count == 0 || ids.Contains(S(p["category"])) || ids.Contains(S(p["sub_category"])))).Where(p => words.All(w => S(p["shohin_name"]).Contains(w, StringComparison.OrdinalIgnoreCase)
             || (S(p["shohin_kana"]) ?? "").Contains(w, StringComparison.OrdinalIgnoreCase))).ToList();
         return Results.Json(new JsonObject
         {
@@ -400,15 +424,15 @@ public class Store
         });
     }
 
-    // 現在地周辺の店舗（距離順）
+    // 現在地周辺の店舗の特典（店舗×特典、距離順）
     JsonObject LocationSearch(JsonObject b)
     {
         if (!double.TryParse(S(b["lat"]), out double lat) || !double.TryParse(S(b["lon"]), out double lon))
             return new JsonObject { ["return_code"] = "9001", ["rec_count"] = "0", ["hit_count"] = "0", ["store_list"] = new JsonArray() };
         string category = S(b["category"]) ?? "0";
         double km = (double?)data["location_radius_km"] ?? 20;
-        var hits = Arr("shops").Select(s => (s, p: products.FirstOrDefault(p => S(p["shisetsu_cd"]) == S(s["shisetsu_cd"]))))
-            .Where(x => x.p != null && (category == "0" || S(x.p["category"]) == category || S(x.p["sub_category"]) == category))
+        var hits = Arr("shops").SelectMany(s => products.Where(p => S(p["shisetsu_cd"]) == S(s["shisetsu_cd"])).Select(p => (s, p)))
+            .Where(x => category == "0" || S(x.p["category"]) == category || S(x.p["sub_category"]) == category)
             .Select(x => (x.s, x.p, d: Distance(lat, lon, (double)x.s["lat"], (double)x.s["lon"]))).Where(x => x.d <= km).OrderBy(x => x.d).ToList();
         var list = hits.Take(50).Select(x => (JsonNode)new JsonObject
         {

@@ -21,7 +21,10 @@ namespace VallaTro.Tests
         /// <summary>起動からの全出力（"> browser: ..." などの外部への作用を含む）</summary>
         public string Transcript => transcript.ToString();
 
-        public DeviceSession(string dataDirectory = null, params string[] options)
+        public DeviceSession(string dataDirectory = null, params string[] options) : this(TestEnvironment.ServerUrl, dataDirectory, options) { }
+
+        /// <summary>別のサーバー（serverUrl）につないだ端末</summary>
+        public DeviceSession(string serverUrl, string dataDirectory, string[] options)
         {
             DataDirectory = dataDirectory ?? Path.Combine(Path.GetTempPath(), "vallatro-device-" + Guid.NewGuid().ToString("N"));
             var start = new ProcessStartInfo("dotnet")
@@ -41,9 +44,42 @@ namespace VallaTro.Tests
             start.ArgumentList.Add("--data");
             start.ArgumentList.Add(DataDirectory);
             foreach (var option in options) start.ArgumentList.Add(option);
-            start.Environment["VALLATRO_SERVER"] = TestEnvironment.ServerUrl;
+            start.Environment["VALLATRO_SERVER"] = serverUrl;
             process = Process.Start(start);
             ReadScreen();
+        }
+
+        /// <summary>新しい端末で規約に同意し、ウォークスルーを進めてログイン画面まで来たセッション</summary>
+        public static DeviceSession AtLoginScreen(params string[] options)
+        {
+            var d = new DeviceSession(null, options);
+            d.Tap("同意する");
+            while (d.Screen.Contains("right_arrow")) d.Tap("right_arrow");
+            d.Tap("[button] ログイン");
+            return d;
+        }
+
+        /// <summary>
+        /// ログイン画面まで進み、クラブサイトが発行したワンタイムパスワードを入力してログインし、端末認証は「利用しない」を選んだセッション
+        /// （メイン画面のホームタブ）。ワンタイムパスワードは1回限りなので毎回サーバーに発行させる
+        /// </summary>
+        public static DeviceSession LoggedIn(params string[] options) => LoggedIn(10000001, options);
+
+        public static DeviceSession LoggedIn(long userId, params string[] options)
+        {
+            var d = AtLoginScreen(options);
+            d.Type("ワンタイムパスワードを入力", OneTimePassword(userId));
+            d.Tap("icon_key");
+            d.Tap("利用しない");
+            if (!d.Screen.Contains("[tab*] ホーム")) throw new InvalidOperationException("not logged in:\n" + d.Transcript);
+            return d;
+        }
+
+        /// <summary>クラブサイトのアプリバナーが会員に発行するワンタイムパスワード（サーバー stand-in の /share/onetime、10分・1回限り）</summary>
+        public static string OneTimePassword(long userId)
+        {
+            using var http = new System.Net.Http.HttpClient();
+            return http.GetStringAsync($"{TestEnvironment.ServerUrl}share/onetime?user_id={userId}").GetAwaiter().GetResult();
         }
 
         /// <summary>コマンドを1行送り、次の画面までの出力を返す</summary>
@@ -63,8 +99,9 @@ namespace VallaTro.Tests
             return int.Parse(match.Groups[1].Value);
         }
 
-        public string Tap(string text) => Do($"tap {Line(text)}");
+        public string Tap(string text, int times = 1) => Do($"tap {Line(text)} {times}");
         public string Type(string text, string value) => Do($"type {Line(text)} {value}");
+        public string Press(string text) => Do($"press {Line(text)}");
 
         string ReadScreen()
         {

@@ -10,7 +10,7 @@ namespace VallaTro.Tests
     public class NetworkBenefitTests
     {
         WA0360Request Category(int seqFrom, string freKbn = "2") => new WA0360Request
-        { User_id = 10000001, Brand_id = 1001, Kiki_cd = 5000001, Category = 1, Fre_kbn = freKbn, Seq_no_from = seqFrom, Count = 100 };
+        { User_id = 10000001, Brand_id = 1001, Kiki_cd = 5000001, Category = 165, Fre_kbn = freKbn, Seq_no_from = seqFrom, Count = 100 };
 
         [Fact]
         public async Task CategoryResultsArePagedBy100()
@@ -23,7 +23,7 @@ namespace VallaTro.Tests
             Assert.Equal(1000, (await Network.WA0360PostAsync(Category(1 + 100 + second.Values.Count))).DeserializedObject.Error_code);
 
             // 絞り込み条件
-            var filter = (await Network.WA0370PostAsync(new WA0370Request { User_id = 10000001, Brand_id = 1001, Kiki_cd = 5000001, Category = 1 })).DeserializedObject;
+            var filter = (await Network.WA0370PostAsync(new WA0370Request { User_id = 10000001, Brand_id = 1001, Kiki_cd = 5000001, Category = 165 })).DeserializedObject;
             Assert.True(filter.IsValid());
             var narrowed = Category(1);
             narrowed.Shiborikomi_cd_pack = filter.Nm_shiborikomis.First().Ch_shiborikomi_cd;

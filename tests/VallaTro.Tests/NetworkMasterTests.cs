@@ -19,7 +19,7 @@ namespace VallaTro.Tests
 
             var area = (await Network.WA0110PostAsync(master)).DeserializedObject;
             Assert.True(area.IsValid());
-            Assert.Equal(new[] { 13, 14, 27 }, area.Local_cds.SelectMany(l => l.Ken_cds).Select(k => k.Ken_cd.Value));
+            Assert.Equal(new[] { 0, 13, 14, 27 }, area.Local_cds.SelectMany(l => l.Ken_cds).Select(k => k.Ken_cd.Value));
 
             // バナーはブランドと会員区分で絞られる
             var paid = (await Network.WA0200PostAsync(new WA0200Request { Brand_id = 1001, Fre_kbn = "2", Count = 10 })).DeserializedObject;

@@ -34,22 +34,5 @@ namespace VallaTro.Tests
             Assert.Equal("WA0060_2004", Settings.GetCloseErrorCode());
             Assert.Contains("WA0060_2004", File.ReadAllText(Path.Combine(TestEnvironment.DataDirectory, "preferences.json")));
         }
-
-        [Fact]
-        public void OldAppUserSkipsFirstRunScreens()
-        {
-            Settings.SetIsTermAgreed(false);
-            Settings.SetIsWalkThrough(0);
-            Preferences.Set("user_id", "12345678");
-            Preferences.Set("brand_id", "101");
-
-            Settings.MigrateOldSettings();
-
-            Assert.True(Settings.IsTermAgreed());
-            Assert.Equal(1, Settings.GetIsWalkThrough());
-            Assert.Equal("12345678", Settings.GetOldUserId());
-            Settings.ClearOldUserIdPassword();
-            Assert.Equal("", Settings.GetOldBrandId());
-        }
     }
 }

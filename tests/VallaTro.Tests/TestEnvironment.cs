@@ -24,6 +24,9 @@ namespace VallaTro.Tests
                         dataDirectory = Path.Combine(Path.GetTempPath(), "vallatro-tests-" + Guid.NewGuid().ToString("N"));
                         Directory.CreateDirectory(dataDirectory);
                         Microsoft.Maui.StandIn.Host.DataDirectory = dataDirectory;
+                        // App.DataBase の SQLite（SpecialFolder.MyDocuments = $HOME/Documents）も端末と同じくここへ
+                        Directory.CreateDirectory(Path.Combine(dataDirectory, "Documents"));
+                        Environment.SetEnvironmentVariable("HOME", dataDirectory);
                     }
                     return dataDirectory;
                 }

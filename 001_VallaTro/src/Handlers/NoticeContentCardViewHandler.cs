@@ -1,5 +1,4 @@
 using System;
-using Android.Runtime;
 using Microsoft.Maui.Controls;
 using Android.App;
 using Android.OS;
@@ -7,22 +6,15 @@ using Android.Views;
 using Android.Widget;
 using Microsoft.Maui.Handlers;
 using View = Android.Views.View;
-using Android.Webkit;
-using Java.Util.Zip;
 using Microsoft.Maui.Platform;
 using VallaTro.Android;
-using Java.Security;
 using Com.Braze.Models.Cards;
 using Com.Braze.UI.Contentcards.Managers;
 using Com.Braze;
-using Com.Braze.UI.Contentcards.Views;
-using Com.Braze.UI.Contentcards.Adapters;
-using Google.Android.Material.CircularProgressIndicator;
 using Com.Braze.UI.Contentcards.Listeners;
 using Com.Braze.UI.Actions;
 using VallaTro.UI.Pages;
 using VallaTro.Resx;
-using Android.InputMethodServices;
 
 namespace VallaTro.Handlers
 {

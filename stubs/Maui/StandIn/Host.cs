@@ -163,6 +163,10 @@ namespace Microsoft.Maui.StandIn
         public static Func<bool> PopupBack { get; set; }
         public static Func<object, bool> TapHook { get; set; }
 
+        // ---- ネイティブ表示（地図など）: 端末が要素ごとに用意する。IScreenLines なら画面の行を出す（行の Target が Action ならタップで呼ぶ）
+        public static Func<VisualElement, IViewHandler> CreateHandler { get; set; }
+        public interface IScreenLines { IEnumerable<ScreenLine> ScreenLines(); }
+
         // ---- 画面の読み取り
         public static IReadOnlyList<ScreenLine> Screen() => Run(BuildScreen);
 
@@ -216,6 +220,7 @@ namespace Microsoft.Maui.StandIn
         static void Walk(Element e, List<ScreenLine> lines, bool isPage = false)
         {
             if (e is VisualElement ve && !ve.IsVisible) return;
+            if (e is VisualElement nv && nv.Handler is IScreenLines native) { lines.AddRange(native.ScreenLines()); return; }
             string tap = HasTap(e) ? " [tap]" : "";
             switch (e)
             {
@@ -232,7 +237,13 @@ namespace Microsoft.Maui.StandIn
                 case WebView wv: lines.Add(new ScreenLine($"[web] {wv.CurrentUrl ?? (wv.Source as UrlWebViewSource)?.Url}", wv)); return;
                 case ListView lv:
                     if (lv.Header is Element h) Walk(h, lines);
-                    for (int i = 0; i < lv.Rows.Count; i++) lines.Add(new ScreenLine("[row] " + Texts(lv.Rows[i].Visual), new RowTarget(lv, i)));
+                    for (int i = 0; i < lv.Rows.Count; i++)
+                    {
+                        lines.Add(new ScreenLine("[row] " + Texts(lv.Rows[i].Visual), new RowTarget(lv, i)));
+                        // 行の中のボタン（お気に入りのハートなど）は行の下に別の行として出す
+                        foreach (var ib in lv.Rows[i].Visual.Descendants().OfType<ImageButton>().Where(Visible))
+                            lines.Add(new ScreenLine($"  [imagebutton] {ib.Source}", ib));
+                    }
                     if (lv.Footer is Element f) Walk(f, lines);
                     return;
                 case ItemsView iv2:
@@ -254,11 +265,16 @@ namespace Microsoft.Maui.StandIn
         static bool TapCore(object target)
         {
             if (TapHook?.Invoke(target) == true) return true;
+            if (target is Action native) { native(); return true; }
             switch (target)
             {
                 case VisualElement ve when !ve.IsEnabled || !Visible(ve): return false;
                 case RowTarget r when r.List is ListView lv && r.Index < lv.Rows.Count: lv.NotifyRowTapped(r.Index); return true;
-                case RowTarget r when r.List is CarouselView cv && r.Index < cv.Rows.Count: cv.Position = r.Index; return true;
+                case RowTarget r when r.List is CarouselView cv && r.Index < cv.Rows.Count:
+                    // 表示中のカードはカードのタップ（TapGestureRecognizer）、ほかのカードはそこまでスワイプ
+                    var card = r.Index == cv.Position ? new Element[] { cv.Rows[r.Index].Visual }.Concat(cv.Rows[r.Index].Visual.Descendants()).FirstOrDefault(HasTap) : null;
+                    if (card == null) { cv.Position = r.Index; return true; }
+                    target = card; break;
                 case RowTarget r when r.List is CollectionView col && r.Index < col.Rows.Count: col.SelectedItem = col.Rows[r.Index].Item; return true;
                 case ShellSection s when s.Parent is ShellItem si: si.CurrentItem = s; if (si.Parent is Shell sh) sh.CurrentItem = si; return true;
                 case MenuItem m: m.SendClicked(); return true;
@@ -295,6 +311,19 @@ namespace Microsoft.Maui.StandIn
                 case Editor ed: ed.SendCompleted(); ed.Unfocus(); return true;
                 case SearchBar sb: sb.OnSearchButtonPressed(); sb.Unfocus(); return true;
             }
+            return false;
+        });
+
+        /// <summary>長押し: 要素（または親）のエフェクトの添付プロパティ Command を実行する（Android の長押しエフェクトの代わり）</summary>
+        public static bool LongPress(object target) => Run(() =>
+        {
+            for (var e = target as Element; e != null; e = e.Parent)
+                foreach (var fx in (e as View)?.Effects ?? new List<Effect>())
+                    if (fx.GetType().GetField("CommandProperty")?.GetValue(null) is BindableProperty cp && e.GetValue(cp) is System.Windows.Input.ICommand c)
+                    {
+                        c.Execute(fx.GetType().GetField("CommandParameterProperty")?.GetValue(null) is BindableProperty pp ? e.GetValue(pp) : null);
+                        return true;
+                    }
             return false;
         });
 

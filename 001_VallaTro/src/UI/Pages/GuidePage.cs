@@ -16,7 +16,7 @@ public partial class GuidePage : ContentPage {
 
 		ViewModel = GuideViewModel.Instance();
 		this.BindingContext = ViewModel;
-		UrlImage.Source= "https://api.members-portal.example/coa/apps/img/guide_img.jpg";
+		UrlImage.Source= VallaTro.AppNet.Network.BaseUrl + "coa/apps/img/guide_img.jpg";
 		ViewModel.setShowDate();
 		DebugLogSend.Log(event_terms_service_show, null, MethodBraze.empty, MethodFirebase.logEvent);
 		DebugLogSend.Log(show_guide, null, MethodBraze.logCustomEvent, MethodFirebase.empty);

@@ -34,7 +34,7 @@ namespace VallaTro.UI.Pages
         {
             try
             {
-                var url = "https://api.members-portal.example/coa/apps/img/welcome_img.jpg"; 
+                var url = VallaTro.AppNet.Network.BaseUrl + "coa/apps/img/welcome_img.jpg"; 
                 System.Net.HttpWebResponse response = null;
                 var request = (System.Net.HttpWebRequest)System.Net.WebRequest.Create(url);
                 request.Method = "HEAD";

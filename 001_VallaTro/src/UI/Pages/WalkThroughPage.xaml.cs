@@ -358,7 +358,7 @@ namespace VallaTro.UI.Pages
                     }
                 };
 
-                var url = "https://api.benefits-app.example/apps/img/" + "walkthrough" + "-0" + (i + 1).ToString() + ".gif";
+                var url = VallaTro.AppNet.Network.BaseUrl + "apps/img/" + "walkthrough" + "-0" + (i + 1).ToString() + ".gif";
                 
                 if (JsonValueCheck.isValidUrl(url, false))
                 {
