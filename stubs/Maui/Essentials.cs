@@ -225,7 +225,8 @@ namespace Microsoft.Maui.Devices.Sensors
     {
         static Location Current()
         {
-            if (Host.LocationPermission != PermissionStatus.Granted) throw new PermissionException("Permission LocationWhenInUse was not granted: " + Host.LocationPermission);
+            var status = new Permissions.LocationWhenInUse().CheckStatusAsync().Result;
+            if (status != PermissionStatus.Granted) throw new PermissionException("Permission LocationWhenInUse was not granted: " + status);
             return Host.Location == null ? null : new Location(Host.Location) { Timestamp = DateTimeOffset.UtcNow };
         }
         public Task<Location> GetLastKnownLocationAsync() => Task.FromResult(Current());
@@ -268,10 +269,15 @@ namespace Microsoft.Maui.ApplicationModel
         // 位置情報の許可は Host.LocationPermission で決まる
         public abstract class LocationPermission : BasePlatformPermission
         {
-            public override Task<PermissionStatus> CheckStatusAsync() => Task.FromResult(Host.LocationPermission);
+            // 一度も尋ねていない間は Unknown、尋ねると利用者の答え（Host.LocationPermission）をデータフォルダに残す
+            static string AnswerFile => Path.Combine(Host.DataDirectory, "permission_location.txt");
+            public override Task<PermissionStatus> CheckStatusAsync() =>
+                Task.FromResult(File.Exists(AnswerFile) ? Host.LocationPermission : PermissionStatus.Unknown);
             public override Task<PermissionStatus> RequestAsync()
             {
                 var status = Host.LocationPermission;
+                Directory.CreateDirectory(Host.DataDirectory);
+                File.WriteAllText(AnswerFile, status.ToString());
                 Host.Record($"permission: {GetType().Name} -> {status}");
                 return Task.FromResult(status);
             }
