@@ -1,6 +1,6 @@
 // Stand-in for the Android device: creates MainApplication and MainActivity as Android does, runs the UI thread
 // (Microsoft.Maui.StandIn.Host), prints the screen as numbered lines and reads commands from standard input.
-//   options:  --data DIR  --location granted|denied  --lat N --lon N  --no-biometrics  --biometrics-fail
+//   options:  --data DIR  --location granted|denied  --lat N --lon N  --no-biometrics  --biometrics-fail  --open URL (start from a link / push)
 //   commands: tap N [TIMES] | type N TEXT | enter N | press N (long press) | back | answer BUTTON | open URL | sleep | resume | wait MS | show | quit
 using System;
 using System.Collections.Generic;
@@ -21,7 +21,7 @@ static class Program
 
     static int Main(string[] args)
     {
-        string data = null;
+        string data = null, launch = null;
         double lat = Host.Location.Latitude, lon = Host.Location.Longitude;
         for (int i = 0; i < args.Length; i++)
         {
@@ -34,6 +34,7 @@ static class Program
                 case "--lon": lon = double.Parse(Next(), CultureInfo.InvariantCulture); break;
                 case "--no-biometrics": Host.BiometricsAvailable = false; break;
                 case "--biometrics-fail": Host.BiometricsSucceed = false; break;
+                case "--open": launch = Next(); break;
                 default: Console.Error.WriteLine($"unknown option {args[i]}"); return 2;
             }
         }
@@ -62,10 +63,6 @@ static class Program
         OfflineNetwork.Install();
         // アプリのレイアウト（res/layout）: お知らせ一覧は Braze のコンテンツカード表示だけ
         Android.Views.LayoutInflater.Layouts[VallaTro.Resource.Layout.BrazeContentCard] = ctx => new Com.Braze.UI.Contentcards.ContentCardsView(ctx);
-        // Shell のタブ選択は MyShellRenderer と同じく MyShell.OnBottomItemSelected を通す（false なら選択しない）
-        var tabTap = Host.TapHook;
-        Host.TapHook = t => t is Microsoft.Maui.Controls.ShellSection s && s.Parent is Microsoft.Maui.Controls.ShellItem && Microsoft.Maui.Controls.Shell.Current is VallaTro.UI.Views.MyShell shell
-            ? !shell.OnBottomItemSelected(s.Title) : tabTap?.Invoke(t) == true;
 
         Console.WriteLine($"data: {data}");
         Host.Start();
@@ -74,8 +71,9 @@ static class Program
         Do(() =>
         {
             new VallaTro.Android.MainApplication().OnCreate();
-            activity = new VallaTro.Android.MainActivity { Intent = new Intent(Intent.ActionMain) };
+            activity = new VallaTro.Android.MainActivity { Intent = launch == null ? new Intent(Intent.ActionMain) : new Intent(Intent.ActionView, Android.Net.Uri.Parse(launch)) };
             activity.PerformCreate(null);
+            ShellRenderer.Install();
             MapView.Install();
             activity.PerformResume();
         });
@@ -105,11 +103,11 @@ static class Program
                     Do(() =>
                     {
                         activity.PerformNewIntent(new Intent(Intent.ActionView, Android.Net.Uri.Parse(rest)));
-                        if (paused) activity.PerformResume();
+                        if (paused) { activity.PerformResume(); ShellRenderer.Resumed(); }
                     });
                     paused = false; break;
-                case "sleep": Do(activity.PerformPause); paused = true; break;
-                case "resume": Do(activity.PerformResume); paused = false; break;
+                case "sleep": Do(() => { ShellRenderer.Paused(); activity.PerformPause(); }); paused = true; break;
+                case "resume": Do(() => { activity.PerformResume(); ShellRenderer.Resumed(); }); paused = false; break;
                 case "wait": Thread.Sleep(int.TryParse(rest, out var ms) ? ms : 1000); break;
                 case "show": break;
                 case "quit": Environment.Exit(0); break;

@@ -409,7 +409,7 @@ public class Store
         var words = Q("keyWord").Split(new[] { ' ', '　' }, StringSplitOptions.RemoveEmptyEntries);
         // SMALLSHIBCD（"-" 区切り）: "小カテゴリ|0+絞り込みコード" はその絞り込みを持つ商品、それ以外はカテゴリID・小カテゴリID
         var shib = Q("SMALLSHIBCD").Split('-', StringSplitOptions.RemoveEmptyEntries);
-        var codes = shib.Where(x => x.Contains('|')).Select(x => x.Split('|')[1].TrimStart('0')).ToList();
+        var codes = shib.Where(x => x.Contains('|')).Select(x => x.Split('|')[1].TrimStart('0')).Where(c => c != "").ToList(); // "0" はすべて
         var ids = shib.Where(x => !x.Contains('|')).ToList();
         var hits = Filter(cond).Where(p => (codes.Count == 0 || p["shiborikomi"]?.AsArray().Any(n => codes.Contains(S(n).TrimStart('0'))) == true)
             && (ids.Count == 0 || ids.Contains(S(p["category"])) || ids.Contains(S(p["sub_category"])))).Where(p => words.All(w => S(p["shohin_name"]).Contains(w, StringComparison.OrdinalIgnoreCase)

@@ -50,13 +50,15 @@ namespace VallaTro.Tests
         }
 
         /// <summary>新しい端末で規約に同意し、ウォークスルーを進めてログイン画面まで来たセッション</summary>
-        public static DeviceSession AtLoginScreen(params string[] options)
+        public static DeviceSession AtLoginScreen(params string[] options) => new DeviceSession(null, options).PastFirstRun();
+
+        /// <summary>規約に同意し（J1）、ウォークスルーを最後まで進めてログインを押す（J2）</summary>
+        public DeviceSession PastFirstRun()
         {
-            var d = new DeviceSession(null, options);
-            d.Tap("同意する");
-            while (d.Screen.Contains("right_arrow")) d.Tap("right_arrow");
-            d.Tap("[button] ログイン");
-            return d;
+            Tap("同意する");
+            while (Screen.Contains("right_arrow")) Tap("right_arrow");
+            Tap("[button] ログイン");
+            return this;
         }
 
         /// <summary>

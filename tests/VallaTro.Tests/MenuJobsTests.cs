@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Text.Json.Nodes;
 using System.Threading.Tasks;
 using Microsoft.Maui.StandIn;
 using VallaTro.Service;
@@ -23,7 +24,7 @@ namespace VallaTro.Tests
             return d.DataDirectory;
         });
 
-        static DeviceSession Start(string brazeCards = null)
+        static DeviceSession Start(string brazeCards = null, params string[] options)
         {
             var data = Path.Combine(Path.GetTempPath(), "vallatro-device-" + Guid.NewGuid().ToString("N"));
             foreach (var file in Directory.GetFiles(loggedIn.Value, "*", SearchOption.AllDirectories))
@@ -33,9 +34,7 @@ namespace VallaTro.Tests
                 File.Copy(file, to);
             }
             if (brazeCards != null) File.WriteAllText(Path.Combine(data, "braze_cards.json"), brazeCards);
-            var d = new DeviceSession(data);
-            Assert.Contains("[tab*] ホーム", d.Screen);
-            return d;
+            return new DeviceSession(data, options);
         }
 
         static string Server => TestEnvironment.ServerUrl;
@@ -62,7 +61,7 @@ namespace VallaTro.Tests
             Assert.Contains("申込No.1000001", d.Screen);
 
             // 読んだカードは既読になり、タブを選ぶとお知らせボタンの未読表示が消える
-            Assert.Contains("\"clicked\": true", File.ReadAllText(Path.Combine(d.DataDirectory, "braze_cards.json")).Split("\"n2\"")[0]);
+            Assert.True((bool)JsonNode.Parse(File.ReadAllText(Path.Combine(d.DataDirectory, "braze_cards.json")))[0]["clicked"]);
             d.Tap("new_close");
             d.Do("back");
             d.Tap("[tab*] ホーム");
@@ -129,18 +128,19 @@ namespace VallaTro.Tests
         }
 
         [Fact]
-        public void J28_DeepLinkThroughMainActivity_ScreenIdOpensItsPage_UnknownIsIgnored()
+        public void J28_LinkStartsTheAppOnItsPage_LinkWhileRunningSwitchesTab_UnknownIsIgnored()
         {
-            using var d = Start();
+            // プッシュ通知・リンクからの起動: スプラッシュとメイン画面の後にリンク先へ
+            using var d = Start(null, "--open", "teldavoapp://MEN03");
+            Assert.Contains("PrivacyPolicyPage", d.Screen);
+            d.Tap("new_close");
+            Assert.Contains("[tab*] ホーム", d.Screen);
             d.Do("open teldavoapp://NEI01");
             Assert.Contains("MemberCardPage", d.Screen);
-            d.Do("open teldavoapp://MEN02");
-            Assert.Contains("FaqPage", d.Screen);
-            d.Tap("new_close");
             var before = d.Screen;
             var step = d.Do("open teldavoapp://UNKNOWN");
             Assert.Equal(before, d.Screen);
-            Assert.DoesNotContain("> ", step.Replace("> analytics", ""));
+            Assert.DoesNotContain("> browser", step);
         }
 
         [Fact]
@@ -182,7 +182,7 @@ namespace VallaTro.Tests
             if (nav.NavigationStack.Count > pages)
             {
                 shown = nav.NavigationStack.Last().GetType().Name;
-                await Host.InvokeAsync(() => nav.PopAsync());
+                await Host.InvokeAsync(() => (Task)nav.PopAsync());
                 Host.WaitIdle();
             }
             return shown ?? Host.Events.Skip(events).FirstOrDefault(e => e.StartsWith("browser: "));

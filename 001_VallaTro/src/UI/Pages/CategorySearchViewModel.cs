@@ -313,7 +313,8 @@ public class CategorySearchViewModel : BaseViewModel
                     string gaShiboriKomiName = "";
                     if (Constants.Gourmet_cd.Contains(dataViewModel.CategoryItem.CategoryID))
                     {
-                        if (narrowDownConditions.GuRuMeCategoryList.Count() > 0)
+                        narrowDownConditions.shiborikomi_cd_pack = narrowDownConditions.shiborikomi_g_pack = null;
+                        if (narrowDownConditions.GuRuMeCategoryList.Count() > 0 && !narrowDownConditions.GuRuMeCategoryList[0].Equals("すべて"))
                         {
                             foreach (var item in narrowDownConditions.GuRuMeCategoryList)
                             {
