@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+using Microsoft.Maui.ApplicationModel;
 using Microsoft.Maui.Devices.Sensors;
 using Microsoft.Maui.StandIn;
 using VallaTro.AppNet;
@@ -76,7 +77,7 @@ namespace VallaTro.Tests
         {
             var vm = await NearMimosaAsync(c => true);
 
-            await Host.InvokeAsync(() => vm.updateSelectCategoryID("4", true));
+            await Host.InvokeAsync(() => vm.updateSelectCategoryID("4"));
             Assert.Equal(new[] { "1000400" }, vm.ProductList.Select(p => p.strId));
             Assert.Same(vm.ProductList, vm.lanbeVoMapView.ProductList);
 
@@ -88,10 +89,11 @@ namespace VallaTro.Tests
             Assert.Empty(vm.ProductList);
         }
 
-        /// <summary>マスタ（WA0100 のうち keep のカテゴリ）を保存し、ミモザ（大阪・梅田）にいる端末で近くの特典を読み込んだビューモデル</summary>
+        /// <summary>位置情報を許可し、マスタ（WA0100 のうち keep のカテゴリ）を保存して、ミモザ（大阪・梅田）にいる端末で近くの特典を読み込んだビューモデル</summary>
         static async Task<MemberCardViewModel> NearMimosaAsync(System.Func<Models.TeldaVo.Category, bool> keep)
         {
             await PageLoadTests.StartAppAsync();
+            await Permissions.RequestAsync<Permissions.LocationWhenInUse>();
             var master = (await Network.WA0100PostAsync(new WA0100Request { Brand_id = 1001, Kiki_cd = 5000001 })).DeserializedObject.Values.Where(keep).ToList();
             await App.DataBase.SaveTbCategoryItemAsync(master.Select((c, i) => new TB_CATEGORY_ITEM(c, i)).ToList());
             await App.DataBase.SaveTbSubCategoryItemAsync(master.SelectMany(c => c.Sub_categories.Select((s, j) => new TB_SUB_CATEGORY_ITEM(s, c.Ctgr_id ?? 0, j))).ToList());

@@ -22,6 +22,9 @@ namespace VallaTro.Tests
         static readonly CAT01_CategoryViewModel.CategoryItem Gourmet = new() { CategoryName = "グルメ", CategoryID = 165 };
         static readonly CAT01_CategoryViewModel.CategoryItem Stay = new() { CategoryName = "宿泊", CategoryID = 3 };
 
+        // ポップアップのヘッダーの ×（cross_02 に重ねたタップ領域、画面では最初の "[tap] " の行）
+        static void Close(DeviceSession d) => d.Tap("[tap] ");
+
         static int Rows(string screen) => screen.Split('\n').Count(l => l.Contains(": [row] "));
 
         [Fact]
@@ -39,6 +42,7 @@ namespace VallaTro.Tests
             d.Tap("[row] グルメ");
             Assert.Equal(100, Rows(d.Screen));
             d.Tap("メニュー 96"); // 最後の行までスクロールしてタップ → 次の100件を読む
+            Assert.Contains("5,000円 → 4,500円", d.Screen); // 詳細: 有料会員(Fre_kbn 2)の料金
             d.Tap("new_close");
             Assert.Equal(125, Rows(d.Screen));
             Assert.Contains("[row] 全国共通 お食事券", d.Screen);
@@ -58,7 +62,7 @@ namespace VallaTro.Tests
 
             d.Tap("[row] グルメ");
             d.Type("グルメ:", "中華");
-            Assert.Contains("[row] 中華 龍門 横浜中華街", d.Screen.Substring(d.Screen.IndexOf("[row] 全国共通")));
+            Assert.Equal(2, d.Screen.Split('\n').Count(l => l.EndsWith("[row] 中華 龍門 横浜中華街"))); // 一覧と候補
             d.Do($"enter {d.Line("グルメ:")}");
             Assert.Equal(1, Rows(d.Screen));
             Assert.Contains("[row] 中華 龍門 横浜中華街", d.Screen);
@@ -79,7 +83,7 @@ namespace VallaTro.Tests
             d.Tap("narrow_down");
             d.Tap("都道府県");
             d.Tap("[row] 東京都");
-            d.Tap("cross_02");
+            Close(d);
             d.Tap("エリア指定なし");
             d.Tap("[row] 新宿・渋谷");
             d.Tap("カテゴリ");
@@ -94,7 +98,7 @@ namespace VallaTro.Tests
             d.Tap("narrow_down");
             d.Tap("都道府県");
             d.Tap("[row] すべて");
-            d.Tap("cross_02");
+            Close(d);
             d.Tap("カテゴリ");
             d.Tap("[row] すべて");
             d.Tap("選択する");
@@ -134,14 +138,13 @@ namespace VallaTro.Tests
             var app = await PageLoadTests.StartAppAsync();
             // 都道府県・エリア名と地方コードはログイン時に保存されるマスタ（TB_KEN_ITEM など）から引く
             Assert.Equal(0, await Host.InvokeAsync(() => (Task<int>)typeof(Network).GetMethod("LoadMasterDataAsync", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { app.userItem })).Unwrap());
-            app.userItem = null; // マスタ保存で会員が DB から読み直される（テストの会員は DB に無い）ので、テストの会員に戻す
-            await PageLoadTests.StartAppAsync();
+            await PageLoadTests.StartAppAsync(); // マスタ保存の後もテストの会員でログイン中にしておく
             // 小カテゴリ（サーバー）かつ 受付中のみ（端末）: 旅館は受付終了の1件だけ → 該当なし
             var stay = await Host.InvokeAsync(() => new CAT02_SearchResultPage(Stay));
             var popup = await OpenNarrowing(stay);
             await Host.InvokeAsync(() => { stay.ViewModel.narrowDownConditions.SubCategory_id = 302; popup.viewModel.OnlyReceptionCouponClicked(); });
             await Search(stay, popup);
-            Assert.True(stay.ViewModel.IsNoGoodsTextShow, $"DBG {string.Join(",", stay.ViewModel.ResultList.Select(r => r.Shohin_name))} narrow={stay.ViewModel.isSearchWithNarrow} sub={stay.ViewModel.narrowDownConditions.SubCategory_id} acc={stay.ViewModel.narrowDownConditions.isOnlyShowProductAcceptingNow} ken={popup.viewModel.SelectKenName} popups={MopupService.Instance.PopupStack.Count}");
+            Assert.True(stay.ViewModel.IsNoGoodsTextShow);
             Assert.Empty(stay.ViewModel.ResultList);
 
             // グルメ: 大阪府・駐車場あり（サーバー）かつ すぐに使える（端末）→ 該当なし。キーワード検索の絞り込みコードは "小カテゴリ|0+コード"
@@ -178,8 +181,7 @@ namespace VallaTro.Tests
 
         static async Task<CategorySearchPage> OpenNarrowing(CAT02_SearchResultPage page)
         {
-            try { await Until(() => !page.ViewModel.IsIndicatorActive && page.ViewModel.ResultList.Count + (page.ViewModel.IsNoGoodsTextShow ? 1 : 0) > 0); }
-            catch { throw new Exception($"DBG ind={page.ViewModel.IsIndicatorActive} n={page.ViewModel.ResultList.Count} nogoods={page.ViewModel.IsNoGoodsTextShow} start={Settings.GetStartCount()} err={Settings.GetCloseErrorCode()}"); }
+            await Until(() => !page.ViewModel.IsIndicatorActive && (page.ViewModel.ResultList.Count > 0 || page.ViewModel.IsNoGoodsTextShow));
             var popup = await Host.InvokeAsync(() => new CategorySearchPage(page.ViewModel, page.ViewModel.narrowDownConditions));
             await Host.InvokeAsync(() => MopupService.Instance.PushAsync(popup));
             await Until(() => popup.viewModel.SubCategoryList?.Count > 0);
