@@ -81,11 +81,17 @@ namespace VallaTro.Tests
             Assert.Equal(new[] { "1000400" }, vm.ProductList.Select(p => p.strId));
             Assert.Same(vm.ProductList, vm.lanbeVoMapView.ProductList);
 
-            var none = Host.InvokeAsync(() => vm.updateSelectCategoryID("2", true));
-            Host.WaitIdle();
-            Assert.Contains("alert:  | 該当する特典がありません。 | OK", Host.Events.ToList());
-            Host.Answer("OK");
-            await none;
+            var shown = new List<string>();
+            Host.AutoAnswer = dialog => { lock (shown) shown.Add(dialog.Message); return "OK"; };
+            try
+            {
+                await Host.InvokeAsync(() => vm.updateSelectCategoryID("2", true));
+            }
+            finally
+            {
+                Host.AutoAnswer = null;
+            }
+            Assert.Contains("該当する特典がありません。", shown);
             Assert.Empty(vm.ProductList);
         }
 
