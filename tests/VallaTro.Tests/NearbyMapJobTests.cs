@@ -99,6 +99,8 @@ namespace VallaTro.Tests
         static async Task<MemberCardViewModel> NearMimosaAsync(System.Func<Models.TeldaVo.Category, bool> keep)
         {
             await PageLoadTests.StartAppAsync();
+            // 前のテストが残したダイアログを閉じる（AlertDialog は表示中のあいだ次の警告を出さない）
+            foreach (var left in Host.Dialogs.ToList()) Host.Answer(left.Buttons.Last());
             await Permissions.RequestAsync<Permissions.LocationWhenInUse>();
             var master = (await Network.WA0100PostAsync(new WA0100Request { Brand_id = 1001, Kiki_cd = 5000001 })).DeserializedObject.Values.Where(keep).ToList();
             await App.DataBase.SaveTbCategoryItemAsync(master.Select((c, i) => new TB_CATEGORY_ITEM(c, i)).ToList());
