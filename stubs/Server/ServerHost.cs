@@ -125,6 +125,10 @@ public class Store
                 return Results.Text(pw);
             }
         });
+        // クラブサイトの簡単ログイン（ログイン済の会員）: アプリに戻るリンク teldavoapp://login?value=暗号化(日時 + ブランド6桁 + 会員ID)
+        app.MapGet("/share/AASC10511.cfm", (long brand_id, long user_id) =>
+            !Members().Any(m => (long)m["user_id"] == user_id && (long)m["brand_id"] == brand_id) ? Results.NotFound()
+            : Results.Text("teldavoapp://login?value=" + Uri.EscapeDataString(Encrypt($"{DateTime.Now:yyyyMMddHHmmss}{brand_id:D6}{user_id}", "login_link_aes"))));
         app.MapGet("/coa/apps/json/version.json", () => Results.Json(data["version"]));
         app.MapMethods("/coa/apps/json/url_info.json", new[] { "GET", "POST" }, () =>
             Results.Json(new JsonObject(data["url_info"].AsObject().Select(kv => KeyValuePair.Create(kv.Key, (JsonNode)Url($"coa/apps/html/{kv.Key}.html?lang=ja"))))));
@@ -193,13 +197,13 @@ public class Store
         return res;
     }
 
-    string Encrypt(string value)
+    string Encrypt(string value, string keys = "aes")
     {
         using var aes = Aes.Create();
         aes.Mode = CipherMode.CBC;
         aes.Padding = PaddingMode.PKCS7;
-        aes.Key = Encoding.UTF8.GetBytes(S(data["aes"]["key"]));
-        aes.IV = Encoding.UTF8.GetBytes(S(data["aes"]["iv"]));
+        aes.Key = Encoding.UTF8.GetBytes(S(data[keys]["key"]));
+        aes.IV = Encoding.UTF8.GetBytes(S(data[keys]["iv"]));
         var bytes = Encoding.UTF8.GetBytes(value);
         return Convert.ToBase64String(aes.CreateEncryptor().TransformFinalBlock(bytes, 0, bytes.Length));
     }
