@@ -7,6 +7,10 @@ namespace Android.Content
     {
         public virtual PM.PackageManager PackageManager { get; } = new PM.PackageManager();
 
+        /// <summary>The installed app (the assembly of its Application class) and its resources.</summary>
+        public virtual string PackageName => "jp.co.vallatro.app";
+        public virtual Res.Resources Resources => Res.Resources.Of(Android.App.Application.Context.GetType().Assembly);
+
         /// <summary>The device program wires this to its event line (settings: ACTION).</summary>
         public static Action<Intent> Started;
 

@@ -61,8 +61,12 @@ static class Program
         Android.Widget.Toast.Shown = text => Host.Record($"toast: {text}");
         Com.Braze.Braze.Logged += line => Host.Record($"analytics: {line}");
         OfflineNetwork.Install();
-        // アプリのレイアウト（res/layout）: お知らせ一覧は Braze のコンテンツカード表示だけ
+        // アプリのレイアウト（res/layout）: お知らせ一覧は Braze のコンテンツカード表示だけ、ホームのバナー領域は空の枠
         Android.Views.LayoutInflater.Layouts[VallaTro.Resource.Layout.BrazeContentCard] = ctx => new Com.Braze.UI.Contentcards.ContentCardsView(ctx);
+        Android.Views.LayoutInflater.Layouts[VallaTro.Resource.Layout.homePageBanner] = ctx => new Android.Widget.FrameLayout(ctx);
+        // 地図のピンの見出し: その位置の近くの特典の名前
+        Com.Lanbevo.Android.Zms.Maps.MapView.LabelCaption = p => (Microsoft.Maui.Controls.Shell.Current?.CurrentPage?.BindingContext as VallaTro.UI.Pages.MemberCardViewModel)?.ProductList
+            .FirstOrDefault(x => x.latitude == p.Latitude && x.longitude == p.Longitude)?.Shohin_name;
 
         Console.WriteLine($"data: {data}");
         Host.Start();
@@ -73,8 +77,6 @@ static class Program
             new VallaTro.Android.MainApplication().OnCreate();
             activity = new VallaTro.Android.MainActivity { Intent = launch == null ? new Intent(Intent.ActionMain) : new Intent(Intent.ActionView, Android.Net.Uri.Parse(launch)) };
             activity.PerformCreate(null);
-            ShellRenderer.Install();
-            MapView.Install();
             activity.PerformResume();
         });
         Show();
@@ -103,11 +105,11 @@ static class Program
                     Do(() =>
                     {
                         activity.PerformNewIntent(new Intent(Intent.ActionView, Android.Net.Uri.Parse(rest)));
-                        if (paused) { activity.PerformResume(); ShellRenderer.Resumed(); }
+                        if (paused) activity.PerformResume();
                     });
                     paused = false; break;
-                case "sleep": Do(() => { ShellRenderer.Paused(); activity.PerformPause(); }); paused = true; break;
-                case "resume": Do(() => { activity.PerformResume(); ShellRenderer.Resumed(); }); paused = false; break;
+                case "sleep": Do(activity.PerformPause); paused = true; break;
+                case "resume": Do(activity.PerformResume); paused = false; break;
                 case "wait": Thread.Sleep(int.TryParse(rest, out var ms) ? ms : 1000); break;
                 case "show": break;
                 case "quit": Environment.Exit(0); break;

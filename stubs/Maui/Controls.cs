@@ -292,8 +292,9 @@ namespace Microsoft.Maui.Controls
         public override string ToString() => "stream";
     }
 
-    public class Image : View
+    public class Image : View, IImageController
     {
+        public static readonly BindableProperty IsLoadingProperty = BP.Of<Image, bool>(nameof(IsLoading));
         public static readonly BindableProperty SourceProperty = BP.Of<Image, ImageSource>(nameof(Source));
         public static readonly BindableProperty AspectProperty = BP.Of<Image, Aspect>(nameof(Aspect));
         public static readonly BindableProperty IsAnimationPlayingProperty = BP.Of<Image, bool>(nameof(IsAnimationPlaying));
@@ -302,7 +303,8 @@ namespace Microsoft.Maui.Controls
         public Aspect Aspect { get => (Aspect)GetValue(AspectProperty); set => SetValue(AspectProperty, value); }
         public bool IsAnimationPlaying { get => (bool)GetValue(IsAnimationPlayingProperty); set => SetValue(IsAnimationPlayingProperty, value); }
         public bool IsOpaque { get => (bool)GetValue(IsOpaqueProperty); set => SetValue(IsOpaqueProperty, value); }
-        public bool IsLoading => false;
+        public bool IsLoading => (bool)GetValue(IsLoadingProperty);
+        void IImageController.SetIsLoading(bool isLoading) => SetValue(IsLoadingProperty, isLoading);
     }
 
     // WebView：Navigating で Cancel できる、履歴つき

@@ -366,9 +366,9 @@ namespace Microsoft.Maui.Controls
         public bool IsFocused => (bool)GetValue(IsFocusedProperty);
         public int TabIndex { get => (int)GetValue(TabIndexProperty); set => SetValue(TabIndexProperty, value); }
 
-        // ネイティブ表示の代わり（端末が Host.CreateHandler で用意するもの、無ければ登録されたハンドラー、どちらも無ければ null）
+        // ネイティブ表示（MauiProgram で登録されたハンドラー・レンダラー、無ければ null）
         IViewHandler _handler;
-        public IViewHandler Handler { get => _handler ??= Microsoft.Maui.StandIn.Host.CreateHandler?.Invoke(this) ?? Handlers.ViewHandler.Create(this); set => _handler = value; }
+        public IViewHandler Handler { get => _handler ??= Microsoft.Maui.Handlers.ViewHandler.Create(this); set => _handler = value; }
         public double X { get; private set; }
         public double Y { get; private set; }
         public double Width { get; private set; } = -1;

@@ -83,8 +83,15 @@ namespace Microsoft.Maui
     {
         bool _started, _paused;
 
+        internal static MauiAppCompatActivity Current { get; private set; }
+        internal bool IsPaused => _paused;
+
+        // シェルのフラグメント（下のタブ）: アクティビティの再開の後に再開し、一時停止の前に一時停止する
+        static Controls.Handlers.Compatibility.ShellRenderer ShellRenderer => (Controls.Application.Current?.MainPage as Controls.Shell)?.Handler as Controls.Handlers.Compatibility.ShellRenderer;
+
         protected override void OnCreate(Android.OS.Bundle savedInstanceState)
         {
+            Current = this;
             base.OnCreate(savedInstanceState);
             var app = MauiApplication.Current?.EnsureApplication() ?? throw new InvalidOperationException("MauiApplication.OnCreate has not run");
             _started = true;
@@ -95,12 +102,14 @@ namespace Microsoft.Maui
         {
             base.OnResume();
             if (_paused && _started) { _paused = false; Controls.Application.Current?.SendResume(); }
+            StandIn.Host.Post(() => ShellRenderer?.Resume());
         }
 
         protected override void OnPause()
         {
             base.OnPause();
             if (!_started || _paused) return;
+            ShellRenderer?.Pause();
             _paused = true;
             Controls.Application.Current?.SendSleep();
         }

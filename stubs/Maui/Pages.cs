@@ -530,7 +530,8 @@ namespace Microsoft.Maui.Controls
 
         internal override IEnumerable<Element> LogicalChildren => Items.Concat<Element>(_flyoutViews ?? Enumerable.Empty<View>()).Concat(base.LogicalChildren);
 
-        protected override void OnAppearing() { _ = FlyoutViews; base.OnAppearing(); }
+        // 表示でシェルのレンダラー（Android のフラグメントと下のタブ）ができる
+        protected override void OnAppearing() { _ = FlyoutViews; _ = Handler; base.OnAppearing(); }
 
         protected override bool OnBackButtonPressed()
         {

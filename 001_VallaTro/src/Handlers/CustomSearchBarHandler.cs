@@ -5,7 +5,7 @@ using Android.Views;
 using Android.Widget;
 using Microsoft.Maui.Handlers;
 using View = Android.Views.View;
-using Android.Webkit;
+using Color = Android.Graphics.Color;
 using AndroidX.AppCompat.Widget;
 
 namespace VallaTro.Handlers

@@ -6,8 +6,6 @@ using Android.Views;
 using Android.Widget;
 using Microsoft.Maui.Handlers;
 using View = Android.Views.View;
-using Android.Webkit;
-using Java.Util.Zip;
 using Microsoft.Maui.Platform;
 using VallaTro.Android;
 

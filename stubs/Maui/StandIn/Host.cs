@@ -163,8 +163,7 @@ namespace Microsoft.Maui.StandIn
         public static Func<bool> PopupBack { get; set; }
         public static Func<object, bool> TapHook { get; set; }
 
-        // ---- ネイティブ表示（地図など）: 端末が要素ごとに用意する。IScreenLines なら画面の行を出す（行の Target が Action ならタップで呼ぶ）
-        public static Func<VisualElement, IViewHandler> CreateHandler { get; set; }
+        // ---- ネイティブ表示（地図など）: ハンドラーの表示が IScreenLines なら画面の行を出す（行の Target が Action ならタップで呼ぶ）
         public interface IScreenLines { IEnumerable<ScreenLine> ScreenLines(); }
 
         // ---- 画面の読み取り
@@ -220,7 +219,7 @@ namespace Microsoft.Maui.StandIn
         static void Walk(Element e, List<ScreenLine> lines, bool isPage = false)
         {
             if (e is VisualElement ve && !ve.IsVisible) return;
-            if (e is VisualElement nv && nv.Handler is IScreenLines native) { lines.AddRange(native.ScreenLines()); return; }
+            if (e is VisualElement nv && nv.Handler is IScreenLines native && native.ScreenLines().ToList() is { Count: > 0 } nativeLines) { lines.AddRange(nativeLines); return; }
             string tap = HasTap(e) ? " [tap]" : "";
             switch (e)
             {
@@ -276,6 +275,7 @@ namespace Microsoft.Maui.StandIn
                     if (card == null) { cv.Position = r.Index; return true; }
                     target = card; break;
                 case RowTarget r when r.List is CollectionView col && r.Index < col.Rows.Count: col.SelectedItem = col.Rows[r.Index].Item; return true;
+                case ShellSection s when s.Parent is ShellItem { Parent: Shell { Handler: Controls.Handlers.Compatibility.ShellRenderer r } } && r.Tap(s): return true;
                 case ShellSection s when s.Parent is ShellItem si: si.CurrentItem = s; if (si.Parent is Shell sh) sh.CurrentItem = si; return true;
                 case MenuItem m: m.SendClicked(); return true;
             }

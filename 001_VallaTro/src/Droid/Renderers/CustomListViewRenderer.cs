@@ -74,7 +74,7 @@ namespace VallaTro.Droid.Renderers
             {
                 try
                 {
-                    Android.Views.View c = Control.GetChildAt(0);
+                    global::Android.Views.View c = Control.GetChildAt(0);
                     int scrolly = -(int)c.Top;
 
                     // The above expression should work, but it returns incorrect results sometimes (to be specific, although not exclusively, top is negative but it shouldn't).

@@ -1,5 +1,6 @@
 using Android.Content;
 using Android.OS;
+using Com.Lanbevo.Android.Zms.Maps;
 using VallaTro.Platforms.Android.Service;
 using VallaTro.Service;
 using VallaTro.UI.Pages;
@@ -20,6 +21,15 @@ namespace VallaTro.Android
             Instance = this;
             IDialogService.getInstance(new ReproSeting());
             base.OnCreate(savedInstanceState);
+
+            // 地図 SDK の初期化（失敗時は近くの特典の再読込で LANBEVOMapViewHandler が再初期化する: MAP_INITIALIZATION）
+            Task.Run(() =>
+            {
+                if (MapInitializer.Initialize(MainActivityContext, @"core.its-mo.com", @"YOUR_LANBEVO_CLIENT_ID", @"YOUR_LANBEVO_SECRET_KEY") == 0)
+                {
+                    App.Instance.mapInitializationFail = false;
+                }
+            });
 
             // 起動時のディープリンクはスプラッシュ・ログイン後に処理する（RunCustomScheme）
             if (Intent?.Data != null)

@@ -9,6 +9,9 @@ namespace VallaTro
         {
             // BrazeContentCard.xml: Braze の ContentCardsFragment だけを置いたお知らせ一覧
             public const int BrazeContentCard = 0x7F0C0100;
+
+            // homePageBanner.xml: ホームのバナー領域（HomeBannerViewHandler が Inflate）
+            public const int homePageBanner = 0x7F0C0101;
         }
     }
 }

@@ -5,6 +5,7 @@ using Android.Graphics;
 using Android.Text;
 using Android.Views;
 using AWidget = Android.Widget;
+using Color = Android.Graphics.Color;
 using Microsoft.Maui;
 
 namespace VallaTro.Platforms.Android.Renderers

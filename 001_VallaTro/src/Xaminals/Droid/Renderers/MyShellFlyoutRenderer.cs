@@ -2,6 +2,7 @@ using Android.Content;
 using Android.Views;
 using AndroidX.DrawerLayout.Widget;
 using Microsoft.Maui.Controls.Platform.Compatibility;
+using View = Android.Views.View;
 
 namespace Xaminals.Droid.Renderers
 {

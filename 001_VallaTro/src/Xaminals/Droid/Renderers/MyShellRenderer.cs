@@ -2,7 +2,6 @@ using Android.Content;
 using Android.Content.Res;
 using Android.Graphics.Drawables;
 using Android.OS;
-using AndroidX.Core.Content;
 using Google.Android.Material.BottomNavigation;
 
 namespace Xaminals.Droid.Renderers
@@ -33,5 +32,7 @@ namespace Xaminals.Droid.Renderers
             _MyShell.ResetImagesDelege = renderer.ResetImages;
             return renderer;
         }
+
+        protected override Microsoft.Maui.Controls.Platform.Compatibility.IShellFlyoutRenderer CreateShellFlyoutRenderer() => new MyShellFlyoutRenderer(this, AndroidContext);
     }
 }
