@@ -74,8 +74,6 @@ namespace Android.Widget
         public int FirstVisiblePosition { get; set; }
         public event EventHandler<ScrollEventArgs> Scroll;
 
-        protected void OnScroll(int firstVisibleItem) => Scroll?.Invoke(this, new ScrollEventArgs { FirstVisibleItem = firstVisibleItem });
-
         public class ScrollEventArgs : EventArgs
         {
             public int FirstVisibleItem { get; set; }

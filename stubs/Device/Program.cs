@@ -61,9 +61,8 @@ static class Program
         Android.Widget.Toast.Shown = text => Host.Record($"toast: {text}");
         Com.Braze.Braze.Logged += line => Host.Record($"analytics: {line}");
         OfflineNetwork.Install();
-        // アプリのレイアウト（res/layout）: お知らせ一覧は Braze のコンテンツカード表示だけ、ホームのバナー領域は空の枠
+        // アプリのレイアウト（res/layout）: お知らせ一覧は Braze のコンテンツカード表示だけ
         Android.Views.LayoutInflater.Layouts[VallaTro.Resource.Layout.BrazeContentCard] = ctx => new Com.Braze.UI.Contentcards.ContentCardsView(ctx);
-        Android.Views.LayoutInflater.Layouts[VallaTro.Resource.Layout.homePageBanner] = ctx => new Android.Widget.FrameLayout(ctx);
         // 地図のピンの見出し: その位置の近くの特典の名前
         Com.Lanbevo.Android.Zms.Maps.MapView.LabelCaption = p => (Microsoft.Maui.Controls.Shell.Current?.CurrentPage?.BindingContext as VallaTro.UI.Pages.MemberCardViewModel)?.ProductList
             .FirstOrDefault(x => x.latitude == p.Latitude && x.longitude == p.Longitude)?.Shohin_name;
