@@ -134,8 +134,8 @@ public class Store
             Results.Json(new JsonObject(data["url_info"].AsObject().Select(kv => KeyValuePair.Create(kv.Key, (JsonNode)Url($"coa/apps/html/{kv.Key}.html?lang=ja"))))));
         app.MapMethods("/coa/apps/html/{name}.html", new[] { "GET", "HEAD" }, (string name) => data["url_info"][name] is JsonNode title
             ? Results.Content($"<html><body><h1>{title}</h1></body></html>", "text/html; charset=utf-8") : Results.NotFound());
-        // アプリが固定パスで読む画像（ウォークスルー、ログイン、ご案内）: 絵は無いので空白のプレースホルダー（1x1 GIF）
-        foreach (var img in new[] { "/apps/img/{name}", "/coa/apps/img/{name}" })
+        // アプリが固定パスで読む画像（ウォークスルー、ログイン、ご案内）とクラブサイトの特典画像（site_url + image_file_name）: 絵は無いので空白のプレースホルダー（1x1 GIF）
+        foreach (var img in new[] { "/apps/img/{name}", "/coa/apps/img/{name}" }.Concat(Arr("brands").Select(b => $"/{S(b["site_url"])}img/{{**name}}")))
             app.MapMethods(img, new[] { "GET", "HEAD" }, (string name) => new[] { ".gif", ".jpg", ".png" }.Contains(Path.GetExtension(name))
                 ? Results.File(Convert.FromBase64String("R0lGODlhAQABAIAAAP///wAAACH5BAEAAAAALAAAAAABAAEAAAICRAEAOw=="), "image/gif") : Results.NotFound());
     }

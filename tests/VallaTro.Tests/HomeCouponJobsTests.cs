@@ -1,10 +1,15 @@
+using System;
+using System.Collections.Concurrent;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.StandIn;
+using Android.Graphics.Drawables;
+using Microsoft.Maui.Controls.Compatibility.Platform.Android;
 using VallaTro.DB;
 using VallaTro.UI.Pages;
+using VallaTro.UI.Views;
 using Xunit;
 
 namespace VallaTro.Tests
@@ -124,6 +129,44 @@ namespace VallaTro.Tests
             finally
             {
                 foreach (var fav in await App.DataBase.GetProductFav()) await App.DataBase.DeleteProductFavAsync(fav);
+            }
+        }
+
+        [Fact]
+        public async Task FavouriteRowImageLoadsFromTheClubSiteElseShowsThePlaceholder()
+        {
+            var app = await PageLoadTests.StartAppAsync();
+            var user = app.userItem;
+            app.userItem = new TB_USER_ITEM { User_id = 10000001, Brand_id = 1001, Kiki_cd = 5000001, Fre_kbn = "2", Br_url_w_sp = Url + "sample/" };
+            await App.DataBase.InsertProductFavAsync(new TB_PRODUCT_FAV_ITEM { request_no = "1000001", vc_tokuten_group_cd = "001" });
+            var page = await Host.InvokeAsync(() => new AreaCouponPage());
+            try
+            {
+                await Host.InvokeAsync(() => page.Navigation.PushModalAsync(page));
+                var list = (ListView)page.FindByName("xListView");
+                for (int i = 0; i < 100 && await Host.InvokeAsync(() => list.Rows.Count) == 0; i++) await Task.Delay(100);
+                Host.WaitIdle();
+                var image = await Host.InvokeAsync(() => list.Rows.Single().Visual.Descendants().OfType<ImageView>().Single());
+                var loaded = new BlockingCollection<string>();
+                image.PropertyChanged += (s, e) =>
+                {
+                    if (e.PropertyName == nameof(Image.IsLoading) && !image.IsLoading)
+                        loaded.Add((((ImageRenderer)image.Handler).Control.Drawable as BitmapDrawable)?.Bitmap.ToString());
+                };
+                // 画面に出た行の ImageView に ImageViewRenderer ができ、MyImageLoaderSourceHandler がクラブサイトの画像を読む
+                Assert.Contains(Host.Screen(), l => l.Text.StartsWith("[row] 和食処 さくら 新宿店"));
+                Assert.True(loaded.TryTake(out var served, 10000));
+                Assert.Equal("stream", served);
+                // どのクラブサイトの画像でもない（404）→ プレースホルダー
+                await Host.InvokeAsync(() => image.Source = new UriImageSource { Uri = new Uri(Url + "img/shohin/1000001.jpg") });
+                Assert.True(loaded.TryTake(out var unserved, 10000));
+                Assert.Equal("placeholder", unserved);
+            }
+            finally
+            {
+                await Host.InvokeAsync(() => page.Navigation.PopModalAsync());
+                foreach (var fav in await App.DataBase.GetProductFav()) await App.DataBase.DeleteProductFavAsync(fav);
+                app.userItem = user;
             }
         }
 

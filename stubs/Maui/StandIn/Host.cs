@@ -207,6 +207,8 @@ namespace Microsoft.Maui.StandIn
         static bool Interactive(Element e) => e is Button || e is ImageButton || e is InputView || e is Switch || e is WebView || e is ListView || e is ItemsView;
 
         static string Texts(Element e) => string.Join(" ", new[] { e }.Concat(e.Descendants()).Where(Visible).Select(TextOf).Where(t => !string.IsNullOrWhiteSpace(t)));
+        // 表示する行の中の要素にもハンドラー・レンダラーを作る（Android は表示するセルの要素ごとに作る）
+        static string Row(Element row) { foreach (var v in new[] { row }.Concat(row.Descendants()).OfType<VisualElement>()) _ = v.Handler; return Texts(row); }
         static bool Visible(Element e) { for (var x = e; x != null; x = x.Parent) if (x is VisualElement ve && !ve.IsVisible) return false; return true; }
         static string TextOf(Element e) => e switch
         {
@@ -238,7 +240,7 @@ namespace Microsoft.Maui.StandIn
                     if (lv.Header is Element h) Walk(h, lines);
                     for (int i = 0; i < lv.Rows.Count; i++)
                     {
-                        lines.Add(new ScreenLine("[row] " + Texts(lv.Rows[i].Visual), new RowTarget(lv, i)));
+                        lines.Add(new ScreenLine("[row] " + Row(lv.Rows[i].Visual), new RowTarget(lv, i)));
                         // 行の中のボタン（お気に入りのハートなど）は行の下に別の行として出す
                         foreach (var ib in lv.Rows[i].Visual.Descendants().OfType<ImageButton>().Where(Visible))
                             lines.Add(new ScreenLine($"  [imagebutton] {ib.Source}", ib));
@@ -247,7 +249,7 @@ namespace Microsoft.Maui.StandIn
                     return;
                 case ItemsView iv2:
                     int cur = iv2 is CarouselView cv ? cv.Position : -1;
-                    for (int i = 0; i < iv2.Rows.Count; i++) lines.Add(new ScreenLine($"[row{(i == cur ? "*" : "")}] " + Texts(iv2.Rows[i].Visual), new RowTarget(iv2, i)));
+                    for (int i = 0; i < iv2.Rows.Count; i++) lines.Add(new ScreenLine($"[row{(i == cur ? "*" : "")}] " + Row(iv2.Rows[i].Visual), new RowTarget(iv2, i)));
                     return;
             }
             if (tap != "" && !isPage && !e.Descendants().Any(Interactive))
