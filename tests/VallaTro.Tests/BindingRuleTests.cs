@@ -21,7 +21,7 @@ namespace VallaTro.Tests
             // 1000001: クーポンURLあり / 1000020: クーポンURLなし（サーバー stand-in の data.json）
             var withUrl = await Host.InvokeAsync(() => new NativeCouponDetailPage("1000001", "001"));
             var withoutUrl = await Host.InvokeAsync(() => new NativeCouponDetailPage("1000020", "001"));
-            await Until(() => withUrl.ViewModel.PageVisible && withoutUrl.ViewModel.PageVisible);
+            await TestEnvironment.Until(() => withUrl.ViewModel.PageVisible && withoutUrl.ViewModel.PageVisible);
 
             var labels = await Host.InvokeAsync(() => withUrl.Descendants().OfType<Label>().Select(l => l.Text).ToList());
             Assert.Contains("和食処 さくら 新宿店", labels);
@@ -39,11 +39,5 @@ namespace VallaTro.Tests
         }
 
         static Button UseButton(Page page) => page.Descendants().OfType<Button>().Single(b => b.Text == "クーポンを使う");
-
-        static async Task Until(Func<bool> done)
-        {
-            for (var i = 0; i < 100 && !await Host.InvokeAsync(done); i++) await Task.Delay(100);
-            Assert.True(await Host.InvokeAsync(done));
-        }
     }
 }

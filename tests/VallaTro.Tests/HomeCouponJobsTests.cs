@@ -144,7 +144,7 @@ namespace VallaTro.Tests
             {
                 await Host.InvokeAsync(() => page.Navigation.PushModalAsync(page));
                 var list = (ListView)page.FindByName("xListView");
-                for (int i = 0; i < 100 && await Host.InvokeAsync(() => list.Rows.Count) == 0; i++) await Task.Delay(100);
+                await TestEnvironment.Until(() => list.Rows.Count > 0);
                 Host.WaitIdle();
                 var image = await Host.InvokeAsync(() => list.Rows.Single().Visual.Descendants().OfType<ImageView>().Single());
                 var loaded = new BlockingCollection<string>();

@@ -103,7 +103,7 @@ namespace VallaTro.Tests
             foreach (var left in Host.Dialogs.ToList()) Host.Answer(left.Buttons.Last());
             await Permissions.RequestAsync<Permissions.LocationWhenInUse>();
             // 起動時の初期化（MainActivity）が終わってから、それが失敗した端末にする
-            await Until(() => !App.Instance.mapInitializationFail);
+            await TestEnvironment.Until(() => !App.Instance.mapInitializationFail);
             App.Instance.mapInitializationFail = true;
             var shown = new List<string>();
             Host.AutoAnswer = dialog => { lock (shown) shown.Add(dialog.Message); return dialog.Buttons.Last(); };
@@ -116,21 +116,15 @@ namespace VallaTro.Tests
                 Assert.Empty(native.ScreenLines());
 
                 await Host.InvokeAsync(map.InitializationMap);
-                await Until(() => !App.Instance.mapInitializationFail);
+                await TestEnvironment.Until(() => !App.Instance.mapInitializationFail);
                 await Host.InvokeAsync(() => { map.RefreshLocation(); map.ReLoadMap(); });
-                await Until(() => native.ScreenLines().Any(l => l.Text.StartsWith("[map] 35.6812, 139.7671")));
+                await TestEnvironment.Until(() => native.ScreenLines().Any(l => l.Text.StartsWith("[map] 35.6812, 139.7671")));
                 Assert.Contains(native.ScreenLines(), l => l.Text.StartsWith("[pin] map_icon_05") && l.Text.Contains("(35.6900, 139.7000)"));
             }
             finally
             {
                 Host.AutoAnswer = null;
             }
-        }
-
-        static async Task Until(System.Func<bool> done)
-        {
-            for (int i = 0; i < 100 && !await Host.InvokeAsync(done); i++) await Task.Delay(100);
-            Assert.True(await Host.InvokeAsync(done));
         }
 
         /// <summary>位置情報を許可し、マスタ（WA0100 のうち keep のカテゴリ）を保存して、ミモザ（大阪・梅田）にいる端末で近くの特典を読み込んだビューモデル</summary>

@@ -112,9 +112,9 @@ namespace VallaTro.Tests
             await PageLoadTests.StartAppAsync();
             var page = await Host.InvokeAsync(() => new CAT02_SearchResultPage(Gourmet));
             var vm = page.ViewModel;
-            await Until(() => vm.ResultList.Count == 100 && !vm.IsIndicatorActive);
+            await TestEnvironment.Until(() => vm.ResultList.Count == 100 && !vm.IsIndicatorActive, 150);
             await ScrollToEnd(page);
-            await Until(() => vm.ResultList.Count == 125 && !vm.IsIndicatorActive);
+            await TestEnvironment.Until(() => vm.ResultList.Count == 125 && !vm.IsIndicatorActive, 150);
             await ScrollToEnd(page); // もう無い（WA0360 は 1000 を返す）
             Assert.Equal(125, vm.ResultList.Count);
             Assert.Equal(Enumerable.Range(1, 125), vm.ResultList.Select(r => r.Seq_no.Value));
@@ -124,7 +124,7 @@ namespace VallaTro.Tests
             await Host.InvokeAsync(() => { var bar = page.Descendants().OfType<SearchBar>().Single(); bar.Text = "焼肉"; Host.Enter(bar); });
             for (int n = 20; n <= 120; n += 20)
             {
-                await Until(() => vm.ResultList.Count == n && !vm.IsIndicatorActive);
+                await TestEnvironment.Until(() => vm.ResultList.Count == n && !vm.IsIndicatorActive, 150);
                 await ScrollToEnd(page);
             }
             await Task.Run(() => Host.WaitIdle());
@@ -181,10 +181,10 @@ namespace VallaTro.Tests
 
         static async Task<CategorySearchPage> OpenNarrowing(CAT02_SearchResultPage page)
         {
-            await Until(() => !page.ViewModel.IsIndicatorActive && (page.ViewModel.ResultList.Count > 0 || page.ViewModel.IsNoGoodsTextShow));
+            await TestEnvironment.Until(() => !page.ViewModel.IsIndicatorActive && (page.ViewModel.ResultList.Count > 0 || page.ViewModel.IsNoGoodsTextShow), 150);
             var popup = await Host.InvokeAsync(() => new CategorySearchPage(page.ViewModel, page.ViewModel.narrowDownConditions));
             await Host.InvokeAsync(() => MopupService.Instance.PushAsync(popup));
-            await Until(() => popup.viewModel.SubCategoryList?.Count > 0);
+            await TestEnvironment.Until(() => popup.viewModel.SubCategoryList?.Count > 0, 150);
             await Task.Run(() => Host.WaitIdle());
             return popup;
         }
@@ -194,7 +194,7 @@ namespace VallaTro.Tests
             int changes = 0;
             page.ViewModel.ResultList.CollectionChanged += (s, e) => changes++;
             await Host.InvokeAsync(() => popup.viewModel.SelectClick.Execute(null));
-            await Until(() => changes > 0 && !page.ViewModel.IsIndicatorActive);
+            await TestEnvironment.Until(() => changes > 0 && !page.ViewModel.IsIndicatorActive, 150);
         }
 
         static Task ScrollToEnd(CAT02_SearchResultPage page) => Host.InvokeAsync(() =>
@@ -202,11 +202,5 @@ namespace VallaTro.Tests
             var list = page.Descendants().OfType<ListView>().First(l => l.ItemsSource == page.ViewModel.ResultList);
             list.ScrollTo(page.ViewModel.ResultList.Last(), ScrollToPosition.End, false);
         });
-
-        static async Task Until(Func<bool> done)
-        {
-            for (var i = 0; i < 150 && !await Host.InvokeAsync(done); i++) await Task.Delay(100);
-            Assert.True(await Host.InvokeAsync(done));
-        }
     }
 }

@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Threading.Tasks;
+using Microsoft.Maui.StandIn;
 
 namespace VallaTro.Tests
 {
@@ -48,6 +50,13 @@ namespace VallaTro.Tests
                     return serverUrl;
                 }
             }
+        }
+
+        /// <summary>UI スレッドで条件が成り立つまで 0.1 秒ごとに待つ（tries 回まで、成り立たなければ失敗）</summary>
+        public static async Task Until(Func<bool> done, int tries = 100)
+        {
+            for (var i = 0; i < tries && !await Host.InvokeAsync(done); i++) await Task.Delay(100);
+            Xunit.Assert.True(await Host.InvokeAsync(done));
         }
     }
 }
