@@ -29,7 +29,7 @@ namespace VallaTro.AppNet.Api
         [JsonProperty(PropertyName = "t_user_id2")]
         public string T_user_id2 { get; set; }	//トライアル会員ID2
 
-        public bool IsValid()
+        public override bool IsValid()
         {
             if (!base.IsValid()) { return false; }
             if (User_id == null || Brand_id == null || Kiki_cd == null) { return false; }
