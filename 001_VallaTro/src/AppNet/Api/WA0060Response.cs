@@ -191,7 +191,7 @@ namespace VallaTro.AppNet.Api
         {
             get
             {
-                return int.Parse(Utils.DecryptAES256(_Fe_from));
+                return _Fe_from == null ? (int?)null : int.Parse(Utils.DecryptAES256(_Fe_from));
             }
             set
             {
@@ -207,7 +207,7 @@ namespace VallaTro.AppNet.Api
         {
             get
             {
-                return int.Parse(Utils.DecryptAES256(_Fe_to));
+                return _Fe_to == null ? (int?)null : int.Parse(Utils.DecryptAES256(_Fe_to));
             }
             set
             {
@@ -223,7 +223,7 @@ namespace VallaTro.AppNet.Api
         {
             get
             {
-                return long.Parse(Utils.DecryptAES256(_Nykiym));
+                return _Nykiym == null ? (long?)null : long.Parse(Utils.DecryptAES256(_Nykiym));
             }
             set
             {
