@@ -118,12 +118,12 @@ namespace VallaTro.AppNet.Api
                 if (Shohin_name.Length > shohin_name_length) { return false; }
 
                 // 商品名称カナ
-                if (Shohin_kana == null) { return false; }
-                if (Shohin_kana.Length > shohin_name_length) { return false; }
+                if (Shohin_kana != null
+                    && Shohin_kana.Length > shohin_name_length) { return false; }
 
                 // 商品略称
-                if (Shohin_ryaku == null) { return false; }
-                if (Shohin_ryaku.Length > shohin_ryaku_length) { return false; }
+                if (Shohin_ryaku != null
+                    && Shohin_ryaku.Length > shohin_ryaku_length) { return false; }
 
                 // 特典グループ名称
                 if (Vc_tokuten_group_name != null
