@@ -59,6 +59,12 @@ namespace VallaTro.Handlers
 
         protected override void DisconnectHandler(Com.Lanbevo.Android.Zms.Maps.MapView platformView)
         {
+            if (helper != null)
+            {
+                MessagingCenter.Unsubscribe<LANBEVOMapView>(helper, MessengerKeys.RELOAD_MAP);
+                MessagingCenter.Unsubscribe<LANBEVOMapView>(helper, MessengerKeys.LOAD_MAP_FAIL);
+                MessagingCenter.Unsubscribe<LANBEVOMapView>(helper, MessengerKeys.MAP_INITIALIZATION);
+            }
             platformView.Dispose();
             base.DisconnectHandler(platformView);
 
