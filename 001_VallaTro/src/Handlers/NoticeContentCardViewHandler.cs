@@ -49,6 +49,8 @@ namespace VallaTro.Handlers
 
         protected override void DisconnectHandler(View platformView)
         {
+            if (View == platformView)
+                View = null;
             platformView.Dispose();
             base.DisconnectHandler(platformView);
         }
