@@ -24,7 +24,7 @@ namespace VallaTro.Models.TeldaVo {
     [JsonProperty(PropertyName = "shohin_status")] public string Shohin_status { get; set; } //No length
     private List<string> shohin_status_case = new List<string>() { "0", "1", "2", "3", "4" };
     [JsonProperty(PropertyName = "image_file_name")] public string Image_file_name { get; set; }
-    public Microsoft.Maui.Controls.UriImageSource imageSource { get { try { return new Microsoft.Maui.Controls.UriImageSource() { CachingEnabled = true, Uri = new Uri(App.Instance.userItem.Br_url_w_sp + this.Image_file_name) }; } catch (Exception) { return new Microsoft.Maui.Controls.UriImageSource() { CachingEnabled = true, Uri = new Uri("") }; } } }
+    public Microsoft.Maui.Controls.UriImageSource imageSource { get { try { return new Microsoft.Maui.Controls.UriImageSource() { CachingEnabled = true, Uri = new Uri(App.Instance.userItem.Br_url_w_sp + this.Image_file_name) }; } catch (Exception) { return new Microsoft.Maui.Controls.UriImageSource() { CachingEnabled = true }; } } }
     private const int image_file_name_length = 283;
     [JsonProperty(PropertyName = "shohin_name")] public string Shohin_name { get; set; }
     private const int shohin_name_length = 50;
