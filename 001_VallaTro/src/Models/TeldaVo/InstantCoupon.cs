@@ -136,7 +136,7 @@ namespace VallaTro.Models.TeldaVo
                     var _source = new Microsoft.Maui.Controls.UriImageSource
                     {
                         CachingEnabled = true,
-                        Uri = new System.Uri(""),
+                        Uri = null,
                     };
                     return _source;
                 }
