@@ -1,4 +1,6 @@
-// Stand-in for Android (Mono.Android, AndroidX.AppCompat): Application and the activity lifecycle.
+// Stand-in for Android (Mono.Android, AndroidX.AppCompat): Application, the activity lifecycle and the alert dialog.
+using System;
+using System.Threading.Tasks;
 using Android.Content;
 using Android.OS;
 
@@ -34,6 +36,40 @@ namespace Android.App
         public void PerformResume() => OnResume();
         public void PerformPause() => OnPause();
         public void PerformNewIntent(Intent intent) => OnNewIntent(intent);
+    }
+
+    public class AlertDialog
+    {
+        /// <summary>The device program shows the dialog (title, message, buttons) and answers with the button pressed.</summary>
+        public static Func<string, string, string[], Task<string>> Shown;
+
+        public class Builder
+        {
+            private string title, message, positive, negative;
+            private EventHandler<DialogClickEventArgs> onPositive, onNegative;
+
+            public Builder(Context context) { }
+
+            public Builder SetTitle(string text) { title = text; return this; }
+            public Builder SetMessage(string text) { message = text; return this; }
+            public Builder SetPositiveButton(string text, EventHandler<DialogClickEventArgs> handler) { positive = text; onPositive = handler; return this; }
+            public Builder SetNegativeButton(string text, EventHandler<DialogClickEventArgs> handler) { negative = text; onNegative = handler; return this; }
+            public Builder SetCancelable(bool cancelable) => this;
+
+            public AlertDialog Show()
+            {
+                Shown?.Invoke(title, message, new[] { positive, negative })?.ContinueWith(answer =>
+                    (answer.Result == positive ? onPositive : onNegative)?.Invoke(this, new DialogClickEventArgs()), TaskScheduler.FromCurrentSynchronizationContext());
+                return new AlertDialog();
+            }
+        }
+    }
+}
+
+namespace Android.Content
+{
+    public class DialogClickEventArgs : System.EventArgs
+    {
     }
 }
 

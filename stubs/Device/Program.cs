@@ -59,6 +59,7 @@ static class Program
         };
         Context.Started = intent => Host.Record($"settings: {intent}");
         Android.Widget.Toast.Shown = text => Host.Record($"toast: {text}");
+        Android.App.AlertDialog.Shown = Host.ShowDialog;
         Com.Braze.Braze.Logged += line => Host.Record($"analytics: {line}");
         OfflineNetwork.Install();
         // アプリのレイアウト（res/layout）: お知らせ一覧は Braze のコンテンツカード表示だけ

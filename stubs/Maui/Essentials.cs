@@ -295,6 +295,11 @@ namespace Microsoft.Maui.ApplicationModel
         public static bool ShouldShowRationale<TPermission>() where TPermission : BasePermission, new() => new TPermission().ShouldShowRationale();
     }
 
+    public static class Platform
+    {
+        public static Android.App.Activity CurrentActivity => MauiAppCompatActivity.Current;
+    }
+
     public static class AppInfo
     {
         public static string Name => "VallaTro";

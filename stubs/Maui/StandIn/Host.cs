@@ -120,7 +120,7 @@ namespace Microsoft.Maui.StandIn
         public static List<PendingDialog> Dialogs { get; } = new List<PendingDialog>();
         public static Func<PendingDialog, string> AutoAnswer { get; set; }
 
-        internal static Task<string> ShowDialog(string title, string message, params string[] buttons)
+        public static Task<string> ShowDialog(string title, string message, params string[] buttons)
             => Show(new PendingDialog { Title = title, Message = message, Buttons = buttons.Where(b => b != null).ToList() });
 
         internal static Task<string> ShowPrompt(string title, string message, string accept, string cancel, string initialValue)

@@ -22,7 +22,18 @@ namespace VallaTro.Platforms.Android.Service
     {
         public Task<bool> DisplayAlert(string title, string message, string accept, string cancel)
         {
-            return new ContentPage().DisplayAlert(title, message, accept, cancel);
+            var tcs = new TaskCompletionSource<bool>();
+            Microsoft.Maui.ApplicationModel.MainThread.BeginInvokeOnMainThread(() =>
+            {
+                new global::Android.App.AlertDialog.Builder(Microsoft.Maui.ApplicationModel.Platform.CurrentActivity)
+                    .SetTitle(title)
+                    .SetMessage(message)
+                    .SetPositiveButton(accept, (s, e) => tcs.TrySetResult(true))
+                    .SetNegativeButton(cancel, (s, e) => tcs.TrySetResult(false))
+                    .SetCancelable(false)
+                    .Show();
+            });
+            return tcs.Task;
         }
     }
 
