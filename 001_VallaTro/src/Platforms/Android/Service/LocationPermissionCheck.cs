@@ -17,9 +17,9 @@ namespace VallaTro.Platforms.Android.Service
         public bool HasLocationPermission(bool request)
         {
             var status = Permissions.CheckStatusAsync<Permissions.LocationWhenInUse>().GetAwaiter().GetResult();
-            if (status == PermissionStatus.Unknown && request)
+            if (status != PermissionStatus.Granted && request)
             {
-                // まだ聞いていなければ権限ダイアログを出す（結果は次回の確認で反映）
+                // 許可されていなければ権限ダイアログを出す（結果は次回の確認で反映）
                 _ = Permissions.RequestAsync<Permissions.LocationWhenInUse>();
             }
             return status == PermissionStatus.Granted;
