@@ -81,6 +81,12 @@ namespace VallaTro.Tests
             Assert.Contains("[dialog]  | ページを表示できませんでした", d.Screen);
             d.Do("answer 閉じる");
             Assert.Contains("HOM01_HomePage", d.Screen);
+
+            // 特典の詳細を開いている間（シェルの画面が2枚以上）のリンクでも開く
+            d.Tap("和食処 さくら 新宿店");
+            Assert.Contains("NativeCouponDetailPage", d.Screen);
+            d.Do("open teldavoapp://https://ef1.eform.ne.jp/form/markone?id=7");
+            Assert.Contains("HOM02_QuestionnairePage", d.Screen);
         }
 
         [Fact]

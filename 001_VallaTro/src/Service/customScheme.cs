@@ -73,7 +73,7 @@ namespace VallaTro.Service
                 var count = Application.Current.MainPage.Navigation.NavigationStack.Count;
                 if (count != 1)
                 {
-                    var list = (Application.Current.MainPage as NavigationPage).Navigation.NavigationStack.Where(a => a != null).ToList();
+                    var list = Application.Current.MainPage.Navigation.NavigationStack.Where(a => a != null).ToList();
                     if (list.Exists(a => a != null && a is HOM02_QuestionnairePage))
                     {
                         return;
