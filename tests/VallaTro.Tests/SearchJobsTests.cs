@@ -173,10 +173,12 @@ namespace VallaTro.Tests
             app.commonResults = new List<SearchCommonResult> { Result(DateTime.Now.AddMinutes(-59)), Result(DateTime.Now) };
             new AppShellModel().toCheckCommonResults();
             Assert.Equal(2, app.commonResults.Count);
-            // 1時間を過ぎた結果があれば、保存した結果はすべて捨てる（コードのとおり）
-            app.commonResults.Add(Result(DateTime.Now.AddMinutes(-61)));
+            // 1時間を過ぎた結果だけを捨てる
+            var expired = Result(DateTime.Now.AddMinutes(-61));
+            app.commonResults.Add(expired);
             new AppShellModel().toCheckCommonResults();
-            Assert.Empty(app.commonResults);
+            Assert.Equal(2, app.commonResults.Count);
+            Assert.DoesNotContain(expired, app.commonResults);
         }
 
         static async Task<CategorySearchPage> OpenNarrowing(CAT02_SearchResultPage page)

@@ -367,7 +367,7 @@ namespace VallaTro.UI.Pages
 
                             bool isTimeOut = IsOut(SearchTime, nowTime);
 
-                            App.Instance.commonResults = App.Instance.commonResults.FindAll(condation => !isTimeOut);
+                            App.Instance.commonResults = App.Instance.commonResults.FindAll(condation => condation != searchCommonResult || !isTimeOut);
 
                         }
                     }
