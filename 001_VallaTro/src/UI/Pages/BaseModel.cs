@@ -181,10 +181,14 @@ namespace VallaTro.UI.Pages
                     callBack(result);
                     return;
                 }
+                result.resultCode = 1;
+                callBack(result);
             }
             catch (Exception)//エラーログ処理
             {
                 VallaTro.AppLog.ErrorLogSend.Log(App.Instance.deviceID, "1", VallaTro.AppLog.ErrorLogSend.GetCrashlogBody(pageId, Translator.Instance["RCAPI_025"]));
+                result.resultCode = 1;
+                callBack(result);
             }
         }
     }
