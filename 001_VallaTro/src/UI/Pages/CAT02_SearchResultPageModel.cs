@@ -127,8 +127,6 @@ namespace VallaTro.UI.Pages
                     if (ViewModel.ResultList.Count != 0 & reSet)
                     {
                         ViewModel.ResultList.Clear();
-                        if(!isWithNarrow)
-                            ViewModel.Values.Clear();
                     }
 
                     if (!isWithNarrow)
@@ -195,7 +193,7 @@ namespace VallaTro.UI.Pages
             if (item != null)
                 item_Request.Ctgr_id = item.CategoryID.ToString();
             item_Request.Sub_ctgr_id = ViewModel.narrowDownConditions.SubCategory_id == 0 ? null : ViewModel.narrowDownConditions.SubCategory_id.ToString();
-            item_Request.Shiborikomi_cd_pack = getSmallshibcd(item, ViewModel);
+            item_Request.Shiborikomi_cd_pack = item == null ? "" : getSmallshibcd(item, ViewModel);
             if (ViewModel.narrowDownConditions.Ken_cd != 0)
             {
                 item_Request.Ken_cd = ViewModel.narrowDownConditions.Ken_cd.ToString();
