@@ -195,7 +195,12 @@ namespace VallaTro.UI.Pages
 
                     if (!LocalName.Equals("エリア指定なし"))
                     {
-                        DistrictList.Add(new NarrowCategoryItem() { CategoryId = int.Parse(LocalCD), CategoryName = LocalName });
+                        bool selected = isInitial && categorySearchViewModel.narrowDownConditions.District_cd == int.Parse(LocalCD);
+                        if (selected)
+                        {
+                            allFlg = false;
+                        }
+                        DistrictList.Add(new NarrowCategoryItem() { CategoryId = int.Parse(LocalCD), CategoryName = LocalName, IsShowSelectIcon = selected });
                     }
                 }
                 var item = new NarrowCategoryItem() { IsShowSelectIcon = allFlg, CategoryId = 0, CategoryName = categorySearchViewModel.SelectKenName + "すべて" };
