@@ -42,7 +42,7 @@ namespace VallaTro.UI.Pages
 
                 try
                 {
-                    httpWebResponse = (HttpWebResponse)httpWebRequest.GetResponse();
+                    httpWebResponse = (HttpWebResponse)await httpWebRequest.GetResponseAsync();
 
                     textWebview.Source = url;
 
