@@ -574,6 +574,7 @@ namespace VallaTro.UI.Pages
                 //Brazeの場合、スペースやメソッド名の文字数に問題がある為、「userProperty」にパラメーターを直接記入しているが、遷移中画面は取れるため問題なし
                 DebugLogSend.Log(null, userProperty, MethodBraze.setCustomUserAttribute, MethodFirebase.userprofile);
             }
+            LikeCount = logcount;
         }
         /// <summary>
         /// ★★★★★★★★★★★★★★★★★★★★★★★★
