@@ -41,7 +41,7 @@ namespace VallaTro.UI.Pages
 
                 try
                 {
-                    response = (HttpWebResponse)request.GetResponse();
+                    response = (HttpWebResponse)await request.GetResponseAsync();
                     textWebview.Source = url;       //Webビューにセットするページ
 
                     textWebview.Navigated += (s, e) =>
