@@ -72,7 +72,7 @@ public partial class MEN07_InquiryPage : ContentPage
             req.Method = "HEAD";
             try
             {
-                response = (HttpWebResponse)req.GetResponse();
+                response = (HttpWebResponse)await req.GetResponseAsync();
 
                 textWebview.Source = Url;
                 textWebview.Navigated += (s, e) =>
