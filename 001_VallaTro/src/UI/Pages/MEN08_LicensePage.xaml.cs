@@ -49,7 +49,7 @@ public partial class MEN08_LicensePage : ContentPage
             req.Method = "HEAD";
             try
             {
-                response = (HttpWebResponse)req.GetResponse();
+                response = (HttpWebResponse)await req.GetResponseAsync();
 
                 textWebview.Source = Url;
                 textWebview.Navigated += (s, e) =>
