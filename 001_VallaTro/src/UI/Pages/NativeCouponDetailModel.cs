@@ -12,7 +12,7 @@ namespace VallaTro.UI.Pages
 {
     public class NativeCouponDetailModel : BaseModel
     {
-        public async Task UpdateProduceDetail(NativeCouponDetailViewModel nativeCouponDetailViewModel, Action? updateTokuten = null)
+        public async Task UpdateProduceDetail(NativeCouponDetailViewModel nativeCouponDetailViewModel, Action? updateTokuten = null, bool retried = false)
         {
             Log.Start();
             try
@@ -72,7 +72,7 @@ namespace VallaTro.UI.Pages
                         /* ////////////////////////////////////////////////////
                         /  クーポン詳細地図情報取得
                         //////////////////////////////////////////////////// */
-                        UpdateStoreList(nativeCouponDetailViewModel, updateTokuten);
+                        UpdateStoreList(nativeCouponDetailViewModel, updateTokuten, retried);
                     }
                     else
                     {
@@ -86,12 +86,12 @@ namespace VallaTro.UI.Pages
                     MessagingCenter.Send(this, MessengerKeys.COUPON_DETAIL_UPDATE);
 
                 }
-                else if (result.HttpStatusCode.Equals(HttpStatusCode.Unauthorized))
+                else if (result.HttpStatusCode.Equals(HttpStatusCode.Unauthorized) && !retried)
                 {
                     /* ////////////////////////////////////////////////////
                     /  クーポン詳細へデータ設定
                     //////////////////////////////////////////////////// */
-                    await UpdateProduceDetail(nativeCouponDetailViewModel);       // 最新データ更新
+                    await UpdateProduceDetail(nativeCouponDetailViewModel, updateTokuten, true);       // 最新データ更新
                 }
             }
             catch (Exception exception)
@@ -108,7 +108,7 @@ namespace VallaTro.UI.Pages
         /// 店舗一覧 取得
         /// </summary>
         /// <param name="nativeCouponDetailViewModel"></param>
-        public async void UpdateStoreList(NativeCouponDetailViewModel nativeCouponDetailViewModel, Action? updateTokuten = null)
+        public async void UpdateStoreList(NativeCouponDetailViewModel nativeCouponDetailViewModel, Action? updateTokuten = null, bool retried = false)
         {
             Log.Start();
             try
@@ -141,9 +141,9 @@ namespace VallaTro.UI.Pages
                     nativeCouponDetailViewModel.storeDetailList = responseData;
                     nativeCouponDetailViewModel.setProductData(updateTokuten);
                 }
-                else if (result.HttpStatusCode.Equals(HttpStatusCode.Unauthorized))
+                else if (result.HttpStatusCode.Equals(HttpStatusCode.Unauthorized) && !retried)
                 {
-                    await UpdateProduceDetail(nativeCouponDetailViewModel);
+                    await UpdateProduceDetail(nativeCouponDetailViewModel, updateTokuten, true);
                 }
             }
             catch (Exception exception)
