@@ -206,7 +206,12 @@ public class NewLoginModel : BaseModel
         }
     }
 
-    public static async void EasyLogInAsync(WA0030Request wA0030Request, Action callBack = null)
+    public static void EasyLogInAsync(WA0030Request wA0030Request, Action callBack = null)
+    {
+        EasyLogInAsync(wA0030Request, callBack, false);
+    }
+
+    private static async void EasyLogInAsync(WA0030Request wA0030Request, Action callBack, bool retried)
     {
         try
         {
@@ -270,9 +275,9 @@ public class NewLoginModel : BaseModel
                     await App.DataBase.SetFirstTime();
                     await MopupService.Instance.PushAsync(new AuthConfirmPage(null, show_lonin));
                 }
-                else if (result.HttpStatusCode == HttpStatusCode.Unauthorized)
+                else if (result.HttpStatusCode == HttpStatusCode.Unauthorized && !retried)
                 {
-                    EasyLogInAsync(wA0030Request);
+                    EasyLogInAsync(wA0030Request, callBack, true);
                     return;
                 }
                 else
@@ -294,7 +299,12 @@ public class NewLoginModel : BaseModel
         }
     }
 
-    public static async void OneTimePassWordAsync(WA0020Request wA0020Request, Action callback = null)
+    public static void OneTimePassWordAsync(WA0020Request wA0020Request, Action callback = null)
+    {
+        OneTimePassWordAsync(wA0020Request, callback, false);
+    }
+
+    private static async void OneTimePassWordAsync(WA0020Request wA0020Request, Action callback, bool retried)
     {
         try
         {
@@ -355,9 +365,9 @@ public class NewLoginModel : BaseModel
                     await App.DataBase.SetFirstTime();
                     await MopupService.Instance.PushAsync(new AuthConfirmPage(null, show_lonin));
                 }
-                else if (result.HttpStatusCode == HttpStatusCode.Unauthorized)
+                else if (result.HttpStatusCode == HttpStatusCode.Unauthorized && !retried)
                 {
-                    OneTimePassWordAsync(wA0020Request, callback);
+                    OneTimePassWordAsync(wA0020Request, callback, true);
                     return;
                 }
                 else
