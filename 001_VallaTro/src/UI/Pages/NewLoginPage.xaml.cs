@@ -30,7 +30,7 @@ namespace VallaTro.UI.Pages
             SetImage();
             SetUI();
         }
-        void SetImage()
+        async void SetImage()
         {
             try
             {
@@ -41,7 +41,7 @@ namespace VallaTro.UI.Pages
 
                 try
                 {
-                    response = (System.Net.HttpWebResponse)request.GetResponse();
+                    response = (System.Net.HttpWebResponse)await request.GetResponseAsync();
                     UrlImage.Source = url;
                 }
                 catch (System.Net.WebException)
