@@ -34,7 +34,7 @@ namespace VallaTro.UI.Pages
                 wReq.Method = "HEAD";
                 try
                 {
-                    response = (HttpWebResponse)wReq.GetResponse();
+                    response = (HttpWebResponse)await wReq.GetResponseAsync();
                     xWebview.Source = url;
                     xWebview.Navigated += (s, e) =>
                     {
