@@ -171,7 +171,7 @@ public class SplashModel : BaseModel
                 App.Instance.userItem = await App.DataBase.GetUserItemAsync();
                 if (App.Instance.userItem != null)
                 {
-                    Task.Run(async () => await AppNet.Network.UpdateFavDate()).Wait();
+                    await AppNet.Network.UpdateFavDate();
 
                     if (await firstSendMessageCheck() == 0)
                     {
