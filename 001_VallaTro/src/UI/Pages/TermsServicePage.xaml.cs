@@ -41,7 +41,7 @@ public partial class TermsServicePage : ContentPage
             request.Method = "HEAD";
             try
             {
-                response = (HttpWebResponse)request.GetResponse();
+                response = (HttpWebResponse)await request.GetResponseAsync();
                 xWebview.Source = url;
                 xWebview.Navigated += (s, e) => { ViewModel.IsIndicatorActive = false; };
             }
