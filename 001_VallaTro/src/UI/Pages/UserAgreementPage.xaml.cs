@@ -56,7 +56,7 @@ namespace VallaTro.UI.Pages
 
                 try
                 {
-                    response = (HttpWebResponse)request.GetResponse();
+                    response = (HttpWebResponse)await request.GetResponseAsync();
 
                     xWebview.Source = url;
                     xWebview.Navigated += (s, e) => { ViewModel.IsIndicatorActive = false; };
