@@ -119,6 +119,7 @@ public partial class WebviewCommonPage : ContentPage
                 HorizontalOptions = LayoutOptions.StartAndExpand,
                 Margin = 6
             };
+            layoutIconClose.Children.Add(closImage);
             var tapCls = new TapGestureRecognizer();
             tapCls.SetBinding(TapGestureRecognizer.CommandProperty, new Binding("WebviewCommonPageCloseCommand"));
             layoutIconClose.GestureRecognizers.Add(tapCls);
@@ -170,6 +171,7 @@ public partial class WebviewCommonPage : ContentPage
                 HorizontalOptions = LayoutOptions.StartAndExpand,
                 Margin = 6
             };
+            layoutIconClose.Children.Add(closImage);
             var tapCls = new TapGestureRecognizer();
             tapCls.SetBinding(TapGestureRecognizer.CommandProperty, new Binding("WebviewCommonPageCloseCommand"));
             layoutIconClose.GestureRecognizers.Add(tapCls);
