@@ -55,6 +55,10 @@ public partial class CategorySelectView : ContentView
             ObservableCollection<DisplayCategoryItem> dataSource = newValue as ObservableCollection<DisplayCategoryItem>;
             control.stackLayout.Children.Clear();
             Log.Debug("ItemsSource changed -START-", "ItemsSourceProperty");
+            if (dataSource == null)
+            {
+                return;
+            }
 
             dataSource.ToList().ForEach(e =>
             {
