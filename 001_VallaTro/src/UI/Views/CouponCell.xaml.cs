@@ -398,6 +398,8 @@ public partial class CouponCell : ViewCell
             return new Command((obj) =>
             {
                 var liked_coupon_keys = new List<string>(Preferences.Get("coupon_liked", "").Split(','));
+                Liked = !liked_coupon_keys.Remove(CouponID);
+                if (Liked) liked_coupon_keys.Add(CouponID);
                 Preferences.Set("coupon_liked", string.Join(",", liked_coupon_keys));
             });
         }
