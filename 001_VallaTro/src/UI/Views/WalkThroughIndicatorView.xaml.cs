@@ -33,10 +33,12 @@ public partial class WalkThroughIndicatorView : ContentView
         IsWalkThrough = isWalkThrough;
         Task.Run(async () => {
             await Task.Delay(100);
-            BlockVisiable = false;
-            IsPrevisouButtonVisiable = false;
-            IsNextButtonVisiable = true;
-            IsLoginButtonVisiable = false;  
+            Dispatcher.Dispatch(() => {
+                BlockVisiable = false;
+                IsPrevisouButtonVisiable = false;
+                IsNextButtonVisiable = true;
+                IsLoginButtonVisiable = false;  
+            });
           } );
     }
 
