@@ -1,4 +1,4 @@
-// Stand-in for the vendor map SDK (Com.Lanbevo.Android.Zms.Maps; its generated binding is 002_ComLanbevoAndroidZmsMaps,
+// Stand-in for the vendor map SDK (Com.Lanbevo.Android.Zms.Maps; its generated binding is Com.Lanbevo.Android.Zms.Maps/src,
 // which needs the SDK's .aar): the members that Handlers/LANBEVOMapViewHandler.cs calls. Headless: a map keeps its camera
 // and its labels and draws nothing; the SDK reaches no server. The screen shows the camera centre ([map]) and a line per
 // label ([pin] ICON CAPTION (LAT, LON)); tapping a pin is a label click.
