@@ -52,7 +52,7 @@ namespace VallaTro.Tests
         /// <summary>新しい端末で規約に同意し、ウォークスルーを進めてログイン画面まで来たセッション</summary>
         public static DeviceSession AtLoginScreen(params string[] options) => new DeviceSession(null, options).PastFirstRun();
 
-        /// <summary>規約に同意し（J1）、ウォークスルーを最後まで進めてログインを押す（J2）</summary>
+        /// <summary>規約に同意し、ウォークスルーを最後まで進めてログインを押す</summary>
         public DeviceSession PastFirstRun()
         {
             Tap("同意する");

@@ -15,7 +15,7 @@ using Xunit;
 namespace VallaTro.Tests
 {
     /// <summary>
-    /// ホーム・特典詳細・クーポン利用・お気に入り（J11, J15, J16, J17）
+    /// ホーム・特典詳細・クーポン利用・お気に入り
     /// </summary>
     [Collection("Server")]
     public class HomeCouponJobsTests
@@ -23,7 +23,7 @@ namespace VallaTro.Tests
         static string Url => TestEnvironment.ServerUrl;
 
         [Fact]
-        public void J11_HomeShowsBannersCardsAndRecommended()
+        public void HomeShowsBannersCardsAndRecommended()
         {
             // ログイン後、マーケティング側が配信したホームのカードを置いてアプリを起動し直す
             string data;
@@ -51,14 +51,14 @@ namespace VallaTro.Tests
         }
 
         [Fact]
-        public void J15_DetailWithPaidMemberPriceAndShops()
+        public void DetailWithPaidMemberPriceAndShops()
         {
             using var d = DeviceSession.LoggedIn();
             d.Tap("[row] 和食処");
             Assert.Contains("NativeCouponDetailPage", d.Screen);
             Assert.Contains("申込No.1000001", d.Screen);
             Assert.Contains("ランチコース", d.Screen);
-            Assert.Contains("3,000円 → 2,400円", d.Screen);   // 有料会員の会員料金（無料会員は J17）
+            Assert.Contains("3,000円 → 2,400円", d.Screen);   // 有料会員の会員料金（無料会員は FavouriteFromHomeListedAndRemoved）
 
             // 3店舗以上: 都道府県を選ぶと、その県の店舗
             d.Tap("都道府県を選択");
@@ -70,7 +70,7 @@ namespace VallaTro.Tests
         }
 
         [Fact]
-        public void J16_UseCouponAndSeeHowToUse()
+        public void UseCouponAndSeeHowToUse()
         {
             using var d = DeviceSession.LoggedIn();
             d.Tap("[row] 和食処");
@@ -88,7 +88,7 @@ namespace VallaTro.Tests
         }
 
         [Fact]
-        public void J17_FavouriteFromHomeListedAndRemoved()
+        public void FavouriteFromHomeListedAndRemoved()
         {
             using var d = DeviceSession.LoggedIn(10000002);
             d.Tap("home_fav_off");

@@ -12,7 +12,7 @@ using Xunit;
 namespace VallaTro.Tests
 {
     /// <summary>
-    /// ログインと会員の操作（J3-J10）を端末で行う
+    /// ログインと会員の操作を端末で行う
     /// </summary>
     [Collection("Server")]
     public class LoginJobsTests
@@ -37,7 +37,7 @@ namespace VallaTro.Tests
         }
 
         [Fact]
-        public void J4_OneTimePasswordTypedOrByLink()
+        public void OneTimePasswordTypedOrByLink()
         {
             using var d = DeviceSession.AtLoginScreen();
             d.Tap("icon_key");
@@ -63,7 +63,7 @@ namespace VallaTro.Tests
         }
 
         [Fact]
-        public void J3_EasyLoginReturnsFromTheClubSite()
+        public void EasyLoginReturnsFromTheClubSite()
         {
             using var d = DeviceSession.AtLoginScreen();
             d.Tap("簡単ログイン");
@@ -76,7 +76,7 @@ namespace VallaTro.Tests
         }
 
         [Fact]
-        public void J5_CustomerCentreChecksAllThreeFields()
+        public void CustomerCentreChecksAllThreeFields()
         {
             using var d = DeviceSession.AtLoginScreen();
             d.Tap("クラブオフアプリへようこそ", 4);
@@ -97,7 +97,7 @@ namespace VallaTro.Tests
         }
 
         [Fact]
-        public void J6_OldAppLoginIsTakenOverAtTheLoginScreen()
+        public void OldAppLoginIsTakenOverAtTheLoginScreen()
         {
             var data = Path.Combine(Path.GetTempPath(), "vallatro-device-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(data);
@@ -110,7 +110,7 @@ namespace VallaTro.Tests
         }
 
         [Fact]
-        public void J7_DeviceAuthenticationChosenAndAskedOnReturn()
+        public void DeviceAuthenticationChosenAndAskedOnReturn()
         {
             string data;
             using (var d = DeviceSession.LoggedIn())
@@ -143,7 +143,7 @@ namespace VallaTro.Tests
         }
 
         [Fact]
-        public void J8_RefreshMemberInformationSavesTheCurrentMember()
+        public void RefreshMemberInformationSavesTheCurrentMember()
         {
             using var d = DeviceSession.LoggedIn();
             // サイトで会員区分が変わった（端末には古い区分が残っている）
@@ -156,7 +156,7 @@ namespace VallaTro.Tests
         }
 
         [Fact]
-        public async Task J8_UnknownMemberIsLoggedOut()
+        public async Task UnknownMemberIsLoggedOut()
         {
             await PageLoadTests.StartAppAsync();
             Host.AutoAnswer = dialog => dialog.Buttons[0];
@@ -179,7 +179,7 @@ namespace VallaTro.Tests
         }
 
         [Fact]
-        public void J9_LogoutClearsAllButFavourites()
+        public void LogoutClearsAllButFavourites()
         {
             using var d = DeviceSession.LoggedIn();
             d.Tap("和食処 さくら");
@@ -201,7 +201,7 @@ namespace VallaTro.Tests
         }
 
         [Fact]
-        public void J10_GuideAfterABadLoginLink()
+        public void GuideAfterABadLoginLink()
         {
             using var d = DeviceSession.AtLoginScreen();
             d.Do("open teldavoapp://login?value=broken");

@@ -12,7 +12,7 @@ using Xunit;
 namespace VallaTro.Tests
 {
     /// <summary>
-    /// お知らせ・アンケート・メニューの画面とディープリンク: J19-J26, J28（端末から）と、リンクの振り分け（CustomScheme / FromDetailTo）
+    /// お知らせ・アンケート・メニューの画面とディープリンク（端末から）と、リンクの振り分け（CustomScheme / FromDetailTo）
     /// </summary>
     [Collection("Server")]
     public class MenuJobsTests
@@ -40,7 +40,7 @@ namespace VallaTro.Tests
         static string Server => TestEnvironment.ServerUrl;
 
         [Fact]
-        public void J19_BellMarksUnreadInfoCards_ListOpensDetail_DetailLinkOpensTheCoupon()
+        public void BellMarksUnreadInfoCards_ListOpensDetail_DetailLinkOpensTheCoupon()
         {
             using var d = Start(@"[
   { ""id"": ""n1"", ""type"": ""captioned_image"", ""title"": ""春の優待キャンペーン"", ""description"": ""対象の施設で割引が増えます"", ""url"": ""teldavoapp://PRO01?SHGRID=1000001"", ""clicked"": false, ""extras"": { ""postlocation"": ""INFO"" } },
@@ -70,7 +70,7 @@ namespace VallaTro.Tests
         }
 
         [Fact]
-        public void J20_QuestionnaireDeepLinkOpensThePageWithTheMembersFormUrl()
+        public void QuestionnaireDeepLinkOpensThePageWithTheMembersFormUrl()
         {
             using var d = Start();
             var step = d.Do("open teldavoapp://https://ef1.eform.ne.jp/form/markone?id=7");
@@ -90,7 +90,7 @@ namespace VallaTro.Tests
         }
 
         [Fact]
-        public void J21_J24_J25_SideMenuPagesShowTheUrlInfoPages()
+        public void SideMenuPagesShowTheUrlInfoPages()
         {
             using var d = Start();
             foreach (var (entry, page, name) in new[] { ("よくある質問", "FaqPage", "faq"), ("ライセンス情報", "MEN08_LicensePage", "license"),
@@ -106,7 +106,7 @@ namespace VallaTro.Tests
         }
 
         [Fact]
-        public void J22_J23_BugReportCopiesTheReport_InquiryFormCarriesTheMember()
+        public void BugReportCopiesTheReport_InquiryFormCarriesTheMember()
         {
             using var d = Start();
             d.Tap("icon_menu");
@@ -123,7 +123,7 @@ namespace VallaTro.Tests
         }
 
         [Fact]
-        public void J26_ClubSiteTabOpensTheBrandSiteAndStaysOnTheTab()
+        public void ClubSiteTabOpensTheBrandSiteAndStaysOnTheTab()
         {
             using var d = Start();
             d.Tap("[tab] クラブオフ公式サイト");
@@ -134,7 +134,7 @@ namespace VallaTro.Tests
         }
 
         [Fact]
-        public void J28_LinkStartsTheAppOnItsPage_LinkWhileRunningSwitchesTab_UnknownIsIgnored()
+        public void LinkStartsTheAppOnItsPage_LinkWhileRunningSwitchesTab_UnknownIsIgnored()
         {
             // プッシュ通知・リンクからの起動: スプラッシュとメイン画面の後にリンク先へ
             using var d = Start(null, "--open", "teldavoapp://MEN03");
@@ -202,7 +202,7 @@ namespace VallaTro.Tests
         [InlineData("teldavoapp://https://www.example.com/a", "browser: https://www.example.com/a")]
         [InlineData("teldavoapp://campaign/spring.html", "browser: {server}campaign/spring.html")]
         [InlineData("teldavoapp://UNKNOWN", null)]
-        public async Task J28_CustomSchemeRoutesTheLink(string url, string expected)
+        public async Task CustomSchemeRoutesTheLink(string url, string expected)
         {
             var shown = await RouteAsync(() =>
             {
@@ -216,7 +216,7 @@ namespace VallaTro.Tests
         [InlineData("https://status.example/m", "browser: https://status.example/m")]
         [InlineData("teldavoapp://news/202512.html", "browser: {server}news/202512.html")]
         [InlineData("teldavoapp://MEN03", "PrivacyPolicyPage")]
-        public async Task J19_NoticeDetailLinkIsRoutedByFromDetailTo(string link, string expected)
+        public async Task NoticeDetailLinkIsRoutedByFromDetailTo(string link, string expected)
         {
             var shown = await RouteAsync(() => new NoticeDetailViewModel { Id = "n1", LinkUrl = link }.FromDetailToCommand.Execute(null));
             Assert.Equal(expected.Replace("{server}", Server), shown);

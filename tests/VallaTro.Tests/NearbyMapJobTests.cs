@@ -14,7 +14,7 @@ using Xunit;
 namespace VallaTro.Tests
 {
     /// <summary>
-    /// J18 近くの特典（MemberCardPage / MemberCardViewModel、絞り込み NarrowDownPage / NarrowCategory）
+    /// 近くの特典（MemberCardPage / MemberCardViewModel、絞り込み NarrowDownPage / NarrowCategory）
     /// </summary>
     [Collection("Server")]
     public class NearbyMapJobTests
@@ -50,7 +50,7 @@ namespace VallaTro.Tests
             d.Tap("検索する");
             Assert.Contains("[pin] map_icon_12 ビストロ ルミエール 銀座", d.Screen);
             Assert.DoesNotContain("シネマ東京", d.Screen);
-            // カードのタップ: 特典詳細（J15）
+            // カードのタップ: 特典詳細
             d.Tap("[row*] 和食処 さくら 新宿店");
             Assert.Contains("申込No.1000001", d.Screen);
         }

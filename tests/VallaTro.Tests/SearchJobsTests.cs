@@ -14,7 +14,7 @@ using Xunit;
 namespace VallaTro.Tests
 {
     /// <summary>
-    /// J12 カテゴリから探す、J13 キーワード検索、J14 さらに絞り込む（issue 9）
+    /// カテゴリから探す、キーワード検索、さらに絞り込む
     /// </summary>
     [Collection("Server")]
     public class SearchJobsTests
@@ -28,7 +28,7 @@ namespace VallaTro.Tests
         static int Rows(string screen) => screen.Split('\n').Count(l => l.Contains(": [row] "));
 
         [Fact]
-        public void J12_SearchTabListsTheCategoriesAndACategoryPagesItsResults()
+        public void SearchTabListsTheCategoriesAndACategoryPagesItsResults()
         {
             using var d = DeviceSession.LoggedIn();
             d.Tap("[tab] 検索");
@@ -49,7 +49,7 @@ namespace VallaTro.Tests
         }
 
         [Fact]
-        public void J13_KeywordSuggestsWhileTypingAndSearchesTheCategory()
+        public void KeywordSuggestsWhileTypingAndSearchesTheCategory()
         {
             using var d = DeviceSession.LoggedIn();
             d.Tap("[tab] 検索");
@@ -75,7 +75,7 @@ namespace VallaTro.Tests
         }
 
         [Fact]
-        public void J14_NarrowDownByPrefectureAreaAndGenreThenClear()
+        public void NarrowDownByPrefectureAreaAndGenreThenClear()
         {
             using var d = DeviceSession.LoggedIn();
             d.Tap("[tab] 検索");

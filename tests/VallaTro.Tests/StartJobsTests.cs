@@ -9,13 +9,13 @@ using Xunit;
 namespace VallaTro.Tests
 {
     /// <summary>
-    /// 起動直後のジョブ: J1 規約同意、J2 ウォークスルー、J27 バージョンチェック・緊急メンテナンス（端末から）
+    /// 起動直後: 規約同意、ウォークスルー、バージョンチェック・緊急メンテナンス（端末から）
     /// </summary>
     [Collection("Server")]
     public class StartJobsTests
     {
         [Fact]
-        public void J1_TermsShowTheUrlInfoPage_DisagreeWarns_AgreeAsksLocationAndMovesOn()
+        public void TermsShowTheUrlInfoPage_DisagreeWarns_AgreeAsksLocationAndMovesOn()
         {
             using var d = new DeviceSession(null, "--location", "denied");
             Assert.Contains($"[web] {TestEnvironment.ServerUrl}coa/apps/html/terms.html", d.Screen);
@@ -33,7 +33,7 @@ namespace VallaTro.Tests
         }
 
         [Fact]
-        public void J2_FourSlidesLeadToLogin_SecondStartGoesStraightToLogin()
+        public void FourSlidesLeadToLogin_SecondStartGoesStraightToLogin()
         {
             string data;
             using (var d = new DeviceSession())
@@ -60,7 +60,7 @@ namespace VallaTro.Tests
         }
 
         [Fact]
-        public void J27_EmergencyMaintenanceShowsMaintenanceAndStops()
+        public void EmergencyMaintenanceShowsMaintenanceAndStops()
         {
             var (server, url) = StartServer(v => v["emergency"] = 1);
             using var d = new DeviceSession(url, null, new string[0]);
@@ -71,7 +71,7 @@ namespace VallaTro.Tests
         }
 
         [Fact]
-        public void J27_NewerVersionShowsUpdateDialogAndOpensStore()
+        public void NewerVersionShowsUpdateDialogAndOpensStore()
         {
             var (server, url) = StartServer(v => v["version_name"] = "99.0.0");
             using var d = new DeviceSession(url, null, new string[0]);
@@ -83,7 +83,7 @@ namespace VallaTro.Tests
         }
 
         [Fact]
-        public void J27_FailedFetchOnFirstLaunchShowsRetry_RetryGoesOn()
+        public void FailedFetchOnFirstLaunchShowsRetry_RetryGoesOn()
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
