@@ -75,7 +75,7 @@ namespace VallaTro.Droid.Renderers
                 try
                 {
                     global::Android.Views.View c = Control.GetChildAt(0);
-                    int scrolly = -(int)c.Top;
+                    int scrolly = -c.Top;
 
                     // The above expression should work, but it returns incorrect results sometimes (to be specific, although not exclusively, top is negative but it shouldn't).
                     // Normally, you would call it done and be done with it, but when you do, you may give it try, and you'd see that the scroll bar (if you chose to enable if by calling

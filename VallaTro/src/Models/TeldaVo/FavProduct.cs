@@ -296,7 +296,7 @@ namespace VallaTro.Models.TeldaVo {
       _fontThinWidth = measureTextWidth("0");
       _placeHolderWidth = measureTextWidth(_placeHolder);
       _maxHieght = (int)(measureTextHeight("は") * (_maxLines + 0.5));
-      _maxLengthPossible = (int)((double)_labelWidth / (double)_fontThinWidth) * _maxLines;
+      _maxLengthPossible = (int)(_labelWidth / _fontThinWidth) * _maxLines;
       Console.WriteLine("[" + "MemberCardDescriptionLabelHelper" + "]" + "[" + "constuctor" + "] " + this.ToString());
     }
 

@@ -198,7 +198,7 @@ namespace VallaTro.Models.TeldaVo
                     
                 }
 
-                return (double)Device.GetNamedSize(NamedSize.Default, typeof(Label));
+                return Device.GetNamedSize(NamedSize.Default, typeof(Label));
                 
 
             }

@@ -209,7 +209,7 @@ namespace VallaTro.UI.Pages
                     {
                         xBanner3.IsVisible = true;
                         xBanner3.Source = ViewModel.BannerList[2].Img_url_UriImageSource;
-                        ViewModel.HeightRequest1_Image = (int)148;
+                        ViewModel.HeightRequest1_Image = 148;
                     }
 
                     if (ViewModel.BannerList.Count < 2)
@@ -220,7 +220,7 @@ namespace VallaTro.UI.Pages
                     {
                         xBanner2.IsVisible = true;
                         xBanner2.Source = ViewModel.BannerList[1].Img_url_UriImageSource;
-                        ViewModel.HeightRequest1_Image = (int)148;
+                        ViewModel.HeightRequest1_Image = 148;
                     }
 
                     if (ViewModel.BannerList.Count < 1)
@@ -236,7 +236,7 @@ namespace VallaTro.UI.Pages
                         // 03 = 大バナー：左右、上下スクロール
                         if (ViewModel.BannerList[0].Banner_type == "01")
                         {
-                            ViewModel.HeightRequest0_Image = (int)350;
+                            ViewModel.HeightRequest0_Image = 350;
                             ViewModel.Margin_Image = new Thickness(0, 8.5, 0, 0);
                             ViewModel.Padding_Image = new Thickness(15, 5, 15, 4);
                         }
@@ -287,7 +287,7 @@ namespace VallaTro.UI.Pages
                     {
                         xBanner33.IsVisible = true;
                         xBanner33.Source = ViewModel.BannerList[2].Img_url_UriImageSource;
-                        ViewModel.HeightRequest1_Image = (int)53;
+                        ViewModel.HeightRequest1_Image = 53;
                     }
 
                     if (ViewModel.BannerList.Count < 2)
@@ -298,7 +298,7 @@ namespace VallaTro.UI.Pages
                     {
                         xBanner22.IsVisible = true;
                         xBanner22.Source = ViewModel.BannerList[1].Img_url_UriImageSource;
-                        ViewModel.HeightRequest1_Image = (int)53;
+                        ViewModel.HeightRequest1_Image = 53;
                     }
 
                     if (ViewModel.BannerList.Count < 1)
@@ -314,7 +314,7 @@ namespace VallaTro.UI.Pages
                         // 03 = 大バナー：左右、上下スクロール
                         if (ViewModel.BannerList[0].Banner_type == "01")
                         {
-                            ViewModel.HeightRequest0_Image = (int)123;
+                            ViewModel.HeightRequest0_Image = 123;
                             ViewModel.Margin_Image = new Thickness(0, 15, 0, 0);
                             ViewModel.Padding_Image = new Thickness(15, 5, 15, 4);
                         }

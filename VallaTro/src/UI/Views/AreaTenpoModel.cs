@@ -24,7 +24,7 @@ public class AreaTenpoModel : BaseModel
                 Kiki_cd = App.Instance.userItem?.Kiki_cd,
             });
 
-            responseItem = (WA0320Response?)response.DeserializedObject;
+            responseItem = response.DeserializedObject;
 
             if (response.HttpStatusCode.Equals(HttpStatusCode.OK))
             {

@@ -97,13 +97,13 @@ namespace Xaminals.Droid.Renderers
         public override Android.Views.View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
             var view = base.OnCreateView(inflater, container, savedInstanceState);
-            var viewGroup = (ViewGroup)(object)view;
+            var viewGroup = (ViewGroup)view;
             for (int i = 0; i < viewGroup.ChildCount; i++)
             {
                 var child = viewGroup.GetChildAt(i);
                 if (child.GetType() == typeof(BottomNavigationView))
                 {
-                    _bottomNavView = (BottomNavigationView)(object)child;
+                    _bottomNavView = (BottomNavigationView)child;
                 }
             }
             _bottomNavView.ItemHorizontalTranslationEnabled = false;
