@@ -269,7 +269,7 @@ namespace Microsoft.Maui.Controls
         public Binding(string path, BindingMode mode = BindingMode.Default, IValueConverter converter = null, object converterParameter = null,
             string stringFormat = null, object source = null)
         { Path = path; Mode = mode; Converter = converter; ConverterParameter = converterParameter; StringFormat = stringFormat; Source = source; }
-        public string Path { get; set; } = ".";
+        public string Path { get; set; } = SelfPath;
         public object Source { get; set; }
         public IValueConverter Converter { get; set; }
         public object ConverterParameter { get; set; }
@@ -296,7 +296,7 @@ namespace Microsoft.Maui.Controls
         static (string, string)[] Parse(string path)
         {
             var list = new List<(string, string)>();
-            foreach (var raw in (path ?? ".").Trim().Split('.'))
+            foreach (var raw in (path ?? Binding.SelfPath).Trim().Split('.'))
             {
                 var p = raw.Trim();
                 if (p.Length == 0) continue;

@@ -810,7 +810,7 @@ namespace Microsoft.Maui.Controls
         public T iOS { get; set; }
         public static implicit operator T(OnPlatform<T> onPlatform)
         {
-            var on = onPlatform.Platforms.FirstOrDefault(p => p.Platform?.Contains("Android") == true);
+            var on = onPlatform.Platforms.FirstOrDefault(p => p.Platform?.Contains(Device.Android) == true);
             if (on != null) return (T)BindableObject.ConvertTo(on.Value, typeof(T));
             return onPlatform.Platforms.Count == 0 && onPlatform.Android != null ? onPlatform.Android : onPlatform.Default;
         }

@@ -153,7 +153,7 @@ namespace Microsoft.Maui.Controls.Xaml
             object result = NoValue;
             foreach (var on in e.Elements(XName.Get("On", XamlLoader.M)))
             {
-                var android = ((string)on.Attribute("Platform") ?? "").Split(',').Any(p => p.Trim() == "Android");
+                var android = ((string)on.Attribute("Platform") ?? "").Split(',').Any(p => p.Trim() == Device.Android);
                 var va = on.Attribute("Value");
                 var child = on.Elements().FirstOrDefault();
                 var v = child != null ? Convert(Create(child), t, child) : null;

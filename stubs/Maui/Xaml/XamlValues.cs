@@ -201,7 +201,7 @@ namespace Microsoft.Maui.Controls.Xaml
                 switch (local)
                 {
                     case "Binding":
-                        var b = new Binding(m.Arg("Path", 0) ?? ".");
+                        var b = new Binding(m.Arg("Path", 0) ?? Binding.SelfPath);
                         foreach (var kv in m.Named)
                             switch (kv.Key)
                             {
