@@ -322,8 +322,7 @@ namespace VallaTro.Data
         {
             try
             {
-                var topic = await database.Table<Topic>().ToListAsync();
-                var topicList = topic;
+                var topicList = await database.Table<Topic>().ToListAsync();
                 return topicList.FindAll(x => x.IsValid(topicList.ToArray()));
             }
             catch (Exception e)
@@ -489,8 +488,7 @@ namespace VallaTro.Data
         {
             try
             {
-                var items = await database.Table<MemberSiteItem>().ToListAsync();
-                var sitesList = items;
+                var sitesList = await database.Table<MemberSiteItem>().ToListAsync();
                 return sitesList.FindAll(x => x.IsValid(sitesList.ToArray()));
             }
             catch (Exception e)
@@ -609,9 +607,8 @@ namespace VallaTro.Data
             {
                 var now = AppDateTimeConverter.GetApiDateTime(DateTime.Now);
 
-                var newsItem = await database.Table<NewsBaseItem>().OrderByDescending(NewsItem => NewsItem.expiration_from)
+                var items = await database.Table<NewsBaseItem>().OrderByDescending(NewsItem => NewsItem.expiration_from)
                     .ToListAsync();
-                var items = newsItem;
                 items = items.FindAll(x => x.IsValid(items.ToArray()));
 
                 var newsList = items.Where(item => string.Compare(item.expiration_from, now, StringComparison.Ordinal) <= 0)
@@ -797,9 +794,7 @@ namespace VallaTro.Data
         {
             try
             {
-                var popUpItem = await database.Table<PopUpItem>().OrderByDescending(PopUpItem => PopUpItem.from).ToListAsync();
-
-                PopUpItems = popUpItem;
+                PopUpItems = await database.Table<PopUpItem>().OrderByDescending(PopUpItem => PopUpItem.from).ToListAsync();
                 PopUpItems = PopUpItems.FindAll(x => x.IsValid(PopUpItems.ToArray()));
                 return PopUpItems.Count;
 
@@ -827,8 +822,7 @@ namespace VallaTro.Data
                 _ = database.TableMappings;
 
                 // 既存データを削除
-                var popupItemListFromDB = await database.Table<PopUpItem>().ToListAsync();
-                var popupItemsFromDB = popupItemListFromDB;
+                var popupItemsFromDB = await database.Table<PopUpItem>().ToListAsync();
                 if (popupItemsFromDB != null && popupItemsFromDB.Count > 0)
                 {
                     // トランザクションで更新する(delete)
@@ -871,8 +865,7 @@ public async Task<int> SaveNewsAsync(List<NewsBaseItem> newsItems)
                 Log.Event("[SaveNewsAsync] イベント start");
                 int delCount = 0;
 
-                var noticesListFromDB = await database.Table<NewsBaseItem>().ToListAsync();
-                var noticesFromDB = noticesListFromDB;
+                var noticesFromDB = await database.Table<NewsBaseItem>().ToListAsync();
                 if (noticesFromDB != null && noticesFromDB.Count > 0)
                 {
 
@@ -1025,8 +1018,7 @@ public async Task<int> SaveNewsAsync(List<NewsBaseItem> newsItems)
 
 
                 // 古いデータを削除
-                var noticesListFromDB = await database.Table<NoticeItem>().ToListAsync();
-                var noticesFromDB = noticesListFromDB;
+                var noticesFromDB = await database.Table<NoticeItem>().ToListAsync();
                 if (noticesFromDB != null && noticesFromDB.Count > 0)
                 {
                     await database.RunInTransactionAsync(sQLiteConnection =>
@@ -1410,9 +1402,8 @@ public async Task<int> SaveNewsAsync(List<NewsBaseItem> newsItems)
         {
             try
             {
-                var categoryItems = await database.Table<CategoryItem>().Where(item => item.areaname == area)
+                var categoryList = await database.Table<CategoryItem>().Where(item => item.areaname == area)
                     .ToListAsync();
-                var categoryList = categoryItems;
                 return categoryList.FindAll(x => x.IsVaild());
             }
             catch (Exception e)

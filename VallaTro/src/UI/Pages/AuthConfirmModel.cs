@@ -8,8 +8,6 @@ public class AuthConfirmModel
 	{
 		Log.Trace();
 
-		AuthConfirmViewModel vm = new ();
-
-		return vm;
+		return new AuthConfirmViewModel();
 	}
 }

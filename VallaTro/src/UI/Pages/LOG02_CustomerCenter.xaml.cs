@@ -200,9 +200,7 @@ public partial class LOG02_CustomerCenter : ContentPage
                             //取得したユーザ情報をアプリ上で保持する(app)
                             App.Instance.userItem = await App.DataBase.GetUserItemAsync();
 
-                            long? lUserId;
-                            lUserId = Response.User_id;
-                            long userId = lUserId.GetValueOrDefault();
+                            long userId = Response.User_id.GetValueOrDefault();
                             DependencyService.Get<IAnalyticsService>().SetUserId(userId.ToString());
 
                             DebugLogSend.Log(event_changerUser_show, new Dictionary<string, string>() { { key_user_id, userId.ToString() } }, MethodBraze.changeUser, MethodFirebase.empty);

@@ -51,8 +51,7 @@ public partial class NarrowCategory : PopupPage
         {
             if (xListView.SelectedItem != null)
             {
-                int c = e.ItemIndex;
-                Log.Debug("index------>", c.ToString());
+                Log.Debug("index------>", e.ItemIndex.ToString());
                 if (e.Item is NarrowCategoryItem itemSelected)
                 {
                     clickedCategoryName = itemSelected.CategoryName;

@@ -21,8 +21,7 @@ public class NarrowDownModel : BaseModel
     {
         try
         {
-            int intCategoryId = await App.DataBase.GetCategoryIdByName(SelectCategoryName);
-            return intCategoryId;
+            return await App.DataBase.GetCategoryIdByName(SelectCategoryName);
         }
         catch (Exception exc)
         {
@@ -38,8 +37,7 @@ public class NarrowDownModel : BaseModel
     {
         try
         {
-            int intCategoryId = await App.DataBase.GetSubCategoryIdByName(SelectCategoryName);
-            return intCategoryId;
+            return await App.DataBase.GetSubCategoryIdByName(SelectCategoryName);
         }
         catch (Exception exc)
         {

@@ -68,8 +68,7 @@ namespace VallaTro.UI.Pages
         }
         internal static PrivacyPolicyViewModel ViewModelInstance()
         {
-            var viewModel = new PrivacyPolicyViewModel();
-            return viewModel;
+            return new PrivacyPolicyViewModel();
         }
     }
 

@@ -120,8 +120,7 @@ namespace VallaTro.UI.Pages
                 }
                 else
                 {
-                    var page = App.GetTransition<IWebviewCommonPageTransition>();
-                    page?.WebviewCommonPageClose();
+                    App.GetTransition<IWebviewCommonPageTransition>()?.WebviewCommonPageClose();
                 }
             }
             catch (Exception ex)

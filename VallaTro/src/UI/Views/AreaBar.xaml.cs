@@ -187,8 +187,7 @@ public partial class AreaBar : ContentView
 
     public Command ButtonCommand => new Command((obj) =>
     {
-        var selectedIndex = int.Parse(obj as string);
-        SelectedIndex = selectedIndex;
+        SelectedIndex = int.Parse(obj as string);
         Preferences.Set("SELECTED_AREA_INDEX", SelectedIndex);
 
         Command?.Execute(CommandParameter);
