@@ -258,8 +258,8 @@ namespace VallaTro
                 if (DeviceInfo.Platform == DevicePlatform.iOS)
                 {
                     var pageWidth = Current.MainPage.Width;
-                    var orientation = DeviceDisplay.MainDisplayInfo;
-                    if (orientation.Width <= 640 && orientation.Height <= 1136) iPhone5 = true;
+                    var displayInfo = DeviceDisplay.MainDisplayInfo;
+                    if (displayInfo.Width <= 640 && displayInfo.Height <= 1136) iPhone5 = true;
                 }
                 DependencyService.Get<IMessagePopup>().MessagePopup("端末認証が使用可能になりました", iPhone5);
             }

@@ -106,9 +106,9 @@ namespace VallaTro.AppLog
                     using (System.IO.StreamReader sr = new System.IO.StreamReader(filename))
                     {
                         var text = sr.ReadToEnd();
-                        var TB_DEBUG_SEND_ERROR_ITEM = Newtonsoft.Json.JsonConvert.DeserializeObject<TB_DEBUG_SEND_ERROR_ITEM>(text);
-                        TB_DEBUG_SEND_ERROR_ITEM.body = Utils.Base64Encode(TB_DEBUG_SEND_ERROR_ITEM.body);
-                        await App.DataBase.InsertErrorLogAsync(TB_DEBUG_SEND_ERROR_ITEM);
+                        var errorItem = Newtonsoft.Json.JsonConvert.DeserializeObject<TB_DEBUG_SEND_ERROR_ITEM>(text);
+                        errorItem.body = Utils.Base64Encode(errorItem.body);
+                        await App.DataBase.InsertErrorLogAsync(errorItem);
                     }
 
                     System.IO.File.Delete(filename);

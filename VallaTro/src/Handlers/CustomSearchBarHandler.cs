@@ -36,11 +36,11 @@ namespace VallaTro.Handlers
             TextView hintTextView = searchView.FindViewById<TextView>(hintTextId);
             hintTextView.SetHintTextColor(Color.Rgb(204, 204, 204));// ヒントテキストの色
 
-            int hintCloseButtonId = Resource.Id.search_close_btn;
-            ImageView hintCloseButtonId_View = searchView.FindViewById<ImageView>(hintCloseButtonId);
-            hintCloseButtonId_View.SetImageResource(VallaTro.Resource.Drawable.common_close_editable_icon);
-            hintCloseButtonId_View.ScaleX = 0.5f; // 水平方向に50%に縮小
-            hintCloseButtonId_View.ScaleY = 0.5f; // 垂直方向に50%に縮小
+            int closeButtonId = Resource.Id.search_close_btn;
+            ImageView closeButton = searchView.FindViewById<ImageView>(closeButtonId);
+            closeButton.SetImageResource(VallaTro.Resource.Drawable.common_close_editable_icon);
+            closeButton.ScaleX = 0.5f; // 水平方向に50%に縮小
+            closeButton.ScaleY = 0.5f; // 垂直方向に50%に縮小
             return searchView;
         }
 

@@ -472,9 +472,9 @@ namespace VallaTro.Service
                 else
                 {
                     var SHGRID_ARRAY = targetUrl.Split(array1, StringSplitOptions.None);
-                    var testArray = SHGRID_ARRAY[SHGRID_ARRAY.Length - 1].Split(array2, StringSplitOptions.None);
-                    shgrid = testArray[0];
-                    groupcd = testArray[testArray.Length - 1];
+                    var shgridAndGroupCd = SHGRID_ARRAY[SHGRID_ARRAY.Length - 1].Split(array2, StringSplitOptions.None);
+                    shgrid = shgridAndGroupCd[0];
+                    groupcd = shgridAndGroupCd[shgridAndGroupCd.Length - 1];
 
                     if (!string.IsNullOrWhiteSpace(shgrid))
                     {

@@ -22,19 +22,19 @@ namespace VallaTro.Droid.Renderers
         private TimeSpan CacheTime = new TimeSpan(5, 0, 0, 0);// default cache is 5 days
         public async Task<Bitmap> LoadImageAsync(ImageSource imagesource, Context context, CancellationToken cancelationToken = default(CancellationToken))
         {
-            var imageLoader = imagesource as UriImageSource;
-            AppLog.Log.Debug($"[MyImageLoaderSourceHandler] [0] {imageLoader?.Uri?.ToString()}");
+            var uriSource = imagesource as UriImageSource;
+            AppLog.Log.Debug($"[MyImageLoaderSourceHandler] [0] {uriSource?.Uri?.ToString()}");
 
             Bitmap bitmap = null;
 
-            if (imageLoader?.Uri != null)
+            if (uriSource?.Uri != null)
             {
                 try
                 {
-                    var cacheKey = GetCacheKey(imageLoader.Uri);
-                    AppLog.Log.Debug($"MyImageLoaderSourceHandler [2] [{imageLoader?.Uri}]");
+                    var cacheKey = GetCacheKey(uriSource.Uri);
+                    AppLog.Log.Debug($"MyImageLoaderSourceHandler [2] [{uriSource?.Uri}]");
 
-                    using (var imageStream = await GetStreamAsyncUnchecked(cacheKey, imageLoader.Uri, CacheTime, cancelationToken).ConfigureAwait(false))
+                    using (var imageStream = await GetStreamAsyncUnchecked(cacheKey, uriSource.Uri, CacheTime, cancelationToken).ConfigureAwait(false))
                     {
                         bitmap = await BitmapFactory.DecodeStreamAsync(imageStream).ConfigureAwait(false);
                     }
@@ -44,16 +44,16 @@ namespace VallaTro.Droid.Renderers
                     AppLog.Log.Warn("[MyImageLoaderSourceHandler] [7]", ex);
                 }
 
-                AppLog.Log.Debug($"MyImageLoaderSourceHandler [3] [{imageLoader?.Uri}], {bitmap != null}");
+                AppLog.Log.Debug($"MyImageLoaderSourceHandler [3] [{uriSource?.Uri}], {bitmap != null}");
             }
 
             if (bitmap == null)    
             {
-                AppLog.Log.Debug($"MyImageLoaderSourceHandler [4] Could not retrieve image or image data was invalid: {imageLoader}");
+                AppLog.Log.Debug($"MyImageLoaderSourceHandler [4] Could not retrieve image or image data was invalid: {uriSource}");
                 bitmap = await BitmapFactory.DecodeResourceAsync(context.Resources, Resource.Drawable.placeholder);
             }
             
-            AppLog.Log.Debug($"MyImageLoaderSourceHandler [5] {imageLoader?.Uri?.ToString()}, {bitmap != null}");
+            AppLog.Log.Debug($"MyImageLoaderSourceHandler [5] {uriSource?.Uri?.ToString()}, {bitmap != null}");
             return bitmap;
         }
 

@@ -21,7 +21,7 @@ namespace VallaTro.Droid.Renderers
         private IList<Card> infoCards;
         private IList<Card> homeCards;
         private IList<Card> unReadCards;
-        private static string postStatus = "postlocation";
+        private static string postLocationKey = "postlocation";
         private static string info = "INFO";
         private static string home = "HOME";
         public bool checkBannerFeeds()
@@ -85,7 +85,7 @@ namespace VallaTro.Droid.Renderers
 
         private List<Card> getBrazeCards(IToolbarDeleagte.BrazeType type)
         {
-            string postStuatus = string.Empty;
+            string postLocation = string.Empty;
             infoCards = new List<Card>();
             homeCards = new List<Card>();
 
@@ -93,14 +93,14 @@ namespace VallaTro.Droid.Renderers
             {
                 foreach (Card c in Braze.GetInstance(Application.Context).CachedContentCards.ToList())
                 {
-                    if (c.Extras.ContainsKey(postStatus))
+                    if (c.Extras.ContainsKey(postLocationKey))
                     {
-                        c.Extras.TryGetValue(postStatus, out postStuatus);
-                        if (postStuatus.Equals(info))
+                        c.Extras.TryGetValue(postLocationKey, out postLocation);
+                        if (postLocation.Equals(info))
                         {
                             infoCards.Add(c);
                         }
-                        if (postStuatus.Equals(home))
+                        if (postLocation.Equals(home))
                         {
                             homeCards.Add(c);
                         }

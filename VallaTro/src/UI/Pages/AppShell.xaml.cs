@@ -164,9 +164,9 @@ public partial class AppShell : MyShell
   // Back a telefo hw gombjara
   protected override bool OnBackButtonPressed()
   {
-    IAuthenticationService objId = DependencyService.Get<IAuthenticationService>();
+    IAuthenticationService authService = DependencyService.Get<IAuthenticationService>();
 
-    return Preferences.Get("AUTH_METHOD", "AUTH_METHOD_Init") == "AUTH_METHOD_A" || (Preferences.Get("AUTH_METHOD", "AUTH_METHOD_Init") == "AUTH_METHOD_B" && (objId.IsAvailable())) ? base.OnBackButtonPressed() : true;
+    return Preferences.Get("AUTH_METHOD", "AUTH_METHOD_Init") == "AUTH_METHOD_A" || (Preferences.Get("AUTH_METHOD", "AUTH_METHOD_Init") == "AUTH_METHOD_B" && (authService.IsAvailable())) ? base.OnBackButtonPressed() : true;
   }
 
 

@@ -74,19 +74,19 @@ namespace VallaTro.UI.Pages
                 viewModel.WebLogInText = DeviceInfo.Platform == DevicePlatform.Android ? androidShowText : iosShowText;
 
                 var userId = string.Empty;
-                var groupCode = string.Empty;
+                var brandId = string.Empty;
 
                 App.Instance.userItem = await App.DataBase.GetUserItemAsync();
 
                 if (App.Instance.userItem == null)
                 {
                     userId = string.Empty;
-                    groupCode = string.Empty;
+                    brandId = string.Empty;
                 }
                 else
                 {
                     userId = App.Instance.userItem.User_id.ToString();
-                    groupCode = App.Instance.userItem.Brand_id.ToString();
+                    brandId = App.Instance.userItem.Brand_id.ToString();
                 }
 
                 var user = $"ID：{userId}";
@@ -97,15 +97,15 @@ namespace VallaTro.UI.Pages
 
                 var model = $"{Environment.NewLine}デバイスモデル:{DeviceInfo.Model}";
 
-                var adjustModel = $"{Environment.NewLine}製品名:{DeviceInfo.Manufacturer}";
+                var manufacturer = $"{Environment.NewLine}製品名:{DeviceInfo.Manufacturer}";
 
                 var locale = $"{Environment.NewLine}ロケール:{CultureInfo.CurrentCulture}";
 
                 var timeZone = $"{Environment.NewLine}タイムゾーン:{TimeZoneInfo.Local}";
 
-                var useDevice = $"{Environment.NewLine}機種:{DeviceInfo.Idiom}";
+                var deviceType = $"{Environment.NewLine}機種:{DeviceInfo.Idiom}";
 
-                var brandGroup = $"{Environment.NewLine}ブランドID:{groupCode}";
+                var brandIdText = $"{Environment.NewLine}ブランドID:{brandId}";
 
                 var appVersion = $"{Environment.NewLine}アプリバージョン:{DependencyService.Get<IAppVersionService>().GetLocalAppVersion()}";
 
@@ -123,7 +123,7 @@ namespace VallaTro.UI.Pages
 
                 var deviceAuth = $"{Environment.NewLine}端末認証:{Settings.GetDeviceAuthString()}";
 
-                showText = user + instanseID + deviceID + model + adjustModel + locale + timeZone + useDevice + brandGroup + appVersion + OS + OSVersion + language + shgrid + groupCD + errorCode + deviceAuth;
+                showText = user + instanseID + deviceID + model + manufacturer + locale + timeZone + deviceType + brandIdText + appVersion + OS + OSVersion + language + shgrid + groupCD + errorCode + deviceAuth;
             }
             catch (Exception ex)
             {

@@ -75,31 +75,31 @@ namespace VallaTro.UI.Pages
         private void OnImageLoaded(object seder, EventArgs e)
         {
 
-            double heighttotal = 0;
-            foreach (var bleh in xBannerLayout1.Children)
+            double cardsHeight = 0;
+            foreach (var child in xBannerLayout1.Children)
             {
-                if (bleh is FitImage FitIm_t)
+                if (child is FitImage fitImage)
                 {
-                    if (FitIm_t.HeightRequest > 0)
+                    if (fitImage.HeightRequest > 0)
                     {
-                        heighttotal += FitIm_t.HeightRequest + FitIm_t.Margin.Top + FitIm_t.Margin.Bottom;
+                        cardsHeight += fitImage.HeightRequest + fitImage.Margin.Top + fitImage.Margin.Bottom;
                     }
                 }
             }
-            double h;
+            double banner1Height;
             if(xBanner11.IsVisible == true)
             {
-                h = (xBanner11.HeightRequest + xBanner11.Margin.Top + xBanner11.Margin.Bottom);
+                banner1Height = (xBanner11.HeightRequest + xBanner11.Margin.Top + xBanner11.Margin.Bottom);
             }
             else
             {
-                h = 0;
+                banner1Height = 0;
             }
-            double h2 = (xBanner22.IsVisible == true) ? (xBanner22.HeightRequest + xBanner22.Margin.Top + xBanner22.Margin.Bottom) : 0;
-            double h3 = (xBanner33.IsVisible == true) ? (xBanner33.HeightRequest + xBanner33.Margin.Top + xBanner33.Margin.Bottom) : 0;
-            double heightTotal1 = h + h2 + h3 +40;
+            double banner2Height = (xBanner22.IsVisible == true) ? (xBanner22.HeightRequest + xBanner22.Margin.Top + xBanner22.Margin.Bottom) : 0;
+            double banner3Height = (xBanner33.IsVisible == true) ? (xBanner33.HeightRequest + xBanner33.Margin.Top + xBanner33.Margin.Bottom) : 0;
+            double bannersHeight = banner1Height + banner2Height + banner3Height +40;
             double Height_InstantCoupon = (ViewModel.IsRecommendVisible == true)?50:0;
-            double heightTotal = heighttotal + heightTotal1+ Height_InstantCoupon;
+            double heightTotal = cardsHeight + bannersHeight+ Height_InstantCoupon;
             if (ListViewHeaderiOS.HeightRequest != heightTotal)
             {
                 ListViewHeaderiOS.HeightRequest = heightTotal;
@@ -387,17 +387,17 @@ namespace VallaTro.UI.Pages
                 };
 
                 // API通信
-                var df = await Network.WA0380PostAsync(request);
+                var networkResult = await Network.WA0380PostAsync(request);
 
                 // null レスポンスチェック Apiによる
-                if (df != null)
+                if (networkResult != null)
                 {
-                    WA0380Response responseObj = df.DeserializedObject;
+                    WA0380Response responseObj = networkResult.DeserializedObject;
 
-                    if (!df.HttpStatusCode.Equals(HttpStatusCode.OK))
+                    if (!networkResult.HttpStatusCode.Equals(HttpStatusCode.OK))
                     {
                         // ネット通信高度者ステータスコードエラーチェック
-                        Network.checkErrorHttpStatus(df.HttpStatusCode);
+                        Network.checkErrorHttpStatus(networkResult.HttpStatusCode);
                         ViewModel.InstantCouponList.Clear();
                         ViewModel.IsRecommendVisible = false;
                         return;
@@ -419,7 +419,7 @@ namespace VallaTro.UI.Pages
                         return;
                     }
 
-                    if (df.HttpStatusCode.Equals(HttpStatusCode.OK))
+                    if (networkResult.HttpStatusCode.Equals(HttpStatusCode.OK))
                     {
                         if (responseObj.Error_code == 0)
                         {

@@ -51,21 +51,21 @@ public partial class AreaBar : ContentView
     public static readonly BindableProperty SelectedIndexProperty
         = BindableProperty.Create(nameof(SelectedIndex), typeof(int), typeof(AreaBar), 10, BindingMode.TwoWay, null, (b, o, n) =>
         {
-            var toggle = b as AreaBar;
+            var areaBar = b as AreaBar;
             int index = (int)n;
 
-            toggle.IsToggled1 = index == 0;
-            toggle.IsToggled2 = index == 1;
-            toggle.IsToggled3 = index == 2;
-            toggle.IsToggled4 = index == 3;
-            toggle.IsToggled5 = index == 4;
-            toggle.IsToggled6 = index == 5;
-            toggle.IsToggled7 = index == 6;
-            toggle.IsToggled8 = index == 7;
-            toggle.IsToggled9 = index == 8;
-            toggle.IsToggled10 = index == 9;
-            toggle.IsToggled11 = index == 10;
-            toggle.IsToggled12 = index == 11;
+            areaBar.IsToggled1 = index == 0;
+            areaBar.IsToggled2 = index == 1;
+            areaBar.IsToggled3 = index == 2;
+            areaBar.IsToggled4 = index == 3;
+            areaBar.IsToggled5 = index == 4;
+            areaBar.IsToggled6 = index == 5;
+            areaBar.IsToggled7 = index == 6;
+            areaBar.IsToggled8 = index == 7;
+            areaBar.IsToggled9 = index == 8;
+            areaBar.IsToggled10 = index == 9;
+            areaBar.IsToggled11 = index == 10;
+            areaBar.IsToggled12 = index == 11;
         });
     public int SelectedIndex
     {
