@@ -98,13 +98,13 @@ namespace VallaTro.Data
         ///２回目以降の初回表示フラグ
         /// </summary>
         /// <param name="colum"></param>
-        /// <param name="ifFistTime"></param>
-        public async Task<int> UpdateTbUserSendFlgToZero(String colum,String ifFistTime)
+        /// <param name="value"></param>
+        public async Task<int> UpdateTbUserSendFlgToZero(String colum,String value)
         {
             try
             {
                 string sql = $"UPDATE TB_USER_SEND_FLG SET {colum} = ? WHERE first_time = 1";
-                var row = await database.ExecuteAsync(sql, ifFistTime);
+                var row = await database.ExecuteAsync(sql, value);
                 return row;
             }
             catch (Exception e)
@@ -1689,9 +1689,9 @@ public async Task<int> SaveNewsAsync(List<NewsBaseItem> newsItems)
         {
             try
             {
-               var localItems = await database.Table<TB_KEN_ITEM>().Where(item => item.ken_cd.Equals(ken_cd))
+               var kenItems = await database.Table<TB_KEN_ITEM>().Where(item => item.ken_cd.Equals(ken_cd))
                         .ToListAsync();
-                return localItems[0].ken_nm;
+                return kenItems[0].ken_nm;
             }
             catch (Exception e)
             {
@@ -1703,9 +1703,9 @@ public async Task<int> SaveNewsAsync(List<NewsBaseItem> newsItems)
         {
             try
             {
-               var localItems = await database.Table<TB_KEN_ITEM>().Where(item => item.ken_cd.Equals(ken_cd))
+               var kenItems = await database.Table<TB_KEN_ITEM>().Where(item => item.ken_cd.Equals(ken_cd))
                         .ToListAsync();
-                return localItems[0].local_cd;
+                return kenItems[0].local_cd;
             }
             catch (Exception e)
             {
@@ -1716,9 +1716,9 @@ public async Task<int> SaveNewsAsync(List<NewsBaseItem> newsItems)
         {
             try
             {
-                var localItems = await database.Table<TB_SUB_CATEGORY_ITEM>()
+                var subCategoryItems = await database.Table<TB_SUB_CATEGORY_ITEM>()
                     .Where(item => item.SCtgr_id.Equals(subCategory_cd)).ToListAsync();
-                return localItems.Count>0?localItems[0].Cat_nm:"DB情報未登録";
+                return subCategoryItems.Count>0?subCategoryItems[0].Cat_nm:"DB情報未登録";
             }
             catch (Exception e)
             {
@@ -1788,8 +1788,8 @@ public async Task<int> SaveNewsAsync(List<NewsBaseItem> newsItems)
         {
             try
             {
-                var localItems = await database.Table<TB_DISTRICT_ITEM>().ToListAsync();
-                var target = localItems.Find(item => $"{int.Parse(item.district_cd)}".Equals($"{int.Parse(distrit_cd)}"));
+                var districtItems = await database.Table<TB_DISTRICT_ITEM>().ToListAsync();
+                var target = districtItems.Find(item => $"{int.Parse(item.district_cd)}".Equals($"{int.Parse(distrit_cd)}"));
                 return target != null ? target.district_name : "エリア指定なし";
             } 
             catch (Exception e)
@@ -2124,15 +2124,15 @@ public async Task<int> SaveNewsAsync(List<NewsBaseItem> newsItems)
         {
             try
             {
-                var data0 = await GetTbCategoryItemAsync();
-                var result = data0.Find(x => x.Cat_nm.Equals(name));
-                if (result != null && result.Ctgr_id != 0)
-                    return result.Ctgr_id.Value;
+                var categories = await GetTbCategoryItemAsync();
+                var category = categories.Find(x => x.Cat_nm.Equals(name));
+                if (category != null && category.Ctgr_id != 0)
+                    return category.Ctgr_id.Value;
 
-                var data1 = await GetTbSubCategoryItemAsync();
-                var result1 = data1.Find(x => x.Cat_nm.Equals(name));
-                if (result1 != null && result1.SCtgr_id != 0)
-                    return result1.SCtgr_id.Value;
+                var subCategories = await GetTbSubCategoryItemAsync();
+                var subCategory = subCategories.Find(x => x.Cat_nm.Equals(name));
+                if (subCategory != null && subCategory.SCtgr_id != 0)
+                    return subCategory.SCtgr_id.Value;
                 return 0;
             }
             catch (Exception)
@@ -2145,8 +2145,8 @@ public async Task<int> SaveNewsAsync(List<NewsBaseItem> newsItems)
         {
             try
             {
-                var localItems = await database.Table<TB_CATEGORY_ITEM>().Where(item => item.Ctgr_id.Equals(Id)).ToListAsync();
-                return localItems.Count > 0 ? localItems[0].Cat_nm : " ";
+                var categoryItems = await database.Table<TB_CATEGORY_ITEM>().Where(item => item.Ctgr_id.Equals(Id)).ToListAsync();
+                return categoryItems.Count > 0 ? categoryItems[0].Cat_nm : " ";
             }
             catch (Exception)
             {

@@ -120,45 +120,45 @@ BindableProperty.Create("Font_Position", typeof(GridLength), typeof(InstantProdu
 			else if (DeviceInfo.Current.Platform == DevicePlatform.Android)
 			{
 				DisplayInfo mainDisplayInfo2 = DeviceDisplay.MainDisplayInfo;
-				double num = mainDisplayInfo.Width / mainDisplayInfo.Density;
-				double num2 = mainDisplayInfo.Height / mainDisplayInfo.Density;
-				double num3 = 160.0;
-				double num4 = num / num3;
-				double num5 = num2 / num3;
-				double num6 = Math.Sqrt(Math.Pow(num4, 2.0) + Math.Pow(num5, 2.0));
-				if (num6 <= 4.0)
+				double widthDp = mainDisplayInfo.Width / mainDisplayInfo.Density;
+				double heightDp = mainDisplayInfo.Height / mainDisplayInfo.Density;
+				double dpPerInch = 160.0;
+				double widthInch = widthDp / dpPerInch;
+				double heightInch = heightDp / dpPerInch;
+				double diagonalInch = Math.Sqrt(Math.Pow(widthInch, 2.0) + Math.Pow(heightInch, 2.0));
+				if (diagonalInch <= 4.0)
 				{
 					return new GridLength(70);
 				}
-				if (num6 <= 4.7)
+				if (diagonalInch <= 4.7)
 				{
 					return new GridLength(80);
 				}
-				if (num6 <= 4.95)
+				if (diagonalInch <= 4.95)
 				{
 					return new GridLength(60);
 				}
-				if (num6 <= 5.0)
+				if (diagonalInch <= 5.0)
 				{
 					return new GridLength(85);
 				}
-				if (num6 <= 5.3)
+				if (diagonalInch <= 5.3)
 				{
 					return new GridLength(85);
 				}
-				if (num6 <= 5.5)
+				if (diagonalInch <= 5.5)
 				{
 					return new GridLength(85);
 				}
-				if (num6 <= 5.8)
+				if (diagonalInch <= 5.8)
 				{
 					return new GridLength(70);
 				}
-				if (num6 <= 6.3)
+				if (diagonalInch <= 6.3)
 				{
 					return new GridLength(80);
 				}
-				if (num6 <= 11.0)
+				if (diagonalInch <= 11.0)
 				{
 					return new GridLength(100);
 				}
@@ -210,61 +210,61 @@ BindableProperty.Create("Font_Position", typeof(GridLength), typeof(InstantProdu
 			else if (DeviceInfo.Current.Platform == DevicePlatform.Android)
 			{
 				DisplayInfo mainDisplayInfo2 = DeviceDisplay.MainDisplayInfo;
-				double num = mainDisplayInfo.Width / mainDisplayInfo.Density;
-				double num2 = mainDisplayInfo.Height / mainDisplayInfo.Density;
-				double num3 = 160.0;
-				double num4 = num / num3;
-				double num5 = num2 / num3;
-				double num6 = Math.Sqrt(Math.Pow(num4, 2.0) + Math.Pow(num5, 2.0));
-				if (num6 <= 4.0)
+				double widthDp = mainDisplayInfo.Width / mainDisplayInfo.Density;
+				double heightDp = mainDisplayInfo.Height / mainDisplayInfo.Density;
+				double dpPerInch = 160.0;
+				double widthInch = widthDp / dpPerInch;
+				double heightInch = heightDp / dpPerInch;
+				double diagonalInch = Math.Sqrt(Math.Pow(widthInch, 2.0) + Math.Pow(heightInch, 2.0));
+				if (diagonalInch <= 4.0)
 				{
 					return new GridLength(160);
 				}
-				if (num6 <= 4.7)
+				if (diagonalInch <= 4.7)
 				{
 					return new GridLength(220);
 				}
-				if (num6 <= 4.95)
+				if (diagonalInch <= 4.95)
 				{
 					return new GridLength(200);
 				}
-				if (num6 <= 5.0)
+				if (diagonalInch <= 5.0)
 				{
 					return new GridLength(245);
 				}
-				if (num6 <= 5.3)
+				if (diagonalInch <= 5.3)
 				{
 					return new GridLength(237);
 				}
-				if (num6 <= 5.6)
+				if (diagonalInch <= 5.6)
 				{
 					return new GridLength(250);
 				}
-				if (num6 <= 5.8)
+				if (diagonalInch <= 5.8)
 				{
 					return new GridLength(240);
 				}
-				if (num6 <= 6.0)
+				if (diagonalInch <= 6.0)
 				{
 					return new GridLength(230);
 				}
-				if (num6 <= 6.1)
+				if (diagonalInch <= 6.1)
 				{
 					return new GridLength(270);
 				}
-				if (num6 <= 6.3)
+				if (diagonalInch <= 6.3)
 				{
 					return new GridLength(250);
 				}
-				if (num6 <= 7.1)
+				if (diagonalInch <= 7.1)
 				{
 					return new GridLength(400);
 				}
-				if (num6 <= 8.9)
+				if (diagonalInch <= 8.9)
 				{
 					return new GridLength(580);
 				}
-				if (num6 <= 11.0)
+				if (diagonalInch <= 11.0)
 				{
 					return new GridLength(615);
 				}
@@ -316,41 +316,41 @@ BindableProperty.Create("Font_Position", typeof(GridLength), typeof(InstantProdu
 			else if (DeviceInfo.Current.Platform == DevicePlatform.Android)
 			{
 				DisplayInfo mainDisplayInfo2 = DeviceDisplay.MainDisplayInfo;
-				double num = mainDisplayInfo.Width / mainDisplayInfo.Density;
-				double num2 = mainDisplayInfo.Height / mainDisplayInfo.Density;
-				double num3 = 160.0;
-				double num4 = num / num3;
-				double num5 = num2 / num3;
-				double num6 = Math.Sqrt(Math.Pow(num4, 2.0) + Math.Pow(num5, 2.0));
-				if (num6 <= 4.0)
+				double widthDp = mainDisplayInfo.Width / mainDisplayInfo.Density;
+				double heightDp = mainDisplayInfo.Height / mainDisplayInfo.Density;
+				double dpPerInch = 160.0;
+				double widthInch = widthDp / dpPerInch;
+				double heightInch = heightDp / dpPerInch;
+				double diagonalInch = Math.Sqrt(Math.Pow(widthInch, 2.0) + Math.Pow(heightInch, 2.0));
+				if (diagonalInch <= 4.0)
 				{
 					return new GridLength(15);
 				}
-				if (num6 <= 4.95)
+				if (diagonalInch <= 4.95)
 				{
 					return new GridLength(20);
 				}
-				if (num6 <= 5.0)
+				if (diagonalInch <= 5.0)
 				{
 					return new GridLength(22);
 				}
-				if (num6 <= 5.3)
+				if (diagonalInch <= 5.3)
 				{
 					return new GridLength(21);
 				}
-				if (num6 <= 5.5)
+				if (diagonalInch <= 5.5)
 				{
 					return new GridLength(21);
 				}
-				if (num6 <= 6.3)
+				if (diagonalInch <= 6.3)
 				{
 					return new GridLength(20);
 				}
-				if (num6 <= 7.1)
+				if (diagonalInch <= 7.1)
 				{
 					return new GridLength(21);
 				}
-				if (num6 <= 11.0)
+				if (diagonalInch <= 11.0)
 				{
 					return new GridLength(22);
 				}
@@ -463,21 +463,21 @@ BindableProperty.Create("Font_Position", typeof(GridLength), typeof(InstantProdu
 			else
 			{
 				DisplayInfo mainDisplayInfo = DeviceDisplay.MainDisplayInfo;
-				int num = (int)mainDisplayInfo.Width;
-				int num2 = (int)mainDisplayInfo.Height;
-				if (num <= 240 && num2 <= 320)
+				int width = (int)mainDisplayInfo.Width;
+				int height = (int)mainDisplayInfo.Height;
+				if (width <= 240 && height <= 320)
 				{
 					return 80;
 				}
-				if (num <= 320 && num2 <= 480)
+				if (width <= 320 && height <= 480)
 				{
 					return 80;
 				}
-				if (num <= 480 && num2 <= 800)
+				if (width <= 480 && height <= 800)
 				{
 					return 62;
 				}
-				if (num < 768 && num2 < 1184)
+				if (width < 768 && height < 1184)
 				{
 					return 77;
 				}
@@ -506,21 +506,21 @@ BindableProperty.Create("Font_Position", typeof(GridLength), typeof(InstantProdu
 			else
 			{
 				DisplayInfo mainDisplayInfo = DeviceDisplay.MainDisplayInfo;
-				int num = (int)mainDisplayInfo.Width;
-				int num2 = (int)mainDisplayInfo.Height;
-				if (num <= 240 && num2 <= 320)
+				int width = (int)mainDisplayInfo.Width;
+				int height = (int)mainDisplayInfo.Height;
+				if (width <= 240 && height <= 320)
 				{
 					return new Thickness(0.0, 0.0, -60.0, 0.0);
 				}
-				if (num <= 320 && num2 <= 480)
+				if (width <= 320 && height <= 480)
 				{
 					return new Thickness(0.0, 0.0, -60.0, 0.0);
 				}
-				if (num <= 480 && num2 <= 800)
+				if (width <= 480 && height <= 800)
 				{
 					return new Thickness(0.0, 0.0, -42.0, 0.0);
 				}
-				if (num < 768 && num2 < 1184)
+				if (width < 768 && height < 1184)
 				{
 					return new Thickness(0.0, 0.0, -57.0, 0.0);
 				}
@@ -549,21 +549,21 @@ BindableProperty.Create("Font_Position", typeof(GridLength), typeof(InstantProdu
 			else
 			{
 				DisplayInfo mainDisplayInfo = DeviceDisplay.MainDisplayInfo;
-				int num = (int)mainDisplayInfo.Width;
-				int num2 = (int)mainDisplayInfo.Height;
-				if (num <= 240 && num2 <= 320)
+				int width = (int)mainDisplayInfo.Width;
+				int height = (int)mainDisplayInfo.Height;
+				if (width <= 240 && height <= 320)
 				{
 					return 11;
 				}
-				if (num <= 320 && num2 <= 480)
+				if (width <= 320 && height <= 480)
 				{
 					return 11;
 				}
-				if (num <= 480 && num2 <= 800)
+				if (width <= 480 && height <= 800)
 				{
 					return 8;
 				}
-				if (num < 768 && num2 < 1184)
+				if (width < 768 && height < 1184)
 				{
 					return 10;
 				}
@@ -592,21 +592,21 @@ BindableProperty.Create("Font_Position", typeof(GridLength), typeof(InstantProdu
 			else
 			{
 				DisplayInfo mainDisplayInfo = DeviceDisplay.MainDisplayInfo;
-				int num = (int)mainDisplayInfo.Width;
-				int num2 = (int)mainDisplayInfo.Height;
-				if (num <= 240 && num2 <= 320)
+				int width = (int)mainDisplayInfo.Width;
+				int height = (int)mainDisplayInfo.Height;
+				if (width <= 240 && height <= 320)
 				{
 					return 16;
 				}
-				if (num <= 320 && num2 <= 480)
+				if (width <= 320 && height <= 480)
 				{
 					return 16;
 				}
-				if (num <= 480 && num2 <= 800)
+				if (width <= 480 && height <= 800)
 				{
 					return 11;
 				}
-				if (num < 768 && num2 < 1184)
+				if (width < 768 && height < 1184)
 				{
 					return 15;
 				}
