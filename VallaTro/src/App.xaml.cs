@@ -27,7 +27,7 @@ namespace VallaTro
         public delegate void OnResumeDelege();
         public delegate void OnSleepDelege();
 
-        public static bool IsFlag = true;
+        public static bool IsWalkThrough = true;
         public bool mapInitializationFail = true;
         public bool mapLoadFail = false;
 
@@ -137,7 +137,7 @@ namespace VallaTro
             if (Shell.Current != null && Shell.Current.CurrentPage is AreaCouponPage)
             {
                 aPage = (AreaCouponPage)Shell.Current.CurrentPage;
-                aPage.UpdateFaq();
+                aPage.UpdateFav();
             }
             // 新クーポン詳細に遷移中ならば、 に再度クーポン情報を取りに行き更新
             else if (Shell.Current != null && Shell.Current.CurrentPage is NativeCouponDetailPage)

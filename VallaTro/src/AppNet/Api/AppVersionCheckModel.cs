@@ -77,7 +77,7 @@ namespace VallaTro.AppNet.Api
                 var versionDataFromService = await GetVersionFromServer();
 
                 //間違ってApp StoreへのURLが上書きされないように
-                var appStoreLinkTemp = Preferences.Get("APP_VER", "");
+                var savedAppVersion = Preferences.Get("APP_VER", "");
 
                 if (versionDataFromService != null)
                 {
@@ -86,7 +86,7 @@ namespace VallaTro.AppNet.Api
                     if (!versionDataFromService.isValid())
                     {
                         //一旦続行する
-                        if (string.IsNullOrEmpty(appStoreLinkTemp))
+                        if (string.IsNullOrEmpty(savedAppVersion))
                         {
                             ErrorLogSend.Log(App.Instance.deviceID, "1", ErrorLogSend.GetCrashlogBody(nameof(VersionCheckAsync), JsonConvert.SerializeObject(versionDataFromService, GetJsonSettings()) ?? ""));
                             if (DeviceInfo.Platform == DevicePlatform.iOS)
@@ -191,7 +191,7 @@ namespace VallaTro.AppNet.Api
                 }
                 else
                 {
-                    if (string.IsNullOrEmpty(appStoreLinkTemp))
+                    if (string.IsNullOrEmpty(savedAppVersion))
                     {
                         ErrorLogSend.Log(App.Instance.deviceID, "1", ErrorLogSend.GetCrashlogBody(nameof(VersionCheckAsync), Resx.Translator.Instance["RCAPI_016"]));
                         if (!AlertDialog.isShowing && !AlertDialog.isShowingNoInternet)

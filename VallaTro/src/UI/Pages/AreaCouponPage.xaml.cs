@@ -52,7 +52,7 @@ public partial class AreaCouponPage : ContentPage
         SetStyle();
 
         App.Instance.showSlide = false;
-        UpdateFaq();
+        UpdateFav();
 
         if (DeviceInfo.Platform == DevicePlatform.iOS)
         {
@@ -74,7 +74,7 @@ public partial class AreaCouponPage : ContentPage
         SetupIos();
     }
 
-    public void UpdateFaq()
+    public void UpdateFav()
     {
         try
         {

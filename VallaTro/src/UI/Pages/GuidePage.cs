@@ -6,8 +6,8 @@ using VallaTro.UI.Views;
 
 public partial class GuidePage : ContentPage {
 
-	private const string show_guide = "PV_NG_login";
-	private const string event_terms_service_show = "LOG03_ご案内";
+	private const string event_pv_guide = "PV_NG_login";
+	private const string event_guide_show = "LOG03_ご案内";
 
 	public GuideViewModel ViewModel { get; set; }
 
@@ -18,7 +18,7 @@ public partial class GuidePage : ContentPage {
 		this.BindingContext = ViewModel;
 		UrlImage.Source= VallaTro.AppNet.Network.BaseUrl + "coa/apps/img/guide_img.jpg";
 		ViewModel.setShowDate();
-		DebugLogSend.Log(event_terms_service_show, null, MethodBraze.empty, MethodFirebase.logEvent);
-		DebugLogSend.Log(show_guide, null, MethodBraze.logCustomEvent, MethodFirebase.empty);
+		DebugLogSend.Log(event_guide_show, null, MethodBraze.empty, MethodFirebase.logEvent);
+		DebugLogSend.Log(event_pv_guide, null, MethodBraze.logCustomEvent, MethodFirebase.empty);
 	}
 }

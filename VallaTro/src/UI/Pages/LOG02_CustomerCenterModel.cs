@@ -17,7 +17,7 @@ namespace VallaTro.UI.Pages
         }
 
         //ホーム
-        public void TestToHome()
+        public void ToHome()
         {
             if ( IsBusy == true )
             {

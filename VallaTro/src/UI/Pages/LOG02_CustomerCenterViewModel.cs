@@ -15,7 +15,7 @@ namespace VallaTro.UI.Pages
 
         public void ToHome()
         {
-            model.TestToHome();
+            model.ToHome();
         }
 
         public Microsoft.Maui.Thickness LoginBtn_Margin

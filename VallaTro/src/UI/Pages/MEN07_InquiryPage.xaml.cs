@@ -14,8 +14,8 @@ namespace VallaTro.UI.Pages;
 [XamlCompilation(XamlCompilationOptions.Compile)]
 public partial class MEN07_InquiryPage : ContentPage
 {
-    const string event_terms_service_show = "MEN07_お問い合わせ";
-    const string event_terms_service_inquiry_detail = "PV_inquiry_detail";
+    const string event_inquiry_show = "MEN07_お問い合わせ";
+    const string event_pv_inquiry_detail = "PV_inquiry_detail";
 
     public MEN07_InquiryViewModel ViewModel { get; set; }
 
@@ -33,8 +33,8 @@ public partial class MEN07_InquiryPage : ContentPage
 
         SetPage();
 
-        DebugLogSend.Log(event_terms_service_show, null, MethodBraze.empty, MethodFirebase.logEvent);
-        DebugLogSend.Log(event_terms_service_inquiry_detail, null, MethodBraze.logCustomEvent, MethodFirebase.empty);
+        DebugLogSend.Log(event_inquiry_show, null, MethodBraze.empty, MethodFirebase.logEvent);
+        DebugLogSend.Log(event_pv_inquiry_detail, null, MethodBraze.logCustomEvent, MethodFirebase.empty);
     }
 
     protected override void OnDisappearing()

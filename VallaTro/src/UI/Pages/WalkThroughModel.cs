@@ -94,7 +94,7 @@ namespace VallaTro.UI.Pages
                 DisplayInfo mainDisplayInfo = DeviceDisplay.MainDisplayInfo;
                 if (DeviceInfo.Current.Platform == DevicePlatform.iOS)
                 {
-                    if (App.IsFlag == false)
+                    if (App.IsWalkThrough == false)
                     {
                         if (mainDisplayInfo.Width <= 640 || mainDisplayInfo.Width <= 750)
                         {
@@ -133,7 +133,7 @@ namespace VallaTro.UI.Pages
                 }
                 else if (DeviceInfo.Current.Platform == DevicePlatform.Android)
                 {
-                    if (App.IsFlag == false)
+                    if (App.IsWalkThrough == false)
                     {
                         if (mainDisplayInfo.Width <= 1080 && mainDisplayInfo.Height <= 2400)
                         {
@@ -182,7 +182,7 @@ namespace VallaTro.UI.Pages
                 DisplayInfo mainDisplayInfo = DeviceDisplay.MainDisplayInfo;
                 if (DeviceInfo.Current.Platform == DevicePlatform.iOS)
                 {
-                    if (App.IsFlag == false)
+                    if (App.IsWalkThrough == false)
                     {
                         if (mainDisplayInfo.Width <= 640)
                         {
@@ -220,7 +220,7 @@ namespace VallaTro.UI.Pages
                 }
                 else if (DeviceInfo.Current.Platform == DevicePlatform.Android)
                 {
-                    if (App.IsFlag == false)
+                    if (App.IsWalkThrough == false)
                     {
                         if (mainDisplayInfo.Width <= 1080 && mainDisplayInfo.Height <= 2400)
                         {
@@ -265,7 +265,7 @@ namespace VallaTro.UI.Pages
                 DisplayInfo mainDisplayInfo = DeviceDisplay.MainDisplayInfo;
                 if (DeviceInfo.Current.Platform == DevicePlatform.iOS)
                 {
-                    if (App.IsFlag == false)
+                    if (App.IsWalkThrough == false)
                     {
                         if (mainDisplayInfo.Width <= 480)
                         {
@@ -292,7 +292,7 @@ namespace VallaTro.UI.Pages
                 }
                 else if (DeviceInfo.Current.Platform == DevicePlatform.Android)
                 {
-                    if (App.IsFlag == false)
+                    if (App.IsWalkThrough == false)
                     {
                         if (mainDisplayInfo.Width <= 480)
                         {
@@ -348,7 +348,7 @@ namespace VallaTro.UI.Pages
                 DisplayInfo mainDisplayInfo = DeviceDisplay.MainDisplayInfo;
                 if (DeviceInfo.Current.Platform == DevicePlatform.iOS)
                 {
-                    if (App.IsFlag == false)
+                    if (App.IsWalkThrough == false)
                     {
                         if (mainDisplayInfo.Width == 640 || mainDisplayInfo.Width == 750 || mainDisplayInfo.Width == 1125 || mainDisplayInfo.Width == 1170 || mainDisplayInfo.Width <= 1290)
                         {
@@ -367,7 +367,7 @@ namespace VallaTro.UI.Pages
                 }
                 else if (DeviceInfo.Current.Platform == DevicePlatform.Android)
                 {
-                    if (App.IsFlag == false)
+                    if (App.IsWalkThrough == false)
                     {
                         if (mainDisplayInfo.Width > 1080 && mainDisplayInfo.Width <= 1440)
                         {

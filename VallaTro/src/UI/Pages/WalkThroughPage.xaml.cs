@@ -28,13 +28,13 @@ namespace VallaTro.UI.Pages
 
         bool IsWalkThrough;
 
-        public WalkThroughPage(bool flag)
+        public WalkThroughPage(bool isWalkThrough)
         {
-            IsWalkThrough = flag;
+            IsWalkThrough = isWalkThrough;
             InitializeComponent();
             ViewModel = WalkThroughViewModel.NewInstance();
             BindingContext = ViewModel;
-            Setup(flag);
+            Setup(isWalkThrough);
 
             try
             {
@@ -82,9 +82,9 @@ namespace VallaTro.UI.Pages
             
         }
 
-        private void Setup(bool flag)
+        private void Setup(bool isWalkThrough)
         {
-            App.IsFlag = flag;
+            App.IsWalkThrough = isWalkThrough;
             var width = Application.Current.MainPage.Width;
 
             var displayInfo = DeviceDisplay.MainDisplayInfo;
@@ -92,7 +92,7 @@ namespace VallaTro.UI.Pages
             //auto distance
             if (DeviceInfo.Current.Platform == DevicePlatform.iOS)
             {
-                if (flag == false)//navi
+                if (isWalkThrough == false)//navi
                 {
                     ViewModel.IsHeaderVisiable = true;
                     if (displayInfo.Width <= 640)
@@ -209,7 +209,7 @@ namespace VallaTro.UI.Pages
             }
             else if(DeviceInfo.Current.Platform == DevicePlatform.Android)
             {
-                if (flag == false)//navi
+                if (isWalkThrough == false)//navi
                 {
                     ViewModel.IsHeaderVisiable = true;
 

@@ -153,7 +153,7 @@ public partial class WalkThroughIndicatorView : ContentView
             var width = Microsoft.Maui.Controls.Application.Current.MainPage.Width;
 			var Info = Microsoft.Maui.Devices.DeviceDisplay.MainDisplayInfo;
             if(DeviceInfo.Current.Platform == DevicePlatform.iOS){
-               if (!App.IsFlag){
+               if (!App.IsWalkThrough){
 					if ( Info.Width <= 640 || Info.Width <= 750){	
 					} else if (Info.Width <= 1125){
 						Margin_Category = new Thickness(15, 22, 15, 0);
@@ -172,7 +172,7 @@ public partial class WalkThroughIndicatorView : ContentView
 					} 
 				}
 			} else if (DeviceInfo.Current.Platform == DevicePlatform.Android){
-				if (!App.IsFlag){
+				if (!App.IsWalkThrough){
 					if (Info.Width <= 1080){
 						Margin_Category = new Thickness(15, 20, 15, 0);
 					}else if(Info.Width <= 1440){
