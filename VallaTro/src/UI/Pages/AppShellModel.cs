@@ -297,7 +297,7 @@ namespace VallaTro.UI.Pages
 
                 List<NewsFeeds> clearNewsFeeds = new List<NewsFeeds>();
 
-                DateTime dateTs = DateTime.Now.ToLocalTime();
+                DateTime now = DateTime.Now.ToLocalTime();
 
                 foreach (var item in newsFeeds)
                 {
@@ -310,25 +310,25 @@ namespace VallaTro.UI.Pages
 
 
 
-                    var ts = new NewsFeeds();
-                    ts.read = item.read;
-                    ts.id = item.id;
-                    ts.title = item.title;
-                    ts.body = item.body;
-                    ts.image_url = item.image_url;
-                    ts.link_url = item.link_url;
-                    ts.startDate = item.startDate;
-                    ts.shown = item.shown;
-                    ts.summary = item.summary;
+                    var feed = new NewsFeeds();
+                    feed.read = item.read;
+                    feed.id = item.id;
+                    feed.title = item.title;
+                    feed.body = item.body;
+                    feed.image_url = item.image_url;
+                    feed.link_url = item.link_url;
+                    feed.startDate = item.startDate;
+                    feed.shown = item.shown;
+                    feed.summary = item.summary;
 
 
-                    DateTime nowTime = DateTime.Parse(ts.startDate);
-                    TimeSpan outTime = dateTs - nowTime;
+                    DateTime startTime = DateTime.Parse(feed.startDate);
+                    TimeSpan elapsed = now - startTime;
 
 
-                    if (30 >= outTime.TotalDays)
+                    if (30 >= elapsed.TotalDays)
                     {
-                        clearNewsFeeds.Add(ts);
+                        clearNewsFeeds.Add(feed);
                     }
                 }
 

@@ -275,8 +275,8 @@ public class AreaCouponViewModel : CouponBaseViewModel
 	public Command CouponCommand => new(arg => {
 		SelectedCouponItem = arg as DisplayCouponBaseItem;
 
-		var eventArgs = App.GetTransition<ICouponBaseTransition>();
-		eventArgs?.CouponBaseAreaNative(SelectedCouponItem.ProductID.ToString(), "", PageID.Splash);
+		var transition = App.GetTransition<ICouponBaseTransition>();
+		transition?.CouponBaseAreaNative(SelectedCouponItem.ProductID.ToString(), "", PageID.Splash);
 	});
 
 }

@@ -32,7 +32,7 @@ namespace VallaTro.UI.Pages
             NotUseButton_Clicked(false);
         }
 
-        private void NotUseButton_Clicked(bool sendMessage = false)
+        private void NotUseButton_Clicked(bool showAuthAvailableDialog = false)
         {
             DebugLogSend.Log(event_ev_device_auth, new Dictionary<string, string> {
                 {key_device_auth, Settings.GetDeviceAuth(false) }
@@ -45,10 +45,10 @@ namespace VallaTro.UI.Pages
             {
                 Preferences.Set("AUTH_METHOD", "AUTH_METHOD_B");
             }
-            closePage(sendMessage);
+            closePage(showAuthAvailableDialog);
         }
 
-        private async void closePage(bool sendMessage = false)
+        private async void closePage(bool showAuthAvailableDialog = false)
         {
             try
 			{
@@ -65,7 +65,7 @@ namespace VallaTro.UI.Pages
 
                 await MopupService.Instance.PopAsync(true);
 
-                if (sendMessage)
+                if (showAuthAvailableDialog)
 				{
                     App.Instance.AuthAvailableDialog();
 				}
@@ -87,7 +87,7 @@ namespace VallaTro.UI.Pages
                 {key_device_auth, Settings.GetDeviceAuth(true) }
             }, MethodBraze.logCustomEvent, MethodFirebase.logEvent);
 
-            bool sendMessage = false;
+            bool showAuthAvailableDialog = false;
 
 			try
 			{
@@ -104,7 +104,7 @@ namespace VallaTro.UI.Pages
                     }
 
                     Settings.SetDeviceAuth(true);
-                    sendMessage = true;
+                    showAuthAvailableDialog = true;
                 }
                 else
                 {
@@ -143,7 +143,7 @@ namespace VallaTro.UI.Pages
 				Log.Debug($"{ex}");
 			}
 
-            closePage(sendMessage);
+            closePage(showAuthAvailableDialog);
         }
 
         public AuthConfirmViewModel authConfirmViewModel { get; set; }

@@ -193,8 +193,8 @@ namespace VallaTro.UI.Pages
         /// </summary>
         public void CloseAuthSettingPage()
         {
-            var l_page = App.GetTransition<IAuthSettingTransition>();
-            l_page?.AuthSettingClose ();
+            var transition = App.GetTransition<IAuthSettingTransition>();
+            transition?.AuthSettingClose ();
 
             return;
         }
@@ -260,8 +260,8 @@ namespace VallaTro.UI.Pages
         private void Btn_closeOnClick (object sender, EventArgs e)
         {
             // 親ウィンドウを表示する
-            var l_page = App.GetTransition<IAuthSettingTransition>();
-            l_page?.AuthSettingClose();
+            var transition = App.GetTransition<IAuthSettingTransition>();
+            transition?.AuthSettingClose();
 
             return;
         }

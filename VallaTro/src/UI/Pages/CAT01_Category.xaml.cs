@@ -33,7 +33,7 @@ namespace VallaTro.UI.Pages
 
         private List<SearchCommonResult> results = new List<SearchCommonResult>();
         private List<SearchCommonResult> CurrentSeachresults = new List<SearchCommonResult>();
-        private int i = 1;
+        private int searchCount = 1;
 
         public CAT01_Category()
         {
@@ -348,8 +348,8 @@ namespace VallaTro.UI.Pages
             {
                 try
                 {
-                    Log.Event($"search start: {i}");
-                    i++;
+                    Log.Event($"search start: {searchCount}");
+                    searchCount++;
                     if (response.searchResultItems != null && response.searchResultItems.Count > 0)
                     {
                         //take keyword only then rm key same

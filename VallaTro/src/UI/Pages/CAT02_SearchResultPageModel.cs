@@ -301,15 +301,15 @@ namespace VallaTro.UI.Pages
             {
                 for (int i = 0; i < ViewModel.narrowDownConditions.GuRuMeCategoryList.Count; i++)
                 {
-                    string gurumeName = getGurumeIdByName(ViewModel, ViewModel.narrowDownConditions.GuRuMeCategoryList[i]);
+                    string gurumeCd = getGurumeIdByName(ViewModel, ViewModel.narrowDownConditions.GuRuMeCategoryList[i]);
                     int gurumeSubCategory_id = ViewModel.narrowDownConditions.GurumeSubCategory_id;
                     if (i == 0)
                     {
-                        smallshibcdStr = $"{gurumeSubCategory_id}|{gurumeName}";
+                        smallshibcdStr = $"{gurumeSubCategory_id}|{gurumeCd}";
                     }
                     else
                     {
-                        smallshibcdStr += $"-{gurumeSubCategory_id}|{gurumeName}";
+                        smallshibcdStr += $"-{gurumeSubCategory_id}|{gurumeCd}";
                     }
                 }
                 Log.Debug("smallshibcdStr == " + smallshibcdStr);
@@ -349,8 +349,8 @@ namespace VallaTro.UI.Pages
             try
             {
                 //閉じるアニメで画面を閉じる
-                var ViewPage = App.GetTransition<CAT01_Category.ICategoryTransition>();
-                ViewPage?.SearchResultPageClose();
+                var transition = App.GetTransition<CAT01_Category.ICategoryTransition>();
+                transition?.SearchResultPageClose();
             }
             catch (Exception e)
             {

@@ -189,18 +189,18 @@ namespace VallaTro.UI.Pages
 
                 bool allFlg = isInitial;
 
-                foreach (string LocalCD in DistrictCDList)
+                foreach (string districtCd in DistrictCDList)
                 {
-                    string LocalName = await App.DataBase.GetTbDistritNameAsync(LocalCD);
+                    string districtName = await App.DataBase.GetTbDistritNameAsync(districtCd);
 
-                    if (!LocalName.Equals("エリア指定なし"))
+                    if (!districtName.Equals("エリア指定なし"))
                     {
-                        bool selected = isInitial && categorySearchViewModel.narrowDownConditions.District_cd == int.Parse(LocalCD);
+                        bool selected = isInitial && categorySearchViewModel.narrowDownConditions.District_cd == int.Parse(districtCd);
                         if (selected)
                         {
                             allFlg = false;
                         }
-                        DistrictList.Add(new NarrowCategoryItem() { CategoryId = int.Parse(LocalCD), CategoryName = LocalName, IsShowSelectIcon = selected });
+                        DistrictList.Add(new NarrowCategoryItem() { CategoryId = int.Parse(districtCd), CategoryName = districtName, IsShowSelectIcon = selected });
                     }
                 }
                 var item = new NarrowCategoryItem() { IsShowSelectIcon = allFlg, CategoryId = 0, CategoryName = categorySearchViewModel.SelectKenName + "すべて" };
@@ -291,16 +291,16 @@ namespace VallaTro.UI.Pages
 
 
                 bool allFlg = true;
-                foreach (string LocalCD in CateGotyCDList)
+                foreach (string subCategoryCd in CateGotyCDList)
                 {
-                    string CateGotyName = await App.DataBase.GetTbSubCategoryNameAsync(LocalCD);
+                    string CateGotyName = await App.DataBase.GetTbSubCategoryNameAsync(subCategoryCd);
 
                     if (!CateGotyName.Equals("DB情報未登録"))
                     {
-                        var cateItem = new NarrowCategoryItem() { CategoryId = int.Parse(LocalCD), CategoryName = CateGotyName };
+                        var cateItem = new NarrowCategoryItem() { CategoryId = int.Parse(subCategoryCd), CategoryName = CateGotyName };
                         if (isInitial)
                         {
-                            if (categorySearchViewModel.narrowDownConditions != null && categorySearchViewModel.narrowDownConditions.SubCategory_id.ToString().Equals(LocalCD))
+                            if (categorySearchViewModel.narrowDownConditions != null && categorySearchViewModel.narrowDownConditions.SubCategory_id.ToString().Equals(subCategoryCd))
                             {
                                 cateItem.IsShowSelectIcon = true;
                                 allFlg = false;
@@ -404,16 +404,16 @@ namespace VallaTro.UI.Pages
 
         public List<string> getSelectedItem()
         {
-            var itemName = new List<string> { };
+            var selectedNames = new List<string> { };
             try
             {
                 if (CategorySelectAreaList != null)
                 {
-                    foreach (var itemList in CategorySelectAreaList)
+                    foreach (var item in CategorySelectAreaList)
                     {
-                        if (itemList.IsShowSelectIcon)
+                        if (item.IsShowSelectIcon)
                         {
-                            itemName.Add(itemList.CategoryName);
+                            selectedNames.Add(item.CategoryName);
                         }
                     }
                 }
@@ -422,7 +422,7 @@ namespace VallaTro.UI.Pages
             {
                 Log.Debug($"{e}");
             }
-            return itemName;
+            return selectedNames;
         }
 
         public CategorySelectAreaModel model = new CategorySelectAreaModel();

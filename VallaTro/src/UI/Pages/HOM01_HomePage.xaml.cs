@@ -50,7 +50,7 @@ namespace VallaTro.UI.Pages
         // ホームカードのデータリスト
         public List<ShowHomeCard> ShowCardList;
 
-        private string ifLoginFaq = "appfavorite";
+        private string key_appfavorite = "appfavorite";
 
         /// <summary>
         /// コンストラクタ
@@ -551,30 +551,30 @@ namespace VallaTro.UI.Pages
         protected override async void OnDisappearing()
         {
             base.OnDisappearing();
-            var getProductFavLogo = await App.DataBase.GetProductFav();
-            var logcount = getProductFavLogo.Count;
+            var productFavs = await App.DataBase.GetProductFav();
+            var favCount = productFavs.Count;
             // 商品お気に入り登録・解除時処理
-            if (LikeCount == 0 && logcount > 0)
+            if (LikeCount == 0 && favCount > 0)
             {
                 await App.DataBase.UpdateTbUserSendFlg("favnum", "1");
                 var userProperty = new Dictionary<string, string>
                             {
-                                {ifLoginFaq ,new ErrorLogSend.GetEventlogBody("","", await App.DataBase.GetProductFav()).IsLikedRegisted??""}
+                                {key_appfavorite ,new ErrorLogSend.GetEventlogBody("","", await App.DataBase.GetProductFav()).IsLikedRegisted??""}
                             };
                 //Brazeの場合、スペースやメソッド名の文字数に問題がある為、「userProperty」にパラメーターを直接記入しているが、遷移中画面は取れるため問題なし
                 DebugLogSend.Log(null, userProperty, MethodBraze.setCustomUserAttribute, MethodFirebase.userprofile);
             }
-            else if (LikeCount > 0 && logcount == 0)
+            else if (LikeCount > 0 && favCount == 0)
             {
                 await App.DataBase.UpdateTbUserSendFlg("favnum", "1");
                 var userProperty = new Dictionary<string, string>
                             {
-                                {ifLoginFaq ,new ErrorLogSend.GetEventlogBody("","", await App.DataBase.GetProductFav()).IsLikedRegisted??""}
+                                {key_appfavorite ,new ErrorLogSend.GetEventlogBody("","", await App.DataBase.GetProductFav()).IsLikedRegisted??""}
                             };
                 //Brazeの場合、スペースやメソッド名の文字数に問題がある為、「userProperty」にパラメーターを直接記入しているが、遷移中画面は取れるため問題なし
                 DebugLogSend.Log(null, userProperty, MethodBraze.setCustomUserAttribute, MethodFirebase.userprofile);
             }
-            LikeCount = logcount;
+            LikeCount = favCount;
         }
         /// <summary>
         /// ★★★★★★★★★★★★★★★★★★★★★★★★

@@ -148,7 +148,7 @@ public partial class LOG02_CustomerCenter : ContentPage
                 try
                 {
                     //3点認証API用の値をセット
-                    var answers = new WA0040Request()
+                    var request = new WA0040Request()
                     {
                         Brand_id = int.Parse(xEntry_appid.Text),
                         Kijg_no = xEntry_loginid.Text,
@@ -162,7 +162,7 @@ public partial class LOG02_CustomerCenter : ContentPage
                         await Network.AccountCheck(true);
                     }
                     //認証API呼び出し
-                    var result = await Network.WA0040PostAsync(answers);
+                    var result = await Network.WA0040PostAsync(request);
 
                     if (result != null)
                     {

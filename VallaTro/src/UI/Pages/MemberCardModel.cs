@@ -67,7 +67,7 @@ namespace VallaTro.UI.Pages
         // payID番号認証要求
         public async Task<WA0320Response> getWA0320Response(String Request_no, String Vc_tokuten_group_cd)
         {
-            WA0320Response _Response01_Deserialized = null;
+            WA0320Response response = null;
             try
             {
                     WA0320Request api_request = new WA0320Request()
@@ -78,25 +78,25 @@ namespace VallaTro.UI.Pages
                         Kiki_cd = App.Instance.userItem?.Kiki_cd.GetValueOrDefault()
                     };
                     NetworkResult<WA0320Response> api_result = await Network.WA0320PostAsync(api_request);
-                    _Response01_Deserialized = api_result.DeserializedObject;
+                    response = api_result.DeserializedObject;
 
                     if (api_result.HttpStatusCode.Equals(HttpStatusCode.OK))
                     {
-                        if (_Response01_Deserialized.Error_code != 0)
+                        if (response.Error_code != 0)
                         {
-                            await AlertDialog.DisplayAlert(null, _Response01_Deserialized.Error_message, Translator.Instance["btn_close"]);
-                            Settings.SetCloseErrorCode($"WA0340_{_Response01_Deserialized.Error_code}");
+                            await AlertDialog.DisplayAlert(null, response.Error_message, Translator.Instance["btn_close"]);
+                            Settings.SetCloseErrorCode($"WA0340_{response.Error_code}");
                         }
                         else
                         {
-                            if (!_Response01_Deserialized.IsValid())
+                            if (!response.IsValid())
                             {
                                 await AlertDialog.DisplayAlert(null, Translator.Instance["RCAPI_025"], Translator.Instance["btn_close"]);
                                 Settings.SetCloseErrorCode("RCAPI_025");
                             }
                             else
                             {
-                                return _Response01_Deserialized;
+                                return response;
                             }
                         }
                     }
@@ -112,7 +112,7 @@ namespace VallaTro.UI.Pages
             {
                 Log.End();
             }
-            return _Response01_Deserialized;
+            return response;
         }
     }
 }

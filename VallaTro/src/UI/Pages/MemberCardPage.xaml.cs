@@ -345,9 +345,9 @@ public partial class MemberCardPage : ContentPage
                  { coupon_flg, Target_Product.Coupon_flg },
             },MethodBraze.logCustomEvent, MethodFirebase.logEvent);
 
-            var jumpProduct = App.GetTransition<INoticeDetailTransition>();
-            if (jumpProduct == null) return;
-            jumpProduct.ToProductDetailAsync(product.strId, viewModel.getGroupCD(product.strId),product,null,null);
+            var transition = App.GetTransition<INoticeDetailTransition>();
+            if (transition == null) return;
+            transition.ToProductDetailAsync(product.strId, viewModel.getGroupCD(product.strId),product,null,null);
         }
         catch (Exception ex)
         {

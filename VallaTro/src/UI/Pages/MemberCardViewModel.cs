@@ -37,7 +37,7 @@ namespace VallaTro.UI.Pages
         public ObservableCollection<LocationProduct> ProductListTemp { get; set; } = new ObservableCollection<LocationProduct>();
 
         public string SelectCategoryID = "-1";
-        private WA0350Response a0350Response;
+        private WA0350Response wa0350Response;
 
         public Action disableSelectButton;
 
@@ -314,9 +314,9 @@ namespace VallaTro.UI.Pages
                     {
                         foreach (LocationProduct locationProduct in ProductListSelect)
                         {
-                            int? getCategoryIdBysubCategoryID = await App.DataBase.GetCategoryIdBysubCategoryID(locationProduct.Subcategory ?? "");
+                            int? parentCategoryId = await App.DataBase.GetCategoryIdBysubCategoryID(locationProduct.Subcategory ?? "");
 
-                            if (categoryID.Equals(getCategoryIdBysubCategoryID + ""))
+                            if (categoryID.Equals(parentCategoryId + ""))
                             {
                                 tmplist.Add(locationProduct);
                             }
@@ -363,9 +363,9 @@ namespace VallaTro.UI.Pages
             string groupCd = "";
             try
             {
-                if (a0350Response.Values.Find(x => x.Request_no.Equals(strID)).Vc_tokuten_group_cd != null)
+                if (wa0350Response.Values.Find(x => x.Request_no.Equals(strID)).Vc_tokuten_group_cd != null)
                 {
-                    groupCd = a0350Response.Values.Find(x => x.Request_no.Equals(strID)).Vc_tokuten_group_cd;
+                    groupCd = wa0350Response.Values.Find(x => x.Request_no.Equals(strID)).Vc_tokuten_group_cd;
                 }
             }
             catch (Exception e)
@@ -417,46 +417,46 @@ namespace VallaTro.UI.Pages
                         }
                         else
                         {
-                            a0350Response = response;
+                            wa0350Response = response;
                             ObservableCollection<LocationProduct> productListTemp = ProductListTemp;
                             {
                                 apiDialogShow = false;
 
-                                if (a0350Response.IsValid() && productListTemp.Count > 0)
+                                if (wa0350Response.IsValid() && productListTemp.Count > 0)
                                 {
                                     foreach (var locationProduct in productListTemp)
                                     {
                                         // productlistにまだ存在しないものでtemplistにあるものを取り出す。
                                         if (ProductList.Where(item => item.strId == locationProduct.strId).Count() == 0)
                                         {
-                                            var datasource = a0350Response.Values.FindAll(x => x.Request_no.Equals(locationProduct.strId));
+                                            var datasource = wa0350Response.Values.FindAll(x => x.Request_no.Equals(locationProduct.strId));
                                             if (datasource != null)
                                             {
                                                 foreach (var item in datasource)
                                                 {
-                                                    LocationProduct locationProduct1 = new LocationProduct();
-                                                    double widthOfOder = ((DeviceDisplay.MainDisplayInfo.Width / DeviceDisplay.MainDisplayInfo.Density - 100) - 16 - locationProduct1.padding.Left - locationProduct1.padding.Right);
+                                                    LocationProduct newProduct = new LocationProduct();
+                                                    double widthOfOder = ((DeviceDisplay.MainDisplayInfo.Width / DeviceDisplay.MainDisplayInfo.Density - 100) - 16 - newProduct.padding.Left - newProduct.padding.Right);
                                                     item.MemberCardLabelWidth = widthOfOder;
-                                                    locationProduct1.latitude = locationProduct.latitude;
-                                                    locationProduct1.longitude = locationProduct.longitude;
-                                                    locationProduct1.iconName = locationProduct.iconName;
-                                                    locationProduct1.strId = locationProduct.strId;
-                                                    locationProduct1.categoryId = locationProduct.categoryId;
-                                                    locationProduct1.groupCd = locationProduct.groupCd;
-                                                    locationProduct1.Shohin_name = item.Shohin_name;
-                                                    locationProduct1.Vc_tokuten_group_name = item.Vc_tokuten_group_name;
-                                                    locationProduct1.Vc_tokuten_group_cd = item.Vc_tokuten_group_cd;
-                                                    locationProduct1.Comment = item.Comment;
-                                                    locationProduct1.Da_tekiyo_from_to = item.Da_tekiyo_from_to;
-                                                    locationProduct1.Image_file_name = item.Image_file_name;
-                                                    locationProduct1.Copon_flag = item.Copon_flag;
-                                                    locationProduct1.Subcategory = item.Subcategory;
-                                                    locationProduct1.ShowTokutenGroup = item.ShowTokutenGroup;
-                                                    locationProduct1.tokutenString_to_show = item.tokutenString;
-                                                    tmplist.Add(locationProduct1);
+                                                    newProduct.latitude = locationProduct.latitude;
+                                                    newProduct.longitude = locationProduct.longitude;
+                                                    newProduct.iconName = locationProduct.iconName;
+                                                    newProduct.strId = locationProduct.strId;
+                                                    newProduct.categoryId = locationProduct.categoryId;
+                                                    newProduct.groupCd = locationProduct.groupCd;
+                                                    newProduct.Shohin_name = item.Shohin_name;
+                                                    newProduct.Vc_tokuten_group_name = item.Vc_tokuten_group_name;
+                                                    newProduct.Vc_tokuten_group_cd = item.Vc_tokuten_group_cd;
+                                                    newProduct.Comment = item.Comment;
+                                                    newProduct.Da_tekiyo_from_to = item.Da_tekiyo_from_to;
+                                                    newProduct.Image_file_name = item.Image_file_name;
+                                                    newProduct.Copon_flag = item.Copon_flag;
+                                                    newProduct.Subcategory = item.Subcategory;
+                                                    newProduct.ShowTokutenGroup = item.ShowTokutenGroup;
+                                                    newProduct.tokutenString_to_show = item.tokutenString;
+                                                    tmplist.Add(newProduct);
                                                     if (!isUpdate)
                                                     {
-                                                        ProductList.Add(locationProduct1);
+                                                        ProductList.Add(newProduct);
                                                     }
                                                 }
                                             }

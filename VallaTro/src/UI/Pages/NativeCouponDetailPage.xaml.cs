@@ -38,7 +38,7 @@ public partial class NativeCouponDetailPage : PopupPage
     private int LikeCount = 0;
     string localCd = string.Empty;
     //Firebase
-    string ifLoginFaq = "appfavorite";
+    string key_appfavorite = "appfavorite";
     string categoryName = string.Empty;
     string SubCategoryName = string.Empty;
     int productFavlistLimit = 30;
@@ -107,7 +107,7 @@ public partial class NativeCouponDetailPage : PopupPage
             await App.DataBase.UpdateTbUserSendFlg("favnum", "1");
             Dictionary<string, string> properties = new Dictionary<string, string>()
             {
-                {ifLoginFaq,  new AppLog.ErrorLogSend.GetEventlogBody("", "", await App.DataBase.GetProductFav()).IsLikedRegisted ?? ""},
+                {key_appfavorite,  new AppLog.ErrorLogSend.GetEventlogBody("", "", await App.DataBase.GetProductFav()).IsLikedRegisted ?? ""},
             };
 
             AppLog.DebugLogSend.Log(keyValuePairs: properties, methodBraze: MethodBraze.setCustomUserAttribute, methodFirebase: MethodFirebase.userprofile);
@@ -117,7 +117,7 @@ public partial class NativeCouponDetailPage : PopupPage
             await App.DataBase.UpdateTbUserSendFlg("favnum", "1");
             Dictionary<string, string> properties = new Dictionary<string, string>()
             {
-                {ifLoginFaq,  new AppLog.ErrorLogSend.GetEventlogBody("", "", await App.DataBase.GetProductFav()).IsLikedRegisted ?? ""},
+                {key_appfavorite,  new AppLog.ErrorLogSend.GetEventlogBody("", "", await App.DataBase.GetProductFav()).IsLikedRegisted ?? ""},
             };
 
             AppLog.DebugLogSend.Log(keyValuePairs: properties, methodBraze: MethodBraze.setCustomUserAttribute, methodFirebase: MethodFirebase.userprofile);
