@@ -87,8 +87,8 @@ namespace VallaTro
 
         public bool guideSlideMenu = false;
 
-        private AreaCouponPage aPage;
-        private NativeCouponDetailPage nPage;
+        private AreaCouponPage areaCouponPage;
+        private NativeCouponDetailPage nativeCouponDetailPage;
 
         public App()
         {
@@ -136,14 +136,14 @@ namespace VallaTro
             // AreaCouponPage に遷移中ならば、AreaCouponPage に再度クーポン情報を取りに行き更新
             if (Shell.Current != null && Shell.Current.CurrentPage is AreaCouponPage)
             {
-                aPage = (AreaCouponPage)Shell.Current.CurrentPage;
-                aPage.UpdateFav();
+                areaCouponPage = (AreaCouponPage)Shell.Current.CurrentPage;
+                areaCouponPage.UpdateFav();
             }
             // 新クーポン詳細に遷移中ならば、 に再度クーポン情報を取りに行き更新
             else if (Shell.Current != null && Shell.Current.CurrentPage is NativeCouponDetailPage)
             {
-                nPage = (NativeCouponDetailPage)Shell.Current.CurrentPage;
-                nPage.ViewModel.LoadCoupon(nPage.ViewModel.shgrId, () => nPage.UpdateTokutenList(), null);
+                nativeCouponDetailPage = (NativeCouponDetailPage)Shell.Current.CurrentPage;
+                nativeCouponDetailPage.ViewModel.LoadCoupon(nativeCouponDetailPage.ViewModel.shgrId, () => nativeCouponDetailPage.UpdateTokutenList(), null);
             }
 
             if (backgroundSetLocationPermissions)

@@ -105,7 +105,7 @@ namespace VallaTro.Handlers
             Context context;
             LANBEVOMapView lanbevoMapView;
             LANBEVOMap lanbevoMap;
-            List<Label> tmpList = new List<Label>();
+            List<Label> pinLabels = new List<Label>();
 
             private static View View;
             public LANBEVOMapHelper(Context context, LANBEVOMapViewHandler handler)
@@ -331,11 +331,11 @@ namespace VallaTro.Handlers
 
                 try
                 {
-                    foreach (var label in tmpList)
+                    foreach (var label in pinLabels)
                     {
                         label.Remove();
                     }
-                    tmpList.Clear();
+                    pinLabels.Clear();
 
                     foreach (var p in ProductList)
                     {
@@ -360,11 +360,11 @@ namespace VallaTro.Handlers
                         .AddIcon(bitmap)
                         .Visible(true)
                         .Clickable(true)
-                        .InvokeZIndex(this.tmpList.Count);
+                        .InvokeZIndex(this.pinLabels.Count);
 
                     Label label = lanbevoMap.AddLabel(labelOptions);
 
-                    tmpList.Add(label);
+                    pinLabels.Add(label);
                 }
                 catch (Exception e)
                 {

@@ -53,7 +53,7 @@ namespace VallaTro.Service
 
 
         // Prototype for Scheme implementation
-        public static string[] ScreenIdAyyay = new string[] { "PRO01", "PRO02", "NEI01", "MEN02", "MEN03", "STA02", "HOM01", "FAV01", "CAT01", "NOT01"};
+        public static string[] ScreenIdArray = new string[] { "PRO01", "PRO02", "NEI01", "MEN02", "MEN03", "STA02", "HOM01", "FAV01", "CAT01", "NOT01"};
 
         private static string ScreenIdGetName(ScreenId ScreenId)
         {

@@ -516,7 +516,7 @@ public class ApplicationCoordinator :
         try
         {
             string url = (Application.Current as App).userItem.Br_url_w_sp;
-            Uri niceuri = new Uri(Utils.TeldaVoGetScreenTransitionUrlWrapper(url));
+            Uri siteUri = new Uri(Utils.TeldaVoGetScreenTransitionUrlWrapper(url));
             if (DeviceInfo.Platform == DevicePlatform.Android)
             {
                 var isShowDialog = Settings.GetIsShowDialog();
@@ -528,13 +528,13 @@ public class ApplicationCoordinator :
                         Translator.Instance["txt_bt_cancel_dialog"], Translator.Instance["txt_nocheck_dialog"]);
                     if (response.Equals("OK"))
                     {
-                        await Launcher.OpenAsync(niceuri);
+                        await Launcher.OpenAsync(siteUri);
                     }
                 }
                 else
                 {
                     //　ダイアログを出さずに
-                    await Launcher.OpenAsync(niceuri);
+                    await Launcher.OpenAsync(siteUri);
                 }
             }
             else
@@ -548,12 +548,12 @@ public class ApplicationCoordinator :
                     switch (response)
                     {
                         case "OK":
-                            await Launcher.OpenAsync(niceuri);
+                            await Launcher.OpenAsync(siteUri);
                             break;
                         case "キャンセル":
                             break;
                         case "今後は確認しない":
-                            await Launcher.OpenAsync(niceuri);
+                            await Launcher.OpenAsync(siteUri);
                             Settings.SetIsIOsShowDialog(true);
                             break;
                     }
@@ -561,7 +561,7 @@ public class ApplicationCoordinator :
                 else
                 {
                     //　ダイアログを出さずに
-                    await Launcher.OpenAsync(niceuri);
+                    await Launcher.OpenAsync(siteUri);
 
                 }
             }

@@ -66,7 +66,7 @@ namespace VallaTro.UI.Pages
         /// <summary>
         /// BugReportViewModelで表示させる際にクラスで作った文字列に変換する
         /// </summary>
-        internal string SetShowDate()
+        internal string SetShowText()
         {
             try
             {

@@ -18,7 +18,7 @@ namespace VallaTro.UI.Pages
             InitializeComponent();
             viewModel = BugReprotViewModel.NewInstance();
             BindingContext = viewModel;
-            viewModel.setShowDate();
+            viewModel.setShowText();
             DebugLogSend.Log(event_inquiry_show, null, MethodBraze.empty, MethodFirebase.logEvent);
             DebugLogSend.Log(event_pv_inquiry, null, MethodBraze.logCustomEvent, MethodFirebase.empty);
         }

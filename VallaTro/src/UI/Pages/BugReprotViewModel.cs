@@ -281,10 +281,10 @@ namespace VallaTro.UI.Pages
             return BugReportModel.ViewModelInstance();
         }
 
-        // ModelのSetShowDate
-        public void setShowDate()
+        // ModelのSetShowText
+        public void setShowText()
         {
-            ShowText = model.SetShowDate();
+            ShowText = model.SetShowText();
         }
 
 

@@ -62,7 +62,7 @@ namespace VallaTro.UI.Pages
             }
         }
 
-        internal async Task<string> SetShowDate(GuideViewModel viewModel)
+        internal async Task<string> SetShowText(GuideViewModel viewModel)
         {
             var showText = "";
 

@@ -17,7 +17,7 @@ public partial class GuidePage : ContentPage {
 		ViewModel = GuideViewModel.Instance();
 		this.BindingContext = ViewModel;
 		UrlImage.Source= VallaTro.AppNet.Network.BaseUrl + "coa/apps/img/guide_img.jpg";
-		ViewModel.setShowDate();
+		ViewModel.setShowText();
 		DebugLogSend.Log(event_guide_show, null, MethodBraze.empty, MethodFirebase.logEvent);
 		DebugLogSend.Log(event_pv_guide, null, MethodBraze.logCustomEvent, MethodFirebase.empty);
 	}

@@ -41,8 +41,8 @@ public class GuideViewModel: BaseViewModel {
 		}
 	}
 
-	public async void setShowDate() {
-		this.ShowText = await this.Model.SetShowDate(this);
+	public async void setShowText() {
+		this.ShowText = await this.Model.SetShowText(this);
 	}
 
 	public Command ToInquiry

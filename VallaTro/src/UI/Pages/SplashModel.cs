@@ -255,8 +255,8 @@ public class SplashModel : BaseModel
 
     private async Task userprofileSend(bool sendFirebaseOnly = false)
     {
-        var user_info = DependencyService.Get<IAnalyticsService>();
-        user_info.SetUserId(App.Instance.userItem.User_id.ToString());
+        var analytics = DependencyService.Get<IAnalyticsService>();
+        analytics.SetUserId(App.Instance.userItem.User_id.ToString());
 
         TB_USER_ITEM tbUser = await App.DataBase.GetUserItemAsync();
 

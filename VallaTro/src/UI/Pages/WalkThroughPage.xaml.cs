@@ -336,8 +336,8 @@ namespace VallaTro.UI.Pages
         {
             try
             {
-                string tempFoldderPath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData);
-                string filePath = Path.Combine(tempFoldderPath, "walkthrough" + " - 0" + (i + 1).ToString() + ".gif");
+                string appDataPath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData);
+                string filePath = Path.Combine(appDataPath, "walkthrough" + " - 0" + (i + 1).ToString() + ".gif");
                 
                 // 이미 파일이 존재하면 삭제 (캐시 무시)
                 if (File.Exists(filePath))

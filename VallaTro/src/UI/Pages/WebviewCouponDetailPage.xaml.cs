@@ -119,10 +119,10 @@ public partial class WebviewCouponDetailPage : ContentPage
         try
         {
             base.OnSizeAllocated(width, height);
-            double temporary = this.ButtonToReceipt.Width / 5;
-            if (this.ButtonToReceipt.Height != temporary)
+            double buttonHeight = this.ButtonToReceipt.Width / 5;
+            if (this.ButtonToReceipt.Height != buttonHeight)
             {
-                this.ButtonToReceipt.HeightRequest = temporary;
+                this.ButtonToReceipt.HeightRequest = buttonHeight;
             }
         }
         catch (Exception ex)
