@@ -35,8 +35,8 @@ namespace VallaTro.Platforms.Android.Renderers
 
         protected override void DisconnectHandler(AppCompatEditText platformView)
         {
-            platformView.Dispose();
             base.DisconnectHandler(platformView);
+            platformView.Dispose();
         }
     }
 }
