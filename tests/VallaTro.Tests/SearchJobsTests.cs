@@ -151,6 +151,12 @@ namespace VallaTro.Tests
             var gourmet = await Host.InvokeAsync(() => new CAT02_SearchResultPage(Gourmet));
             var c = gourmet.ViewModel.narrowDownConditions;
             popup = await OpenNarrowing(gourmet);
+            // 絞り込みマスタとエリアは小カテゴリ（3件）の数だけ重ならない
+            Assert.Equal(3, c.gurumeShiborikomiList.Count);
+            Assert.All(popup.viewModel.AreaDic.Values, districts => Assert.Equal(districts.Distinct(), districts));
+            // サーバーが使われている条件だけを返す（個室あり が無い）ときも、駐車場あり で絞り込める
+            await Host.InvokeAsync(() => { popup.viewModel.Response.Nm_shiborikomis.RemoveAt(0); popup.viewModel.dataUpdate(); });
+            await Task.Run(() => Host.WaitIdle());
             await Host.InvokeAsync(() => { c.Ken_cd = 27; popup.viewModel.SelectKenName = "大阪府"; c.GuRuMeCategoryList = new List<string> { "駐車場あり" }; popup.viewModel.RigthAwayCouponClicked(); });
             await Search(gourmet, popup);
             Assert.Equal(("000003", "2", "05"), (c.shiborikomi_cd_pack, c.shiborikomi_g_pack, c.local_cd));

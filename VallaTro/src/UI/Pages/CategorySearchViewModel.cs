@@ -198,29 +198,29 @@ public class CategorySearchViewModel : BaseViewModel
             {
                 tempSubCategoryList.Add(sub_category.Sub_ctgr_id.ToString());
                 dataViewModel.narrowDownConditions.GurumeSubCategory_id = sub_category.Sub_ctgr_id.HasValue ? sub_category.Sub_ctgr_id.GetValueOrDefault() : -1;
+            }
 
-                foreach (var shiboriKomi in Response.Nm_shiborikomis)
-                {
-                    tempShiboriKomiNameList.Add(shiboriKomi.Shiborikomi_name);
-                    dataViewModel.narrowDownConditions.gurumeShiborikomiList.Add(shiboriKomi);
-                }
+            foreach (var shiboriKomi in Response.Nm_shiborikomis)
+            {
+                tempShiboriKomiNameList.Add(shiboriKomi.Shiborikomi_name);
+                dataViewModel.narrowDownConditions.gurumeShiborikomiList.Add(shiboriKomi);
+            }
 
-                foreach (var shiboriKomiLocal in Response.Local_cds)//グルメの処理
+            foreach (var shiboriKomiLocal in Response.Local_cds)//グルメの処理
+            {
+                foreach (var ken_cd in shiboriKomiLocal.Ken_cds)
                 {
-                    foreach (var ken_cd in shiboriKomiLocal.Ken_cds)
+                    foreach (var district_cd in ken_cd.District_cds)
                     {
-                        foreach (var district_cd in ken_cd.District_cds)
+                        if (areaDic.ContainsKey(ken_cd.Ken_cd.ToString()))
                         {
-                            if (areaDic.ContainsKey(ken_cd.Ken_cd.ToString()))
-                            {
-                                areaDic[ken_cd.Ken_cd.ToString()].Add(district_cd.District_cd);
-                            }
-                            else
-                            {
-                                List<string> tempDistrict_cds = new List<string>();
-                                tempDistrict_cds.Add(district_cd.District_cd);
-                                areaDic.Add(ken_cd.Ken_cd.ToString(), tempDistrict_cds);
-                            }
+                            areaDic[ken_cd.Ken_cd.ToString()].Add(district_cd.District_cd);
+                        }
+                        else
+                        {
+                            List<string> tempDistrict_cds = new List<string>();
+                            tempDistrict_cds.Add(district_cd.District_cd);
+                            areaDic.Add(ken_cd.Ken_cd.ToString(), tempDistrict_cds);
                         }
                     }
                 }
@@ -321,7 +321,7 @@ public class CategorySearchViewModel : BaseViewModel
                                 gaCategory += "/" + item;
                                 gaShiboriKomiGCd += "," + getShiborikomi_g_cd(item);
                                 gaShiboriKomiChCd += "," + getCh_shiborikomi_cd(item);
-                                gaShiboriKomiName += "," + ShiboriKomiNameList[int.Parse(getCh_shiborikomi_cd(item)) - 1];
+                                gaShiboriKomiName += "," + item;
                             }
 
                             gaCategory = gaCategory.Remove(0, 1);
